@@ -110,7 +110,7 @@ namespace CALVEFEN.Common
 					return "win";
 				case Platform.Windows64:
 					return "win64";
-				case Platform.IOS:
+				case Platform.iOS:
 					return "ios";
 				case Platform.Android:
 					return "android";
@@ -138,7 +138,7 @@ namespace CALVEFEN.Common
 				case "win64":
 					return CALVEFEN.Protocols.Platform.Windows64;
 				case "ios":
-					return CALVEFEN.Protocols.Platform.IOS;
+					return CALVEFEN.Protocols.Platform.iOS;
 				case "android":
 					return CALVEFEN.Protocols.Platform.Android;
 				default:
@@ -159,7 +159,7 @@ namespace CALVEFEN.Common
 			// throw rather than map to a default.
 			switch (fileType)
 			{
-				case CALVEFEN.Protocols.FileType.Bundle:
+				case CALVEFEN.Protocols.FileType.AssetBundle:
 					return ContentTypeBundle;
 				case CALVEFEN.Protocols.FileType.Level:
 					return ContentTypeLevel;
@@ -179,7 +179,7 @@ namespace CALVEFEN.Common
 		{
 			switch (fileType)
 			{
-				case CALVEFEN.Protocols.FileType.Bundle:
+				case CALVEFEN.Protocols.FileType.AssetBundle:
 					return "bundle";
 				case CALVEFEN.Protocols.FileType.Level:
 					return "level";
@@ -206,7 +206,7 @@ namespace CALVEFEN.Common
 			{
 				case "bundle":
 				case ContentTypeBundle:
-					return CALVEFEN.Protocols.FileType.Bundle;
+					return CALVEFEN.Protocols.FileType.AssetBundle;
 				case "level":
 				case ContentTypeLevel:
 					return CALVEFEN.Protocols.FileType.Level;

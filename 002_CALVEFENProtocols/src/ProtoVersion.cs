@@ -9,6 +9,8 @@ namespace CALVEFEN.Protocols
     /// subtractions in CompareTo from overflowing.
     /// </summary>
     [ProtoMessage]
+    // Pins typeof(ProtoVersion).GUID, the custom serializer's meta id, to the id the generated metadata uses.
+    [System.Runtime.InteropServices.Guid("b1fbae34-914c-3dc6-b288-373e036ef84d")]
     public class ProtoVersion : IComparable<ProtoVersion>, IEquatable<ProtoVersion>
     {
         private int _majorVersion;

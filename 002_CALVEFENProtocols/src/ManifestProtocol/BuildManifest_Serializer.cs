@@ -43,10 +43,10 @@ public class BuildManifest_Serializer : IProtoSerializer<BuildManifest>, IProtoM
     var writer = new ProtoWriter();
 
     {
-      writer.WriteString(1, message.AssetListPath, ProtoFieldEncoding.Infer);
+      writer.WriteString(1, message.AssetListPath, ProtoFieldEncoding.Utf8);
     }
     {
-      writer.WriteString(2, message.OutputDirectory, ProtoFieldEncoding.Infer);
+      writer.WriteString(2, message.OutputDirectory, ProtoFieldEncoding.Utf8);
     }
     {
       // Version and timestamp are encoded by their own codecs and stored as length-delimited bytes
@@ -74,7 +74,7 @@ public class BuildManifest_Serializer : IProtoSerializer<BuildManifest>, IProtoM
     }
     {
       // Top-level container ids are a single packed field of 32-bit integers.
-      writer.WritePackedInt32s(20, message.TopLevelFileContainers, ProtoFieldEncoding.Resolved32);
+      writer.WritePackedInt32s(20, message.TopLevelFileContainers, ProtoFieldEncoding.VarintZigZag);
     }
 
     return writer.ToBytesBuffer();
@@ -107,11 +107,11 @@ public class BuildManifest_Serializer : IProtoSerializer<BuildManifest>, IProtoM
     foreach (ProtoFieldReader field in reader) {
       switch (field.Tag) {
         case 1: {
-          message.AssetListPath = field.ToString(ProtoFieldEncoding.Infer);
+          message.AssetListPath = field.ToString(ProtoFieldEncoding.Utf8);
           break;
         }
         case 2: {
-          message.OutputDirectory = field.ToString(ProtoFieldEncoding.Infer);
+          message.OutputDirectory = field.ToString(ProtoFieldEncoding.Utf8);
           break;
         }
         case 3: {
@@ -141,7 +141,7 @@ public class BuildManifest_Serializer : IProtoSerializer<BuildManifest>, IProtoM
         }
         case 20: {
           // Repeated packed chunks for tag 20 are appended, not replaced.
-          foreach (var item in field.ToPackedInt32s(ProtoFieldEncoding.Resolved32)) {
+          foreach (var item in field.ToPackedInt32s(ProtoFieldEncoding.VarintZigZag)) {
             var value = unchecked(item);
             field20.Add(value);
           }

@@ -53,7 +53,7 @@ namespace CALVEFEN.Protocols.ManifestProtocol
             ProtoWriter writer = new ProtoWriter();
 
             //Name
-            writer.WriteString(1, message.Name, ProtoFieldEncoding.LengthPrefixed);            
+            writer.WriteString(1, message.Name, ProtoFieldEncoding.Utf8);            
 
             //Version
             writer.WriteBytes(2, ProtoVersionCustomSerializer.Instance.Serialize(message.Version));
@@ -127,7 +127,7 @@ namespace CALVEFEN.Protocols.ManifestProtocol
                 {
                     //Name
                     case 1:
-                        message.Name = field.ToString(ProtoFieldEncoding.LengthPrefixed);
+                        message.Name = field.ToString(ProtoFieldEncoding.Utf8);
                         break;
 
                     //Version

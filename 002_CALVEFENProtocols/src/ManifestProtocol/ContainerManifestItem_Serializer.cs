@@ -49,13 +49,13 @@ public class ContainerManifestItem_Serializer : IProtoSerializer<ContainerManife
     unchecked {
       // The enum is widened to int for the wire; on read it is narrowed through sbyte, so only
       // values in the sbyte range come back unchanged.
-      writer.WriteInt32(1, (int)message.ItemType, ProtoFieldEncoding.Resolved32);
+      writer.WriteInt32(1, (int)message.ItemType, ProtoFieldEncoding.VarintZigZag);
     }
     {
-      writer.WriteString(2, message.Group, ProtoFieldEncoding.Infer);
+      writer.WriteString(2, message.Group, ProtoFieldEncoding.Utf8);
     }
     {
-      writer.WriteString(3, message.DownloadLink, ProtoFieldEncoding.Infer);
+      writer.WriteString(3, message.DownloadLink, ProtoFieldEncoding.Utf8);
     }
     {
       writer.WriteBytes(4, ProtoDateTimeSerializer.Instance.Serialize(message.ModifiedTime));
@@ -63,13 +63,13 @@ public class ContainerManifestItem_Serializer : IProtoSerializer<ContainerManife
     {
       // Asset, dependency and impact ids are each written as one packed field; an empty list
       // writes no values.
-      writer.WritePackedInt32s(10, message.Assets, ProtoFieldEncoding.Resolved32);
+      writer.WritePackedInt32s(10, message.Assets, ProtoFieldEncoding.VarintZigZag);
     }
     {
-      writer.WritePackedInt32s(11, message.Dependencies, ProtoFieldEncoding.Resolved32);
+      writer.WritePackedInt32s(11, message.Dependencies, ProtoFieldEncoding.VarintZigZag);
     }
     {
-      writer.WritePackedInt32s(12, message.Impacts, ProtoFieldEncoding.Resolved32);
+      writer.WritePackedInt32s(12, message.Impacts, ProtoFieldEncoding.VarintZigZag);
     }
 
     return writer.ToBytesBuffer();
@@ -106,15 +106,15 @@ public class ContainerManifestItem_Serializer : IProtoSerializer<ContainerManife
         case 1: {
           // Narrowing through sbyte keeps the low 8 bits as a signed value: a wire value of 200
           // becomes -56 before the cast to FileType.
-          message.ItemType = (FileType)(sbyte)(field.ToInt32(ProtoFieldEncoding.Resolved32));
+          message.ItemType = (FileType)(sbyte)(field.ToInt32(ProtoFieldEncoding.VarintZigZag));
           break;
         }
         case 2: {
-          message.Group = field.ToString(ProtoFieldEncoding.Infer);
+          message.Group = field.ToString(ProtoFieldEncoding.Utf8);
           break;
         }
         case 3: {
-          message.DownloadLink = field.ToString(ProtoFieldEncoding.Infer);
+          message.DownloadLink = field.ToString(ProtoFieldEncoding.Utf8);
           break;
         }
         case 4: {
@@ -125,21 +125,21 @@ public class ContainerManifestItem_Serializer : IProtoSerializer<ContainerManife
         case 10: {
           // A packed field may appear more than once; each occurrence appends, so ids split across
           // several chunks are concatenated in order.
-          foreach (var item in field.ToPackedInt32s(ProtoFieldEncoding.Resolved32)) {
+          foreach (var item in field.ToPackedInt32s(ProtoFieldEncoding.VarintZigZag)) {
             var value = unchecked(item);
             field10.Add(value);
           }
           break;
         }
         case 11: {
-          foreach (var item in field.ToPackedInt32s(ProtoFieldEncoding.Resolved32)) {
+          foreach (var item in field.ToPackedInt32s(ProtoFieldEncoding.VarintZigZag)) {
             var value = unchecked(item);
             field11.Add(value);
           }
           break;
         }
         case 12: {
-          foreach (var item in field.ToPackedInt32s(ProtoFieldEncoding.Resolved32)) {
+          foreach (var item in field.ToPackedInt32s(ProtoFieldEncoding.VarintZigZag)) {
             var value = unchecked(item);
             field12.Add(value);
           }

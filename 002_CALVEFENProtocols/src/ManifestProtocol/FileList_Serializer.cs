@@ -59,7 +59,7 @@ namespace CALVEFEN.Protocols.ManifestProtocol
             }
 
             //FileCount
-            writer.WriteInt32(2, message.FileCount, ProtoFieldEncoding.Variable);
+            writer.WriteInt32(2, message.FileCount, ProtoFieldEncoding.VarintZigZag);
 
             return writer.ToBytesBuffer();
         }
@@ -104,7 +104,7 @@ namespace CALVEFEN.Protocols.ManifestProtocol
 
                     //FileCount
                     case 2:
-                        message.FileCount = field.ToInt32(ProtoFieldEncoding.Variable);
+                        message.FileCount = field.ToInt32(ProtoFieldEncoding.VarintZigZag);
                         break;
                 }
             }

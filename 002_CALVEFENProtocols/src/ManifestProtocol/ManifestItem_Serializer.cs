@@ -52,11 +52,11 @@ namespace CALVEFEN.Protocols.ManifestProtocol
             ProtoWriter writer = new ProtoWriter();
             
             writer.WriteInt32(1, message.Id, ProtoFieldEncoding.Default);
-            writer.WriteString(2, message.Name, ProtoFieldEncoding.SetArray);
+            writer.WriteString(2, message.Name, ProtoFieldEncoding.Utf8);
             // Version is written as a length-delimited field holding the custom serializer's ASCII
             // text.
             writer.WriteBytes(3, ProtoVersionCustomSerializer.Instance.Serialize(message.Version));
-            writer.WriteString(4, message.FilePath, ProtoFieldEncoding.SetArray);
+            writer.WriteString(4, message.FilePath, ProtoFieldEncoding.Utf8);
             // Timestamp is delegated to ProtoDateTimeSerializer, and case 5 must read it back with
             // that same serializer.
             writer.WriteBytes(5, ProtoDateTimeSerializer.Instance.Serialize(message.Timestamp));
@@ -98,7 +98,7 @@ namespace CALVEFEN.Protocols.ManifestProtocol
                         break;
                     
                     case 2: // Name
-                        message.Name = field.ToString(ProtoFieldEncoding.SetArray);
+                        message.Name = field.ToString(ProtoFieldEncoding.Utf8);
                         break;
                     
                     case 3: // Version
@@ -110,7 +110,7 @@ namespace CALVEFEN.Protocols.ManifestProtocol
 						} break;
                     
                     case 4: // FilePath
-                        message.FilePath = field.ToString(ProtoFieldEncoding.SetArray);
+                        message.FilePath = field.ToString(ProtoFieldEncoding.Utf8);
                         break;
                     
                     case 5: // Timestamp

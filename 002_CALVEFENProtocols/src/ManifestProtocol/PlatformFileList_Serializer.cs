@@ -41,7 +41,7 @@ public class PlatformFileList_Serializer : IProtoSerializer<PlatformFileList>, I
     // The platform enum is widened to int for the wire; reading narrows it through sbyte, so
     // values outside -128..127 do not round-trip.
     unchecked {
-      writer.WriteInt32(1, (int)message.Platform, ProtoFieldEncoding.Resolved32);
+      writer.WriteInt32(1, (int)message.Platform, ProtoFieldEncoding.VarintZigZag);
     }
     // Each non-null file becomes its own tag-2 entry; null entries are dropped on write.
     if (message.Files != null) {
@@ -79,7 +79,7 @@ public class PlatformFileList_Serializer : IProtoSerializer<PlatformFileList>, I
         case 1: {
           // Narrowing keeps only the low 8 bits as a signed value, so a wire value of 130 reads
           // back as -126.
-          message.Platform = (Platform)(sbyte)(field.ToInt32(ProtoFieldEncoding.Resolved32));
+          message.Platform = (Platform)(sbyte)(field.ToInt32(ProtoFieldEncoding.VarintZigZag));
           break;
         }
         case 2: {

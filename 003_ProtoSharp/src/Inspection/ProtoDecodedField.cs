@@ -310,7 +310,7 @@ namespace ProtoSharp.Inspection
                     ret = ValidWireTypeAndLength(ProtoWireType.Varint, offset, 1);
                     if(ret == (int)ProtoFieldDecodingError.None)
                     {
-                        uint uv;
+                        ulong uv;
                         int len = ProtoVarint.Read(out uv, _value, offset, _length - offset);
                         value = ProtoVarint.DecodeZigZag(uv);
                         return len;

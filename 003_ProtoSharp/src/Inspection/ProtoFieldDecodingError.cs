@@ -18,5 +18,6 @@ namespace ProtoSharp.Inspection {
         NaN = -6,
         InvalidCharacter = -7,
         InvalidFieldType = -8,
+        Unknown = -9,
     }
 }
