@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CALVEFEN;
 using Aperture.Common;
-using CALVEFEN.PlayerProfile;
 
 public class AchievementMenu : MenuPage
 {

@@ -29,8 +29,8 @@ public class StoreGunDetail : EZData.Context {
     /// Stat rows for the gun; cleared, not replaced, so bound views keep the same collection
     /// instance.
     /// </summary>
-    private readonly Collection<StoreItemProperty> _privateItemPropterty = new Collection<StoreItemProperty>();
-    public EZData.Collection<StoreItemProperty> Proptertys {
+    private readonly Collection<ItemProperty> _privateItemPropterty = new Collection<ItemProperty>();
+    public EZData.Collection<ItemProperty> Proptertys {
         get { return _privateItemPropterty; }
     }
 

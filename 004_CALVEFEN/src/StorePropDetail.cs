@@ -25,8 +25,8 @@ public class StorePropDetail : EZData.Context {
         }
     }
 
-    private readonly Collection<StoreItemProperty> _privateItemPropterty = new Collection<StoreItemProperty>();
-    public EZData.Collection<StoreItemProperty> Proptertys {
+    private readonly Collection<ItemProperty> _privateItemPropterty = new Collection<ItemProperty>();
+    public EZData.Collection<ItemProperty> Proptertys {
         get { return _privateItemPropterty; }
     }
 

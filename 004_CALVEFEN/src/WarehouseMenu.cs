@@ -7,7 +7,7 @@ using Aperture;
 using EZData;
 using GameGUI;
 using gk;
-using NetMsg;
+using static NetMsg;
 using UnityEngine;
 
 /// <summary>

@@ -1,0 +1,7 @@
+namespace CALVEFEN
+{
+	public enum HintType
+	{
+		HT_None
+	}
+}

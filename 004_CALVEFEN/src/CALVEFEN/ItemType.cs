@@ -1,0 +1,44 @@
+using System.Xml;
+
+namespace CALVEFEN
+{
+	/// <summary>
+	/// A kind of item, one element of the ItemTypes file. The plain kind is a turret; weapons, props,
+	/// cards and packages have their own subclasses.
+	/// </summary>
+	public class ItemType
+	{
+		public int ID;
+		/// <summary>
+		/// The key of the item in the store, the promotion table and the lucky rewards.
+		/// </summary>
+		public string Name;
+		public string LocName;
+		public string Image;
+		public string Description;
+		/// <summary>
+		/// The prefab placed or fired when the item is used.
+		/// </summary>
+		public string ResName;
+		/// <summary>
+		/// The item's upgrade table, or null when it does not upgrade.
+		/// </summary>
+		public PromotionTable.ItemConfig Config;
+
+		public ItemType(XmlElement element, PromotionTable promotion)
+		{
+			ID = int.Parse(element.GetAttribute("ID"));
+			Name = element.GetAttribute("Name");
+			LocName = element.GetAttribute("LocName");
+			Image = element.GetAttribute("Image");
+			Description = element.GetAttribute("Description");
+			ResName = element.GetAttribute("ResName");
+			Config = promotion[Name];
+		}
+
+		public virtual ItemBase CreateItem(int count)
+		{
+			return new TurretItem(this, count);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace CALVEFEN
+{
+	public class PackageItem : ItemBase
+	{
+		public PackageItem(PackageItemType type, int count)
+			: base(type, count)
+		{
+		}
+	}
+}

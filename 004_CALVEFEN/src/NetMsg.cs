@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Sender and receiver of one message type. A packet sent is its size, body size, type and action,
+/// each a little-endian ushort, then the body: the struct's bytes as its Pack=1 layout lays them out.
+/// </summary>
+public abstract class NetMsg
+{
+	protected int m_uAction = 0;
+
+	public abstract ushort GetMsgType();
+
+	public virtual void Process(MessageData data)
+	{
+		Debuger.Log("Message ID: " + data.usMsgType + "  Action : " + data.usMsgAction + " Not Use");
+	}
+
+	public void SendMessage<T>(ref T body) where T : struct
+	{
+		SendMessage(MemoryMarshal.AsBytes(MemoryMarshal.CreateSpan(ref body, 1)).ToArray());
+	}
+
+	protected void SendMessage(byte[] body)
+	{
+		MemoryStream ms = new MemoryStream();
+		BinaryWriter writer = new BinaryWriter(ms);
+		writer.Write((ushort)(8 + body.Length));
+		writer.Write((ushort)body.Length);
+		writer.Write(GetMsgType());
+		writer.Write((ushort)m_uAction);
+		writer.Write(body);
+		Singleton<DataNetwork>.Instance.Send(ms.ToArray());
+	}
+
+	/// <summary>
+	/// A body shorter than T leaves T's remaining fields zero.
+	/// </summary>
+	public T GetMessage<T>(MessageData data) where T : struct
+	{
+		byte[] bytes = new byte[Unsafe.SizeOf<T>()];
+		Array.Copy(data.bytes, bytes, Math.Min(bytes.Length, data.bytes.Length));
+		return MemoryMarshal.Read<T>(bytes);
+	}
+
+	// 通用返回结果, 0 为成功
+	[StructLayoutAttribute(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+	public struct Result
+	{
+		public int result;
+	}
+}

@@ -1,0 +1,8 @@
+// Stands in for NGUI's UITexture: a widget drawing a texture over a uv rectangle.
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+	public Texture mainTexture;
+	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
+}
