@@ -102,13 +102,13 @@ public class Level_Round : NonTimeLimitedLevel
     /// </summary>
     protected override GameResult EvaluateGameResult()
     {
-        // Stays Pending until the round manager exists and has a process type other than RP_None.
+        // Stays Pending until the round manager exists and has a process type other than None.
         if (RoundSpawnerManager.Instance() == null)
         {
             return GameResult.Pending;
         }
 
-        if (RoundSpawnerManager.Instance().PorcessType == RoundSpawnerManager.RoundProcess.RP_None)
+        if (RoundSpawnerManager.Instance().PorcessType == RoundSpawnerManager.RoundProcess.None)
         {
             return GameResult.Pending;
         }

@@ -80,7 +80,7 @@ public class PVPDefenderBowArrow : Projectile
 	
 	protected void ExplodeAndDestroySelf()
 	{
-		PlayerController.RangeDamage(Projector, transform.position, m_damageRadius, Team);
+		PlayerController.RangeDamage(Projector.m_attackPower, transform.position, m_damageRadius, Team);
 		
 		DestroySelf();
 	}

@@ -134,7 +134,7 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget {
 
             var inGameVM = Level.Instance.ViewModelEx;
             if (inGameVM != null) {
-                inGameVM.Context.picUI.Bg = texture as Texture;
+                inGameVM.Context.picUI.Bg = texture;
                 inGameVM.Context.picUI.HeadImage = headTexture;
                 inGameVM.Context.picUI.content = text;
                 inGameVM.Context.picUI.LocName = name;

@@ -31,7 +31,7 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget {
                                 false,
                                 true,
                                 true,
-                                new Rect(Screen.width * 0.04453125f - Screen.width * 0.075f / 2, Screen.height * 0.07916667f - Screen.width * 0.075f * 1 / 2, Screen.width * 0.075f, Screen.width * 0.075f * 1));
+                                new Rect(Screen.width * 0.04453125f - Screen.width * 0.075f / 2, Screen.height * 0.07916667f - Screen.width * 0.075f * 1 / 2, Screen.width * 0.075f, Screen.width * 0.075f * 1), false);
 
             Initialize(new GuiElement[] { Back }, GameApp.Instance.LocalizationEx.LoadSkin("TacticsView"), handler, preGuiProc, postGuiProc, null);
         }

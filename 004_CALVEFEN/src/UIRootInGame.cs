@@ -50,7 +50,7 @@ public class UIRootInGame : Context
 
         this.ModeTutorialUI = new ModeTutorialContext(viewModel);
 
-        this.chargeMenu = new ChargeContext();
+        this.chargeMenu = new ChargeContext(null);
         // The charge menu's PayCheck holds the inverse of the profile's PayCheck.
         this.chargeMenu.PayCheck = !GameApp.Instance.Profile.PayCheck;
 

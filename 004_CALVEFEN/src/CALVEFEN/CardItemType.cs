@@ -16,7 +16,7 @@ namespace CALVEFEN
 
 		public CardCategory Category;
 		/// <summary>
-		/// How long one card lasts, in the unit its description text names.
+		/// How long one card lasts, as its description text shows it.
 		/// </summary>
 		public int Duration;
 

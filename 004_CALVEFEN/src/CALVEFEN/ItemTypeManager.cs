@@ -56,5 +56,18 @@ namespace CALVEFEN
 			m_types.TryGetValue(id, out type);
 			return type;
 		}
+
+		/// <summary>
+		/// The type with this name, or null.
+		/// </summary>
+		public ItemType FindByName(string name)
+		{
+			foreach (ItemType type in m_types.Values)
+			{
+				if (type.Name == name)
+					return type;
+			}
+			return null;
+		}
 	}
 }

@@ -65,12 +65,11 @@ namespace CALVEFEN
 			}
 
 			/// <summary>
-			/// Takes the new value and reports it to the server.
+			/// Takes the new value; the server's update reply sets it again.
 			/// </summary>
 			public void SendValue(int value)
 			{
 				CurrentValue = value;
-				new MsgAchievement().SendUpdate(GroupIndex, DetaiIndex, value, null);
 			}
 		}
 
@@ -233,6 +232,14 @@ namespace CALVEFEN
 			/// The base's zombies by prefab name.
 			/// </summary>
 			public Dictionary<string, Zombie> Zombies = new Dictionary<string, Zombie>();
+			/// <summary>
+			/// The base's towers by prefab name.
+			/// </summary>
+			public Dictionary<string, Tower> Towers = new Dictionary<string, Tower>();
+			/// <summary>
+			/// When the running base upgrade ends; null while none runs.
+			/// </summary>
+			public DateTime? BaseUpgradeTime;
 
 			/// <summary>
 			/// A slot is locked until it is bought, and while the base level is below the level
@@ -256,6 +263,16 @@ namespace CALVEFEN
 				Zombie zombie;
 				Zombies.TryGetValue(name, out zombie);
 				return zombie;
+			}
+
+			/// <summary>
+			/// Null when the base has no tower of this prefab.
+			/// </summary>
+			public Tower GetTower(string name)
+			{
+				Tower tower;
+				Towers.TryGetValue(name, out tower);
+				return tower;
 			}
 		}
 

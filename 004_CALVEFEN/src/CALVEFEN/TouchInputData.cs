@@ -34,7 +34,7 @@ namespace CALVEFEN
 		/// </summary>
 		public void Update(float factor)
 		{
-			Touch[] touches = Input.touches;
+			Touch[] touches = UnityEngine.Input.touches;
 			if (touches.Length == 0)
 			{
 				Position = Vector2.zero;

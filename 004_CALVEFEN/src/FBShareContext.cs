@@ -1,0 +1,8 @@
+using EZData;
+
+public class FBShareContext : Context
+{
+    public FBShareContext(ViewModel viewModel)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using EZData;
+
+public class LoginSelContext : Context
+{
+    public LoginSelContext(ViewModel viewModel)
+    {
+    }
+}

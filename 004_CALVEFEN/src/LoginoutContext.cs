@@ -1,0 +1,8 @@
+using EZData;
+
+public class LoginoutContext : Context
+{
+    public LoginoutContext(ViewModel viewModel)
+    {
+    }
+}

@@ -1,0 +1,78 @@
+using EZData;
+
+/// <summary>
+/// Main menu context: which entry buttons show. Each entry starts hidden; NewGuideLevelFlash
+/// shows it once its guide allows.
+/// </summary>
+public class MainContext : Context
+{
+    public MainContext(ViewModel viewModel)
+    {
+    }
+
+    private readonly Property<bool> _privateMallVisibleProperty = new Property<bool>();
+    public Property<bool> MallVisibleProperty
+    {
+        get { return _privateMallVisibleProperty; }
+    }
+    public bool MallVisible
+    {
+        set { this.MallVisibleProperty.SetValue(value); }
+        get { return this.MallVisibleProperty.GetValue(); }
+    }
+
+    private readonly Property<bool> _privateMissionVisibleProperty = new Property<bool>();
+    public Property<bool> MissionVisibleProperty
+    {
+        get { return _privateMissionVisibleProperty; }
+    }
+    public bool MissionVisible
+    {
+        set { this.MissionVisibleProperty.SetValue(value); }
+        get { return this.MissionVisibleProperty.GetValue(); }
+    }
+
+    private readonly Property<bool> _privateLotteryVisibleProperty = new Property<bool>();
+    public Property<bool> LotteryVisibleProperty
+    {
+        get { return _privateLotteryVisibleProperty; }
+    }
+    public bool LotteryVisible
+    {
+        set { this.LotteryVisibleProperty.SetValue(value); }
+        get { return this.LotteryVisibleProperty.GetValue(); }
+    }
+
+    private readonly Property<bool> _privateAwardVisibleProperty = new Property<bool>();
+    public Property<bool> AwardVisibleProperty
+    {
+        get { return _privateAwardVisibleProperty; }
+    }
+    public bool AwardVisible
+    {
+        set { this.AwardVisibleProperty.SetValue(value); }
+        get { return this.AwardVisibleProperty.GetValue(); }
+    }
+
+    private readonly Property<bool> _privatePVPVisibleProperty = new Property<bool>();
+    public Property<bool> PVPVisibleProperty
+    {
+        get { return _privatePVPVisibleProperty; }
+    }
+    public bool PVPVisible
+    {
+        set { this.PVPVisibleProperty.SetValue(value); }
+        get { return this.PVPVisibleProperty.GetValue(); }
+    }
+
+    private readonly Property<bool> _privateXMODEVisibleProperty = new Property<bool>();
+    public Property<bool> XMODEVisibleProperty
+    {
+        get { return _privateXMODEVisibleProperty; }
+    }
+    public bool XMODEVisible
+    {
+        set { this.XMODEVisibleProperty.SetValue(value); }
+        get { return this.XMODEVisibleProperty.GetValue(); }
+    }
+}

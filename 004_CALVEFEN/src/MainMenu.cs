@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using CALVEFEN;
+
+/// <summary>
+/// The main menu page: opens the store and the warehouse, pops the pending notices when shown, and
+/// starts the forced guide's first child step here.
+/// </summary>
+public class MainMenu : MenuPage
+{
+	private StoreMenu m_storeMenu;
+	private WarehouseMenu m_warehouseMenu;
+
+	public override void Initialize(ViewModel viewModel)
+	{
+		base.Initialize(viewModel);
+		m_storeMenu = viewModel.GetMenu<StoreMenu>();
+		m_warehouseMenu = viewModel.GetMenu<WarehouseMenu>();
+	}
+
+	protected override void OnShow(bool show)
+	{
+		base.OnShow(show);
+		if (show)
+		{
+			GameUIAPI.ShowWindow("Panel-Mainmenu", null);
+			GameUIAPI.ShowWindow("Panel-Background", null, true);
+			GameUIAPI.ShowWindow("Panel-playerinfo", null);
+			m_viewModel.PopMenu();
+		}
+		else
+		{
+			GameUIAPI.ShowWindow("Panel-Mainmenu", null, false);
+		}
+	}
+
+	public void OnBtnStore()
+	{
+		Hide();
+		m_storeMenu.Show(this);
+	}
+
+	public void OnBtnWarehouse()
+	{
+		Hide();
+		m_warehouseMenu.Show(this);
+	}
+
+	/// <summary>
+	/// True while the current forced guide step waits to start on the main menu (no child step
+	/// shown yet).
+	/// </summary>
+	public bool BForceGuideProcess
+	{
+		get
+		{
+			GuideComm guide = GuideComm.Instance;
+			return guide.ForceChildStep == 0 && guide.IsForceStep((GUIDE_FORCE_STEP)guide.ForStep);
+		}
+	}
+
+	public void ForceGuideProcess()
+	{
+		GuideComm.Instance.ForceStep((GUIDE_FORCE_STEP)GuideComm.Instance.ForStep, 1);
+	}
+
+	/// <summary>
+	/// Which property of the guided item the upgrade guide points at: the item is the one the
+	/// current guide's child step names, the property its first one neither upgrading nor at its
+	/// top level. -1 when there is none.
+	/// </summary>
+	public int GetGuidePropertyIdx(IEnumerable<ItemBase> items, int childStep)
+	{
+		ForceGuideGroup group = GuideComm.Instance.GetForceGuideGroup((GUIDE_FORCE_STEP)GuideComm.Instance.ForStep);
+		if (group == null || group.lstChild == null || childStep < 1 || childStep > group.lstChild.Count)
+		{
+			return -1;
+		}
+		int itemId = group.lstChild[childStep - 1].itemId;
+		foreach (ItemBase item in items)
+		{
+			if (item.TypeID != itemId)
+			{
+				continue;
+			}
+			for (int i = 0; i < item.PropertyCount; i++)
+			{
+				Property property = item.GetProperty(i);
+				if (property.upgradeTime == null && property.level < property.Config.LevelCount)
+				{
+					return i;
+				}
+			}
+		}
+		return -1;
+	}
+}

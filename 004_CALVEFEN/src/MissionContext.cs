@@ -1,0 +1,8 @@
+using EZData;
+
+public class MissionContext : Context
+{
+    public MissionContext(ViewModel viewModel)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using EZData;
+
+public class PVPPrepareContext : Context
+{
+    public PVPPrepareContext(ViewModel viewModel)
+    {
+    }
+}

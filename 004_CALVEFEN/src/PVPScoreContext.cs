@@ -1,0 +1,8 @@
+using EZData;
+
+public class PVPScoreContext : Context
+{
+    public PVPScoreContext(ViewModel viewModel)
+    {
+    }
+}

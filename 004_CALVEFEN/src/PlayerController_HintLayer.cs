@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using CALVEFEN;
+using CALVEFEN.Gui;
+
+public partial class PlayerController
+{
+	/// <summary>
+	/// Text hints shown one after another in the hint panel, each for its OutTime.
+	/// </summary>
+	[Serializable]
+	public class HintLayer : GuiLayer
+	{
+		private const float HintShowTime = 2f;
+
+		private Queue<HintDataBase> m_hints = new Queue<HintDataBase>();
+		private HintDataBase m_current;
+
+		public void Initialize(PlayerController player)
+		{
+			Initialize(OnHandle, null);
+		}
+
+		/// <summary>
+		/// Queues the localized text of key, formatted with the two numbers, with icon as its icon
+		/// (empty for none).
+		/// </summary>
+		public void AddHintText(string key, HintType type, int param1 = 0, int param2 = 0, string icon = "")
+		{
+			HintDataBase hint = HintDataCreate.Instance.Create(type);
+			hint.ID = key;
+			hint.eType = type;
+			hint.Info = string.Format(GameApp.Instance.LocalizationEx[key], param1, param2);
+			hint.Icon = icon;
+			hint.OutTime = HintShowTime;
+			hint.color = Color.white;
+			m_hints.Enqueue(hint);
+		}
+
+		private void OnHandle()
+		{
+			if (m_current != null)
+			{
+				m_current.StartTime += Time.deltaTime;
+				if (m_current.StartTime < m_current.OutTime)
+				{
+					return;
+				}
+			}
+			if (m_current == null && m_hints.Count == 0)
+			{
+				return;
+			}
+			HintMenuUi menu = Level.Instance.ViewModelEx.Context.hintMenu;
+			if (m_hints.Count > 0)
+			{
+				m_current = m_hints.Dequeue();
+				m_current.StartTime = 0f;
+				menu.HintInfo = m_current.Info;
+				menu.HintColor = m_current.color;
+				menu.HintIcon = m_current.Icon;
+				menu.OnShow(true);
+			}
+			else
+			{
+				m_current = null;
+				menu.OnShow(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,5 @@
+using EZData;
+
+public class PlayerInfoContext : Context
+{
+}

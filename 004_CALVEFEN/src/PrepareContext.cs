@@ -1,0 +1,8 @@
+using EZData;
+
+public class PrepareContext : Context
+{
+    public PrepareContext(ViewModel viewModel)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using EZData;
+
+public class RankContext : Context
+{
+    public RankContext(ViewModel viewModel)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using EZData;
+
+public class RankRewardContext : Context
+{
+    public RankRewardContext(ViewModel viewModel)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using EZData;
+
+public class RegistContext : Context
+{
+    public RegistContext(ViewModel viewModel)
+    {
+    }
+}

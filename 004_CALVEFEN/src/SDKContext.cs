@@ -1,0 +1,8 @@
+using EZData;
+
+public class SDKContext : Context
+{
+    public SDKContext(ViewModel viewModel)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using EZData;
+
+public class StageMenuContext : Context
+{
+    public StageMenuContext(ViewModel viewModel)
+    {
+    }
+}

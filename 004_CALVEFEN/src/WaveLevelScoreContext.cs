@@ -1,0 +1,8 @@
+using EZData;
+
+public class WaveLevelScoreContext : Context
+{
+    public WaveLevelScoreContext(ViewModel viewModel)
+    {
+    }
+}

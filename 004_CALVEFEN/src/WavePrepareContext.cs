@@ -1,0 +1,8 @@
+using EZData;
+
+public class WavePrepareContext : Context
+{
+    public WavePrepareContext(ViewModel viewModel)
+    {
+    }
+}
