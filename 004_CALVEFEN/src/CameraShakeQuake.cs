@@ -45,6 +45,7 @@ public class CameraShakeQuake : CameraShakeBase
 		// Holds the amplitude, not a time; the coroutine sets it to zero after the given duration,
 		// and the shake ends with it.
 		m_Duration = amt;
+		m_Shaking = true;
         
         // Coroutines cannot start on an inactive object, so no timer starts then and the amount
         // stays until it is reset.
@@ -65,7 +66,6 @@ public class CameraShakeQuake : CameraShakeBase
     public override void DoShakeTest()
     {
         ShakeCam( m_testShakeRange, m_testShakeDuration );
-        // ShakeCam does not set the shaking flag itself, so the caller must set it.
         m_Shaking = true;
     }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CALVEFEN;
 using UnityEngine;
-using StaticValue = CALVEFEN.StaticValue;
 
 /// <summary>
 /// Gets stunned by hits on configured parts. After a stun it may become immune to damage for

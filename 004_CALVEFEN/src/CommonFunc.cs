@@ -17,4 +17,12 @@ public static class CommonFunc
 			SetObjectLayer(child.gameObject, layer, true);
 		}
 	}
+
+	/// <summary>
+	/// A price for the store list, with its thousands grouped ("12,500").
+	/// </summary>
+	public static string FormatMoney(int money)
+	{
+		return money.ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
+	}
 }

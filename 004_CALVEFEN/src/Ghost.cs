@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using CALVEFEN;
 using TPair = System.Collections.Generic.KeyValuePair<int, int>;
-using PNColor = CALVEFEN.PNColor;
 #endregion
 
 /// <summary>

@@ -1,6 +1,5 @@
 using CALVEFEN;
 using UnityEngine;
-using StaticValue = CALVEFEN.StaticValue;
 
 public class Gorilla : Enemy
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using CALVEFEN;
-using Projectile = CALVEFEN.Projectile;
 
 public class PVPDefenderBowArrow : Projectile
 {
@@ -15,9 +14,9 @@ public class PVPDefenderBowArrow : Projectile
 	private bool m_stop;
 	
 	
-	public override void Initialize(Weapon weapon)
+	public override void Initialize(Weapon weapon, Vector3 position, Quaternion rotation)
 	{
-		base.Initialize(weapon);
+		base.Initialize(weapon, position, rotation);
 		transform.position = weapon.transform.position;
 		
 		// Aimed once at the player's position at spawn; the arrow then flies straight and never

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PNColor = CALVEFEN.PNColor;
-using KeyController = CALVEFEN.KeyController;
-using StackMachine = CALVEFEN.StackMachine;
 
 /// <summary>
 /// Creature with hit points, a list of nearby attackers pruned by distance each frame, and buffs

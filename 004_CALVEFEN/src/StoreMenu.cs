@@ -696,7 +696,7 @@ public class StoreMenu : MenuPage {
         switch (item.Type) {
             case 1:
             case 2:
-                ItemBase itembase = GameApp.Instance.StoreData.FindItemInAll(item.Item);
+                IStoreGoods itembase = GameApp.Instance.StoreData.FindItemInAll(item.Item);
                 if (itembase != null) {
                     return itembase.LocName;
                 }

@@ -1,7 +1,4 @@
 using UnityEngine;
-using PNColor = CALVEFEN.PNColor;
-using KeyController = CALVEFEN.KeyController;
-using StaticValue = CALVEFEN.StaticValue;
 
 /// <summary>
 /// Bar driven by a shader float. Full texture width is used, with a vertical band picked per level.

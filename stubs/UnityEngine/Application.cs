@@ -35,6 +35,14 @@ namespace UnityEngine
 
 		public static void OpenURL(string url) { }
 
+		/// <summary>Leaves the scene: every root object not marked DontDestroyOnLoad is destroyed at the end of the frame.</summary>
+		public static void LoadLevel(string name)
+		{
+			foreach (GameObject go in Scene.s_objects.ToArray())
+				if (go.transform.m_parent == null && !go.m_dontDestroyOnLoad) Object.Destroy(go);
+			loadedLevelName = name;
+		}
+
 		internal static void Reset()
 		{
 			s_logCallback = null;

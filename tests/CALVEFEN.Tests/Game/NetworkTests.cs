@@ -28,8 +28,8 @@ public class NetworkTests
 		}
 
 		new GameObject("GameApp").AddComponent<GameApp>();
+		// GameApp.Start signs in as guest and starts the connection.
 		DataNetworkManager network = new GameObject("Network").AddComponent<DataNetworkManager>();
-		network.StartConnect();
 		RunFramesUntil(() => network.bHandShake);
 		Assert.True(network.bHandShake);
 
