@@ -1,0 +1,51 @@
+using System.Linq;
+using CALVEFEN;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	static GameApp Start()
+	{
+		EngineHost.Reset();
+		Object.Instantiate(Resources.Load("GameApp"));
+		Object.Instantiate(Resources.Load("MenuUIRoot"));
+		EngineHost.RunFrames(3);
+		return GameApp.Instance;
+	}
+
+	[Fact]
+	public void TheFirstSceneLoadsTheGameAndShowsTheMainPanels()
+	{
+		GameApp app = Start();
+
+		Assert.NotNull(app.Profile);
+		Assert.Equal(LevelMode.Defense, app.LevelList.FindLevel(101).Mode);
+		Assert.NotNull(app.GuideLevel);
+		Assert.Equal("CannonTower", app.PVPConfig.TowersConfig[0].Name);
+
+		ViewModel viewModel = app.GetViewModel();
+		Assert.NotNull(viewModel.GetMenu<MainMenu>());
+		Assert.NotNull(viewModel.GetMenu<StoreMenu>());
+		Assert.NotNull(viewModel.GetMenuByType(typeof(WarehouseMenu)));
+
+		string[] shown = Object.FindObjectsOfType<UIPanel>().Select(p => p.name).OrderBy(n => n).ToArray();
+		Assert.Equal(new[] { "Panel-Background", "Panel-Mainmenu", "Panel-playerinfo" }, shown);
+	}
+
+	[Fact]
+	public void AnAchievementTracksItsValueAndRewardIndex()
+	{
+		PlayerProfile profile = Start().Profile;
+		PlayerProfile.AchievementInfo info = profile.GetAchievementInfoByGourpIndex(1);
+
+		info.SendValue(2);
+		Assert.True(info.CanGetReward);
+		info.RewardIndex++;
+		Assert.Equal(4, info.CurrentRewardConfig.DestCount);
+		Assert.False(info.CanGetReward);
+		info.RewardIndex++;
+		Assert.True(info.IsCompleted);
+		Assert.False(info.CanGetReward);
+	}
+}
