@@ -1,35 +1,6 @@
-using EZData;
-
 /// <summary>
-/// One selectable property row of an upgrade line (UpgradeInfo).
+/// One selectable property row of an upgrade line (UpgradeInfo): a name/value row like ItemProperty.
 /// </summary>
-public class WarehouseUpgradeProperty : Context
+public class WarehouseUpgradeProperty : ItemProperty
 {
-    private readonly Property<string> _privateNameProperty = new Property<string>();
-    public Property<string> NameProperty
-    {
-        get { return _privateNameProperty; }
-    }
-    public string Name
-    {
-        set { this.NameProperty.SetValue(value); }
-        get { return this.NameProperty.GetValue(); }
-    }
-
-    private readonly Property<string> _privateValueProperty = new Property<string>();
-    public Property<string> ValueProperty
-    {
-        get { return _privateValueProperty; }
-    }
-    public string Value
-    {
-        set { this.ValueProperty.SetValue(value); }
-        get { return this.ValueProperty.GetValue(); }
-    }
-
-    public void Reset()
-    {
-        Name = string.Empty;
-        Value = string.Empty;
-    }
 }
