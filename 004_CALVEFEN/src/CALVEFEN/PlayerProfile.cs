@@ -65,11 +65,12 @@ namespace CALVEFEN
 			}
 
 			/// <summary>
-			/// Takes the new value; the server's update reply sets it again.
+			/// Takes the new value and sends it to the server, whose update reply sets it again.
 			/// </summary>
 			public void SendValue(int value)
 			{
 				CurrentValue = value;
+				new MsgAchievement().SendUpdate(GroupIndex, DetaiIndex, value, null);
 			}
 		}
 
