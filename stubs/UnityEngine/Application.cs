@@ -30,11 +30,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>No player to quit; the host's loop decides when to stop.</summary>
-		public static void Quit() { Debug.Log("Application.Quit"); }
-
-		public static void OpenURL(string url) { }
-
 		/// <summary>Leaves the scene: every root object not marked DontDestroyOnLoad is destroyed at the end of the frame.</summary>
 		public static void LoadLevel(string name)
 		{
@@ -42,6 +37,11 @@ namespace UnityEngine
 				if (go.transform.m_parent == null && !go.m_dontDestroyOnLoad) Object.Destroy(go);
 			loadedLevelName = name;
 		}
+
+		/// <summary>No player to quit; the host's loop decides when to stop.</summary>
+		public static void Quit() { Debug.Log("Application.Quit"); }
+
+		public static void OpenURL(string url) { }
 
 		internal static void Reset()
 		{

@@ -1,42 +1,24 @@
 // Stands in for the Unity engine's player loop: the host's calls (not Unity API) that run frames and feed Input.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		/// <summary>Unscaled seconds each RunFrame advances (default 1/30 s).</summary>
+		/// <summary>Seconds each RunFrame advances Time (default 1/30 s).</summary>
 		public static float FrameTime { get; set; } = 1f / 30f;
 
 		/// <summary>Folder Resources.Load reads; null means the Resources folder next to the program.</summary>
 		public static string ResourcesRoot { get; set; }
 
-		/// <summary>One frame: Start for new behaviours, FixedUpdate steps, Update, coroutines, Invoke and timed Destroy, LateUpdate, end-of-frame waits, then the frame's destroys.</summary>
+		/// <summary>One frame: Start for new behaviours, Update, coroutines, timed Destroy, LateUpdate, then the frame's destroys.</summary>
 		public static void RunFrame()
 		{
 			Time.Advance();
 			Scene.RunStarts();
-			while (Time.NextFixedStep())
-			{
-				Time.s_inFixedUpdate = true;
-				try
-				{
-					Scene.ForEachBehaviour(mb => Scene.Call(mb, "FixedUpdate"), true);
-					Scene.RunCoroutines(Coroutine.Wait.FixedUpdate);
-				}
-				finally
-				{
-					Time.s_inFixedUpdate = false;
-				}
-			}
-			Scene.RunStarts();
-			Scene.ForEachBehaviour(mb => Scene.Call(mb, "Update"), true);
-			Scene.RunCoroutines(Coroutine.Wait.Frame);
-			Scene.RunTimers();
-			Scene.ForEachBehaviour(mb => Scene.Call(mb, "LateUpdate"), true);
-			Scene.RunCoroutines(Coroutine.Wait.EndOfFrame);
+			Scene.ForEachBehaviour(mb => Scene.Call(mb, "Update"));
+			Scene.RunCoroutines();
+			Scene.RunTimedDestroys();
+			Scene.ForEachBehaviour(mb => Scene.Call(mb, "LateUpdate"));
 			Scene.ProcessDestroys();
-			Scene.s_coroutines.RemoveAll(c => c.m_done);
 			Input.EndFrame();
 		}
 
@@ -56,21 +38,11 @@ namespace UnityEngine
 			SetScreenSize(1280, 720);
 		}
 
+		/// <summary>The touches Input reports from now on (until set again).</summary>
 		public static void SetTouches(params Touch[] touches) { Input.s_touches = touches ?? new Touch[0]; }
 
-		public static void SetMouse(Vector3 position, bool buttonDown) { SetMouse(position, 0, buttonDown); }
-
-		public static void SetMouse(Vector3 position, int button, bool buttonDown)
-		{
-			Input.s_mousePosition = position;
-			Input.s_mouse[button] = buttonDown;
-		}
-
-		public static void SetKey(KeyCode key, bool down)
-		{
-			if (down) Input.s_keys.Add(key);
-			else Input.s_keys.Remove(key);
-		}
+		/// <summary>Holds a mouse button down or lets it go; GetMouseButtonDown is true in the first frame it is down.</summary>
+		public static void SetMouseButton(int button, bool down) { Input.s_mouse[button] = down; }
 
 		public static void SetScreenSize(int width, int height)
 		{

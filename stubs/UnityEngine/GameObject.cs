@@ -11,9 +11,9 @@ namespace UnityEngine
 		internal bool m_inScene;
 		internal bool m_dontDestroyOnLoad;
 		string m_tag = "Untagged";
-		Transform m_transform;
+		readonly Transform m_transform;
 
-		public GameObject() : this("New Game Object") { }
+		public GameObject() : this("New Game Object", true) { }
 		public GameObject(string name) : this(name, true) { }
 
 		public GameObject(string name, params Type[] components) : this(name, true)
@@ -21,6 +21,7 @@ namespace UnityEngine
 			foreach (Type t in components) AddComponent(t);
 		}
 
+		/// <summary>inScene is false for prefabs: they get no messages and are not found until cloned.</summary>
 		internal GameObject(string name, bool inScene)
 		{
 			m_name = name;
@@ -34,9 +35,7 @@ namespace UnityEngine
 		public Transform transform => m_transform;
 		public GameObject gameObject => this;
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
-		public bool CompareTag(string t) => m_tag == t;
 
 		public bool activeSelf => m_activeSelf;
 		public bool activeInHierarchy => m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.m_gameObject.activeInHierarchy);
@@ -60,121 +59,41 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in m_components)
-				if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-
+		public Component GetComponent(Type type) => m_components.Find(type.IsInstanceOfType);
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component GetComponent(string type) => GetComponent(Scene.FindType(type) ?? typeof(void));
-
-		public Component[] GetComponents(Type type) => m_components.FindAll(type.IsInstanceOfType).ToArray();
 		public T[] GetComponents<T>() => m_components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
 			List<Component> l = new List<Component>();
-			Scene.Collect(this, type, includeInactive, true, l);
-			return l.Count > 0 ? l[0] : null;
-		}
-
-		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
-		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-
-		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> l = new List<Component>();
-			Scene.Collect(this, type, includeInactive, false, l);
-			return l.ToArray();
+			Scene.Collect(this, typeof(T), false, true, l);
+			return l.Count > 0 ? (T)(object)l[0] : default;
 		}
 
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c);
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				if (!t.m_gameObject.activeInHierarchy) continue;
-				Component c = t.m_gameObject.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-
-		public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<Component> l = new List<Component>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				if (includeInactive || t.m_gameObject.activeInHierarchy) l.AddRange(t.m_gameObject.GetComponents(type));
-			return l.ToArray();
+			Scene.Collect(this, typeof(T), includeInactive, false, l);
+			return l.ConvertAll(c => (T)(object)c).ToArray();
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => Array.ConvertAll(GetComponentsInParent(typeof(T), includeInactive), c => (T)(object)c);
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
+		/// <summary>Calls the method of that name (any access, no or one parameter) on every MonoBehaviour of the object.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Scene.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool any = false;
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				any |= Scene.Send(t.m_gameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!Broadcast(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		static bool Broadcast(GameObject go, string methodName, object value)
-		{
-			if (!go.activeInHierarchy) return false;
-			bool any = Scene.Send(go, methodName, value);
-			foreach (Transform t in go.transform) any |= Broadcast(t.m_gameObject, methodName, value);
-			return any;
-		}
-
+		/// <summary>An active object by name, or by path ("a/b", "/root/child").</summary>
 		public static GameObject Find(string name)
 		{
 			bool path = name.IndexOf('/') >= 0;
-			foreach (GameObject go in Scene.s_objects.ToArray())
-			{
-				if (go.m_destroyed || !go.activeInHierarchy) continue;
-				if (!path ? go.m_name == name : Scene.MatchesPath(go.transform, name)) return go;
-			}
-			return null;
+			return Scene.s_objects.Find(go => !go.m_destroyed && go.activeInHierarchy && (path ? Scene.MatchesPath(go.transform, name) : go.m_name == name));
 		}
-
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: MonoBehaviour (coroutines, Invoke, print; messages run by Scene/EngineHost).
+// Stands in for the Unity engine: MonoBehaviour (coroutines and print; its messages are run by Scene and EngineHost).
 using System.Collections;
 using System.Reflection;
 
@@ -7,8 +7,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool m_awoken, m_started, m_onEnabled;
-
-		public bool useGUILayout { get; set; } = true;
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -24,12 +22,10 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-			return Start((IEnumerator)m.Invoke(this, args), methodName);
+			return Start((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
 		}
 
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => Start(routine, null);
-
+		/// <summary>Runs the routine to its first yield now; the rest runs in later frames while the object stays active.</summary>
 		Coroutine Start(IEnumerator routine, string methodName)
 		{
 			if (!m_gameObject.activeInHierarchy)
@@ -43,30 +39,10 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) routine.m_done = true;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Scene.s_coroutines)
-				if (c.m_owner == (object)this && c.m_routine == routine) c.m_done = true;
-		}
-
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in Scene.s_coroutines)
 				if (c.m_owner == (object)this && c.m_methodName == methodName) c.m_done = true;
 		}
-
-		public void StopAllCoroutines() { Scene.StopCoroutines(this); }
-
-		public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scene.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Scene.s_invokes.RemoveAll(i => i.Owner == (object)this); }
-		public void CancelInvoke(string methodName) { Scene.s_invokes.RemoveAll(i => i.Owner == (object)this && i.Method == methodName); }
-		public bool IsInvoking() => Scene.s_invokes.Exists(i => i.Owner == (object)this);
-		public bool IsInvoking(string methodName) => Scene.s_invokes.Exists(i => i.Owner == (object)this && i.Method == methodName);
 	}
 }

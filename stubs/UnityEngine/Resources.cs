@@ -8,17 +8,11 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		byte[] m_bytes = new byte[0];
-
-		public TextAsset() { }
-		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text); }
-
-		public string text => Encoding.UTF8.GetString(m_bytes);
-		public byte[] bytes => m_bytes;
+		public string text { get; private set; } = "";
 
 		internal static TextAsset FromFile(string file)
 		{
-			return new TextAsset { m_bytes = File.ReadAllBytes(file), name = Path.GetFileNameWithoutExtension(file) };
+			return new TextAsset { text = File.ReadAllText(file, Encoding.UTF8), name = Path.GetFileNameWithoutExtension(file) };
 		}
 	}
 
@@ -34,6 +28,8 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
+		/// <summary>A prefab description (path.xml whose root is a GameObject) for GameObject and component types, a text file for TextAsset,
+		/// a blank named placeholder for other asset types; untyped, a prefab or else a text file. Each asset is loaded once.</summary>
 		public static Object Load(string path, Type type)
 		{
 			string key = type.FullName + ":" + path;

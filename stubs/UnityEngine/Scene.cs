@@ -8,36 +8,47 @@ namespace UnityEngine
 {
 	internal static class Scene
 	{
-		internal sealed class Invocation
-		{
-			public MonoBehaviour Owner;
-			public string Method;
-			public float Time;
-			public float Repeat;
-		}
-
 		const BindingFlags AllInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();
 		internal static readonly List<Object> s_pendingDestroy = new List<Object>();
 		internal static readonly List<KeyValuePair<Object, float>> s_timedDestroy = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 		static readonly Dictionary<(Type, string, bool), MethodInfo> s_methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
+		/// <summary>A type by full or simple name among the loaded assemblies and, failing that, the assemblies they reference.</summary>
 		internal static Type FindType(string name)
 		{
 			if (s_types.TryGetValue(name, out Type found)) return found;
+			found = SearchType(name);
+			if (found == null)
+			{
+				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+					foreach (AssemblyName r in a.GetReferencedAssemblies())
+					{
+						try { Assembly.Load(r); }
+						catch (Exception) { }
+					}
+				found = SearchType(name);
+			}
+			return s_types[name] = found;
+		}
+
+		static Type SearchType(string name)
+		{
+			Type found = null;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;
 				try { types = a.GetTypes(); }
 				catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, t => t != null); }
 				foreach (Type t in types)
-					if (t.FullName == name || (t.Name == name && found == null)) found = t;
-				if (found != null && found.FullName == name) break;
+				{
+					if (t.FullName == name) return t;
+					if (t.Name == name && found == null) found = t;
+				}
 			}
-			return s_types[name] = found;
+			return found;
 		}
 
 		/// <summary>A method of that name declared on the type or a base (any access); with oneArg the one-parameter form is preferred.</summary>
@@ -151,11 +162,6 @@ namespace UnityEngine
 				if (c.m_owner == (object)mb) c.m_done = true;
 		}
 
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
-		{
-			s_invokes.Add(new Invocation { Owner = mb, Method = method, Time = Time.time + time, Repeat = repeat });
-		}
-
 		internal static void Collect(GameObject go, Type type, bool includeInactive, bool firstOnly, List<Component> l)
 		{
 			if (!includeInactive && !go.activeInHierarchy) return;
@@ -228,7 +234,6 @@ namespace UnityEngine
 					if (mb.m_awoken) Call(mb, "OnDestroy");
 				}
 				StopCoroutines(mb);
-				s_invokes.RemoveAll(i => i.Owner == (object)mb);
 			}
 			c.m_destroyed = true;
 		}
@@ -243,7 +248,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
+		/// <summary>Instantiate: a GameObject (or a component's GameObject) is cloned with its children, components and their fields, then woken.</summary>
+		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.m_gameObject;
@@ -260,21 +266,8 @@ namespace UnityEngine
 				if (p.Key is Component c && !(c is Transform)) CopyFields(c, (Component)p.Value, map);
 			root.m_name = src.m_name + "(Clone)";
 			Transform rt = root.transform;
-			if (parent != null)
-			{
-				rt.m_parent = parent;
-				parent.m_children.Add(rt);
-			}
-			else
-			{
-				rt.m_localPosition = src.transform.position;
-				rt.m_localRotation = src.transform.rotation;
-			}
-			if (place)
-			{
-				rt.position = position;
-				rt.rotation = rotation;
-			}
+			rt.m_localPosition = place ? position : src.transform.position;
+			rt.m_localRotation = place ? rotation : src.transform.rotation;
 			ActivateTree(rt);
 			return map[original];
 		}
@@ -315,22 +308,21 @@ namespace UnityEngine
 			foreach (Transform child in t.m_children.ToArray()) ActivateTree(child);
 		}
 
-		static bool IsCoreType(Type t) => t == typeof(Object) || t == typeof(Component) || t == typeof(MonoBehaviour) || t == typeof(Transform);
+		static bool IsCoreType(Type t) => t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform);
 
-		/// <summary>Copies the instance fields below the engine's core types, remapping references into the cloned tree.</summary>
-		static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
+		/// <summary>Copies the component's fields (public and private, down to the engine's core types), remapping references into the cloned tree.</summary>
+		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			if (from is Behaviour b) ((Behaviour)to).m_enabled = b.m_enabled;
-			for (Type t = from.GetType(); t != null && !IsCoreType(t) && t != typeof(Behaviour); t = t.BaseType)
+			for (Type t = from.GetType(); !IsCoreType(t); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(AllInstance))
-				{
-					if (f.IsInitOnly || f.IsLiteral) continue;
-					if (CloneValue(f.GetValue(from), map, depth, out object v)) f.SetValue(to, v);
-				}
+					if (!f.IsInitOnly && CloneValue(f.GetValue(from), map, 0, out object v)) f.SetValue(to, v);
 			}
 		}
 
+		/// <summary>The value a clone holds: references into the tree remapped, arrays, lists and [Serializable] classes copied;
+		/// false for other classes (dictionaries, delegates…), which keep what the clone's constructor gave them, as Unity's serialiser leaves them.</summary>
 		static bool CloneValue(object v, Dictionary<Object, Object> map, int depth, out object result)
 		{
 			result = v;
@@ -358,7 +350,7 @@ namespace UnityEngine
 				result = list;
 				return true;
 			}
-			if ((t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System"))
+			if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System"))
 			{
 				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
@@ -370,13 +362,14 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal static void ForEachBehaviour(Action<MonoBehaviour> action, bool startedOnly)
+		/// <summary>Runs the action on each enabled, awoken MonoBehaviour of an active scene object whose Start has (or has not) run.</summary>
+		internal static void ForEachBehaviour(Action<MonoBehaviour> action, bool started = true)
 		{
 			foreach (GameObject go in s_objects.ToArray())
 			{
 				if (go.m_destroyed || !go.activeInHierarchy) continue;
 				foreach (Component c in go.m_components.ToArray())
-					if (c is MonoBehaviour mb && !mb.m_destroyed && mb.m_enabled && mb.m_awoken && (mb.m_started || !startedOnly) && mb.m_gameObject.activeInHierarchy) action(mb);
+					if (c is MonoBehaviour mb && !mb.m_destroyed && mb.m_enabled && mb.m_awoken && mb.m_started == started && mb.m_gameObject.activeInHierarchy) action(mb);
 			}
 		}
 
@@ -384,31 +377,24 @@ namespace UnityEngine
 		{
 			ForEachBehaviour(mb =>
 			{
-				if (mb.m_started) return;
 				mb.m_started = true;
 				Call(mb, "Start");
 			}, false);
 		}
 
-		internal static void RunCoroutines(Coroutine.Wait phase)
+		internal static void RunCoroutines()
 		{
 			foreach (Coroutine c in s_coroutines.ToArray())
 			{
 				if (c.m_done) continue;
 				if (c.m_owner.m_destroyed) c.m_done = true;
-				else if (c.Ready(phase)) c.Step();
+				else if (c.Ready) c.Step();
 			}
+			s_coroutines.RemoveAll(c => c.m_done);
 		}
 
-		internal static void RunTimers()
+		internal static void RunTimedDestroys()
 		{
-			foreach (Invocation inv in s_invokes.ToArray())
-			{
-				if (!s_invokes.Contains(inv) || Time.time < inv.Time) continue;
-				if (inv.Repeat < 0f) s_invokes.Remove(inv);
-				else inv.Time += Math.Max(inv.Repeat, 1e-5f);
-				if (!inv.Owner.m_destroyed) Call(inv.Owner, inv.Method);
-			}
 			foreach (KeyValuePair<Object, float> p in s_timedDestroy.ToArray())
 			{
 				if (Time.time < p.Value) continue;
@@ -424,7 +410,6 @@ namespace UnityEngine
 			s_pendingDestroy.Clear();
 			s_timedDestroy.Clear();
 			s_coroutines.Clear();
-			s_invokes.Clear();
 		}
 	}
 }
