@@ -158,27 +158,25 @@ public class GameApp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaves the level for the menu scene and shows page T once the menu's UI root is up.
+	/// Leaves the level for the menu scene. Once the level's objects are gone, the menu's UI root comes
+	/// up with page T shown, and InitUI then shows the panels that LastState asks for.
 	/// </summary>
 	public void LoadMainMenu<T>() where T : MenuPage
 	{
 		Application.LoadLevel(m_mainMenuScene);
-		Instantiate(Resources.Load(m_menuUIRoot));
-		StartCoroutine(ShowPage<T>());
+		StartCoroutine(ShowMainMenu<T>());
 	}
 
-	private IEnumerator ShowPage<T>() where T : MenuPage
+	private IEnumerator ShowMainMenu<T>() where T : MenuPage
 	{
 		yield return null;
+		Instantiate(Resources.Load(m_menuUIRoot));
 		ViewModel viewModel = GetViewModel();
-		if (viewModel != null)
+		T page = viewModel.GetMenu<T>();
+		if (page != null)
 		{
-			viewModel.InitUI();
-			T page = viewModel.GetMenu<T>();
-			if (page != null)
-			{
-				page.Show(null);
-			}
+			page.Show(null);
 		}
+		viewModel.InitUI();
 	}
 }

@@ -12,6 +12,8 @@ namespace UnityEngine
 		/// <summary>One frame: Start for new behaviours, Update, coroutines, timed Destroy, LateUpdate, then the frame's destroys.</summary>
 		public static void RunFrame()
 		{
+			// Destroys the host asked for between frames belong to the frame before.
+			Scene.ProcessDestroys();
 			Time.Advance();
 			Scene.RunStarts();
 			Scene.ForEachBehaviour(mb => Scene.Call(mb, "Update"));

@@ -29,8 +29,28 @@ public class StartTests
 		Assert.NotNull(viewModel.GetMenu<StoreMenu>());
 		Assert.NotNull(viewModel.GetMenuByType(typeof(WarehouseMenu)));
 
-		string[] shown = Object.FindObjectsOfType<UIPanel>().Select(p => p.name).OrderBy(n => n).ToArray();
-		Assert.Equal(new[] { "Panel-Background", "Panel-Mainmenu", "Panel-playerinfo" }, shown);
+		Assert.Equal(new[] { "Panel-Background", "Panel-Mainmenu", "Panel-playerinfo" }, ShownPanels());
+	}
+
+	static string[] ShownPanels()
+	{
+		return Object.FindObjectsOfType<UIPanel>().Select(p => p.name).OrderBy(n => n, System.StringComparer.Ordinal).ToArray();
+	}
+
+	[Fact]
+	public void RestartingALevelReturnsToTheMenuWithThePreparePanels()
+	{
+		GameApp app = Start();
+
+		// As Level.Restart leaves a level.
+		app.LoadMainMenu<MissionMenu_Level>();
+		app.LastState = GameApp.LastGameState.eRestart;
+		EngineHost.RunFrames(3);
+
+		Assert.True(app.GetViewModel().GetMenu<MissionMenu_Level>().IsShow);
+		Assert.Equal(new[] { "Panel-Background", "Panel-Prepare", "Panel-UnlockSlotCheck", "Panel-playerinfo" }, ShownPanels());
+		Assert.Equal(GameApp.LastGameState.eNone, app.LastState);
+		Assert.Single(Object.FindObjectsOfType<ViewModel>());
 	}
 
 	[Fact]
