@@ -48,6 +48,8 @@ public class DataNetwork
 	public void Connect()
 	{
 		NotifyClose();
+		// A failure of the connection this one replaces, not yet seen by Update, is no failure of it.
+		m_bConnectFailed = false;
 		if (m_endPoint == null)
 		{
 			m_bConnectFailed = true;

@@ -127,14 +127,17 @@ public class GameApp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One achievement record per group the config holds, rebuilt from scratch.
+	/// One achievement record per group the config holds; the groups already in the profile keep
+	/// their progress.
 	/// </summary>
 	public void InitAchievement()
 	{
-		Profile.Achievement.Clear();
 		for (int i = 0; i < AchievementData.ListGroup.Count; i++)
 		{
-			Profile.Achievement.Add(new PlayerProfile.AchievementInfo() { GroupIndex = i });
+			if (Profile.GetAchievementInfoByGourpIndex(i) == null)
+			{
+				Profile.Achievement.Add(new PlayerProfile.AchievementInfo() { GroupIndex = i });
+			}
 		}
 	}
 

@@ -19,6 +19,8 @@ public class Target : Pawn, IAttackTarget, IProtectTarget, IEnemyTarget
 		base.Awake();
 		// Assigned after base.Awake, so this value overrides any team set there.
 		this.m_team = Team.Player;
+		// The level's targets all stand at its start; the count a lost level left is cleared.
+		s_deathCount = 0;
 	}
 	protected override void Start()
 	{

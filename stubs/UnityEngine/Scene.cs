@@ -352,7 +352,8 @@ namespace UnityEngine
 			}
 			if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System"))
 			{
-				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+				// Built by its constructor, as Unity's serialiser does, so fields it doesn't copy keep their initial values.
+				object copy = t.GetConstructor(AllInstance, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
 					foreach (FieldInfo f in bt.GetFields(AllInstance))
 						if (CloneValue(f.GetValue(v), map, depth + 1, out object e)) f.SetValue(copy, e);

@@ -1,0 +1,143 @@
+using System.Linq;
+using CALVEFEN;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+	/// <summary>The menu's start button for level 101 (a defense level), then what its scene holds: a born point, the
+	/// level object, a target to protect and a spawner of one zombie; the dialogue is tapped through.</summary>
+	static Level_Defense PlayLevel()
+	{
+		EngineHost.Reset();
+		Object.Instantiate(Resources.Load("GameApp"));
+		Object.Instantiate(Resources.Load("MenuUIRoot"));
+		EngineHost.RunFrames(3);
+		GameApp.Instance.Profile.currentLevelId = 101;
+		GameApp.Instance.GetViewModel().GetMenu<PrepareMenu>().OnBtnStart();
+		EngineHost.RunFrames(1);
+
+		Transform bornPoint = new GameObject("BornPoint").transform;
+		Level_Defense level = SceneObject<Level_Defense>("Level", l => { l.m_bornPoint = bornPoint; l.m_refFinishTime = 300; });
+		level.tag = "Level";
+		SceneObject<Target>("Target", t => t.m_maxHp = 100);
+		SceneObject<Spawner>("Spawner", s =>
+		{
+			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = "Zombie" } };
+			s.m_totality = s.m_maxAlive = 1;
+			s.transform.position = new Vector3(0f, 0f, 10f);
+		});
+		EngineHost.RunFrames(4);
+		Assert.Equal(new[] { "Panel-Talk" }, ShownPanels());
+		// The level's dialogue, tapped through.
+		level.ViewModelEx.Context.talkUI.OnHandle();
+		level.ViewModelEx.Context.talkUI.OnHandle();
+		EngineHost.RunFrames(2);
+		return level;
+	}
+
+	static string[] ShownPanels()
+	{
+		return Object.FindObjectsOfType<UIPanel>().Select(p => p.name).OrderBy(n => n, System.StringComparer.Ordinal).ToArray();
+	}
+
+	/// <summary>A tap on the screen once taps are taken again.</summary>
+	static void Tap()
+	{
+		EngineHost.RunFrames(16);
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.RunFrame();
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.RunFrame();
+	}
+
+	/// <summary>An object of the scene: its component's fields are set before it wakes.</summary>
+	static T SceneObject<T>(string name, System.Action<T> set) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		set(c);
+		go.SetActive(true);
+		return c;
+	}
+
+	[Fact]
+	public void TheLevelStartsWithThePlayerAndTheInGameUi()
+	{
+		Level_Defense level = PlayLevel();
+
+		Assert.Same(level, Level.Instance);
+		Assert.Equal(LevelMode.Defense, level.m_mode);
+		Assert.Equal(100f, level.Player.Hp);
+		Assert.Single(level.Enemies);
+		// The first zombie brings the level's hint picture up, which pauses the game until a tap.
+		Assert.True(level.PAUSE);
+		Assert.Equal(new[] { "Panel-TurretItems", "Panel-tutorial" }, ShownPanels());
+		Tap();
+		Assert.Equal(new[] { "Panel-FPS", "Panel-PropItems", "Panel-TurretItems" }, ShownPanels());
+		Assert.False(level.PAUSE);
+		Assert.Equal(Level.GameResult.Pending, level.Result);
+	}
+
+	/// <summary>As the tactics view places a landmine from the prop bar, at the zombie once it has come up.</summary>
+	static Enemy LandmineOnTheZombie(Level level)
+	{
+		Tap();
+		Enemy zombie = level.Enemies.Single();
+		EngineHost.RunFrames(30);
+		PropItem landmine = new PropItem((PropItemType)GameApp.Instance.ItemTypeManager.GetItemType(3001), 1);
+		level.Player.m_layerTacticsView.turretManager.Create(landmine, zombie.transform.position, Vector3.up, null);
+		EngineHost.RunFrames(15);
+		return zombie;
+	}
+
+	[Fact]
+	public void ALandmineKillsTheZombieAndTheKillIsPaid()
+	{
+		Level_Defense level = PlayLevel();
+		int money = GameApp.Instance.Profile.Money;
+
+		Enemy zombie = LandmineOnTheZombie(level);
+
+		Assert.True(zombie.IsDied);
+		PlayerScore score = level.Player.m_layerProfile.Score;
+		Assert.Equal(1, score.Killed);
+		Assert.Equal(1, score.LandMineKill);
+		Assert.Equal(10, level.Player.m_layerProfile.Money);
+		Assert.Equal(money + 10, GameApp.Instance.Profile.Money);
+	}
+
+	[Fact]
+	public void KillingEveryZombieWinsAndShowsTheScores()
+	{
+		Level_Defense level = PlayLevel();
+		LandmineOnTheZombie(level);
+		EngineHost.RunFrames(3);
+
+		Assert.Equal(Level.GameResult.Win, level.Result);
+		Assert.False(level);
+		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
+	}
+
+	[Fact]
+	public void LosingTheTargetOffersToContinueAndGivingUpEndsTheLevel()
+	{
+		Level_Defense level = PlayLevel();
+		Tap();
+		Target target = Object.FindObjectsOfType<Target>().Single();
+		target.TakeDamage(level.Enemies.Single(), 1000f, null, Vector3.zero);
+		EngineHost.RunFrames(2);
+
+		Assert.Equal(Level.GameResult.Lose, level.Result);
+		Assert.True(level.Player.ContinueLayerEx.Enabled);
+		Assert.True(level.PAUSE);
+		level.Player.ContinueLayerEx.OnBtnNo();
+		EngineHost.RunFrames(3);
+		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
+
+		// Played again, the level starts with its target standing.
+		level = PlayLevel();
+		Assert.Equal(Level.GameResult.Pending, level.Result);
+	}
+}

@@ -1,0 +1,184 @@
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Threading;
+using CALVEFEN;
+using UnityEngine;
+using Xunit;
+
+public class MenuJobTests
+{
+	/// <summary>
+	/// The first scene; without the network manager no connection is tried.
+	/// </summary>
+	static GameApp Start(bool network = false)
+	{
+		EngineHost.Reset();
+		if (network)
+		{
+			Object.Instantiate(Resources.Load("GameApp"));
+		}
+		else
+		{
+			GameObject go = new GameObject("GameApp");
+			go.AddComponent<GameApp>();
+			go.AddComponent<GuideComm>();
+		}
+		Object.Instantiate(Resources.Load("MenuUIRoot"));
+		EngineHost.RunFrames(3);
+		return GameApp.Instance;
+	}
+
+	static void RunFramesUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			EngineHost.RunFrame();
+			Thread.Sleep(5);
+		}
+	}
+
+	static bool Shown(string panel)
+	{
+		return Object.FindObjectsOfType<UIPanel>().Any(p => p.name == panel);
+	}
+
+	[Fact]
+	public void TheAchievementPageListsTheGroupsAndAGrantedRewardMovesTheRowOn()
+	{
+		Thread server = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
+		server.IsBackground = true;
+		server.Start();
+		while (!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
+		{
+			Thread.Sleep(10);
+		}
+		GameApp app = Start(true);
+		RunFramesUntil(() => DataNetworkManager.Instance.bHandShake);
+		app.Profile.GetAchievementInfoByGourpIndex(1).CurrentValue = 2;
+
+		// As MainMenu opens its other pages.
+		ViewModel viewModel = app.GetViewModel();
+		MainMenu mainMenu = viewModel.GetMenu<MainMenu>();
+		mainMenu.Hide();
+		viewModel.GetMenu<AchievementMenu>().Show(mainMenu);
+
+		Assert.True(Shown("Panel-Achievement"));
+		EZData.Collection<AchievementInfo> rows = viewModel.Context.achievementMenu.Achievement;
+		AchievementInfo row = rows.GetItem(0);
+		Assert.Equal(new[] { 1, 0, 2 }, new[] { row.GroupIndex, rows.GetItem(1).GroupIndex, rows.GetItem(2).GroupIndex });
+		Assert.Equal("Kill 2 zombies with one shot", row.Desctipt);
+		Assert.Equal(2, row.CurrentCount);
+		Assert.Equal("100", row.RewardMoney);
+		Assert.True(row.GetBtnShow);
+		Assert.False(rows.GetItem(1).GetBtnShow);
+
+		viewModel.GetMenu<AchievementMenu>().SendGetReward(row.GroupIndex, row.CurrentIndex);
+		// The server's update for the group comes with the reward taken.
+		new MsgAchievement().Process(new MessageData { usMsgAction = 2, bytes = new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 2, 0, 0, 0, 1, 0, 0, 0 } });
+		Assert.Equal(1, rows.GetItem(0).GroupIndex);
+		RunFramesUntil(() => rows.GetItem(0).GroupIndex == 0);
+
+		AchievementInfo advanced = rows.GetItem(1);
+		Assert.Equal("Kill 4 zombies with one shot", advanced.Desctipt);
+		Assert.Equal(1, advanced.CurrentIndex);
+		Assert.False(advanced.GetBtnShow);
+		DataNetworkManager.Instance.Disconnect();
+		Assert.True(server.Join(5000));
+	}
+
+	[Fact]
+	public void ThePVPPageShowsTheBaseAndATowerUpgradeIsPaidTimedAndSpedUp()
+	{
+		PlayerProfile profile = Start().Profile;
+		profile.pvpInfo.BaseLevel = 1;
+		profile.pvpInfo.Towers["CannonTower"] = new PlayerProfile.PVPInfo.Tower(2001, 1);
+		profile.Money = 150;
+		profile.Coins = 5;
+		ViewModel viewModel = ViewModel.Instance;
+		viewModel.GetMenu<PVPModeMenu>().Show(null);
+		PVPModeContext ui = viewModel.Context.pvpModeMenu;
+
+		Assert.True(Shown("Panel-PVPMode"));
+		Assert.Equal(1, ui.BaseLevel);
+		ui.OnBtnCheckTower();
+		PVPTowerItem tower = ui.TowerPanel.TowerList.GetItem(0);
+		Assert.Equal("Cannon Tower", tower.Name);
+		Assert.Equal(1, tower.Level);
+
+		tower.Detail();
+		TowerDetail detail = ui.TowerPanel.TowerDetail;
+		detail.Upgrade();
+		Assert.True(Shown("Panel-PVPTowerUpgrade"));
+		ui.OnBtnConfirmUpgradeTower();
+		Assert.Equal(50, profile.Money);
+		Assert.NotNull(profile.pvpInfo.GetTower("CannonTower").UpgradeTime);
+		Assert.True(detail.SpeedUpVisible);
+
+		// Ten minutes left cost one coin.
+		detail.SpeedUp();
+		Assert.Equal(4, profile.Coins);
+		Assert.Equal(2, profile.pvpInfo.GetTower("CannonTower").Level);
+		Assert.Equal(2, tower.Level);
+		Assert.True(detail.UpgradeVisible);
+		Assert.True(Shown("Panel-PVPEndUpgrade"));
+	}
+
+	[Fact]
+	public void ATowerUpgradeWithoutEnoughMoneyOrCoinsIsRefused()
+	{
+		PlayerProfile profile = Start().Profile;
+		profile.pvpInfo.BaseLevel = 1;
+		profile.pvpInfo.Towers["CannonTower"] = new PlayerProfile.PVPInfo.Tower(2001, 1);
+		profile.Money = 50;
+		profile.Coins = 0;
+		PVPModeContext ui = ViewModel.Instance.Context.pvpModeMenu;
+		ViewModel.Instance.GetMenu<PVPModeMenu>().Show(null);
+		ui.OnBtnCheckTower();
+		ui.TowerPanel.TowerList.GetItem(0).Detail();
+
+		ui.OnBtnConfirmUpgradeTower();
+
+		Assert.True(Shown("Panel-NotEnoughCoin"));
+		Assert.Equal(50, profile.Money);
+		Assert.Null(profile.pvpInfo.GetTower("CannonTower").UpgradeTime);
+	}
+
+	[Fact]
+	public void TheMessageDialogShowsItsTextAndTitleAndOkClosesIt()
+	{
+		Start();
+		bool confirmed = false;
+
+		MessageMenu.Show("Saved.", () => confirmed = true, "NOTICE");
+		EngineHost.RunFrame();
+
+		MessageMenu dialog = MessageMenu.Instance;
+		Assert.True(dialog.gameObject.activeSelf);
+		Assert.Equal("Saved.", dialog.m_label.text);
+		Assert.Equal("NOTICE", dialog.m_labelTitle.text);
+		dialog.OnConfirm();
+		Assert.False(dialog.gameObject.activeSelf);
+		Assert.True(confirmed);
+	}
+
+	[Fact]
+	public void WithNoServerTheThirdFailedAttemptBeforeLoginStopsReconnectingAndShowsTheTimeOut()
+	{
+		GameApp app = Start(true);
+		DataNetworkManager network = DataNetworkManager.Instance;
+		EngineHost.FrameTime = 1f;
+		try
+		{
+			RunFramesUntil(() => !network.AutoConnect);
+			Assert.False(network.AutoConnect);
+			EngineHost.RunFrame();
+			Assert.True(MessageMenu.Instance.gameObject.activeSelf);
+			Assert.Equal(app.LocalizationEx["Confirm.ConnectTimeOut"], MessageMenu.Instance.m_label.text);
+			MessageMenu.Instance.OnConfirm();
+		}
+		finally
+		{
+			EngineHost.FrameTime = 1f / 30f;
+		}
+	}
+}

@@ -1,0 +1,142 @@
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Threading;
+using CALVEFEN;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests
+{
+	static void RunFramesUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			EngineHost.RunFrame();
+			Thread.Sleep(5);
+		}
+	}
+
+	// The first scene; with the server stand-in running first when the test talks to it.
+	static GameApp Start(bool server)
+	{
+		EngineHost.Reset();
+		if (server)
+		{
+			// The previous test's server has exited: the stand-in serves one client.
+			while (IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
+			{
+				Thread.Sleep(10);
+			}
+			Thread thread = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
+			thread.IsBackground = true;
+			thread.Start();
+			while (!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
+			{
+				Thread.Sleep(10);
+			}
+		}
+		Object.Instantiate(Resources.Load("GameApp"));
+		Object.Instantiate(Resources.Load("MenuUIRoot"));
+		EngineHost.RunFrames(3);
+		if (server)
+		{
+			RunFramesUntil(() => DataNetworkManager.Instance.bHandShake);
+			Assert.True(DataNetworkManager.Instance.bHandShake);
+		}
+		return GameApp.Instance;
+	}
+
+	static bool Shown(string panel)
+	{
+		return Object.FindObjectsOfType<UIPanel>().Any(p => p.name == panel);
+	}
+
+	static StoreMenu OpenStore(GameApp app)
+	{
+		app.GetViewModel().GetMenu<MainMenu>().OnBtnStore();
+		EngineHost.RunFrames(2);
+		return app.GetViewModel().GetMenu<StoreMenu>();
+	}
+
+	[Fact]
+	public void TheStoreListsItsGoodsAndBuysTheSelectedOneThroughTheServer()
+	{
+		GameApp app = Start(true);
+		StoreMenu store = OpenStore(app);
+		StoreContext context = app.GetViewModel().Context.storeMenu;
+
+		Assert.True(Shown("Panel-Store"));
+		Assert.Equal(new[] { "Pistol", "M4" }, Enumerable.Range(0, 2).Select(i => context.Inventory.GetItem(i).Name));
+
+		context.Inventory.SelectItem(0);
+		Assert.Equal("Pistol", context.ItemDetail.locName);
+
+		app.Profile.Money = 500;
+		store.OnBtnBuy();
+		Assert.True(Shown("Panel-StoreBuyCheck"));
+		Assert.False(context.ReplacePayVisible);
+
+		store.SendBuyItem();
+		string success = app.LocalizationEx["Confirm.SuccessBuy"];
+		RunFramesUntil(() => MessageMenu.Instance.m_label.text == success);
+		Assert.True(MessageMenu.Instance.gameObject.activeSelf);
+		Assert.Equal(success, MessageMenu.Instance.m_label.text);
+	}
+
+	[Fact]
+	public void BuyingWithoutMoneyOrCoinsShowsNotEnoughCoinAndCoinsCoverShortMoney()
+	{
+		GameApp app = Start(false);
+		StoreMenu store = OpenStore(app);
+		StoreContext context = app.GetViewModel().Context.storeMenu;
+		context.Inventory.SelectItem(0);
+
+		app.Profile.Money = 100;
+		app.Profile.Coins = 3;
+		store.OnBtnBuy();
+		Assert.True(Shown("Panel-NotEnoughCoin"));
+		Assert.False(Shown("Panel-StoreBuyCheck"));
+
+		// 400 money short at 100 a coin takes 4 coins.
+		app.Profile.Coins = 4;
+		store.OnBtnBuy();
+		Assert.True(Shown("Panel-StoreBuyCheck"));
+		Assert.True(context.ReplacePayVisible);
+		Assert.Equal(4, context.ReplacePayCoin);
+	}
+
+	[Fact]
+	public void TheWarehouseListsOwnedItemsAndUpgradesAPropertyThroughTheServer()
+	{
+		GameApp app = Start(true);
+		// As the server's item list gives a held item: its type's item with the server's id.
+		ItemBase pistol = app.ItemTypeManager.GetItemType(1002).CreateItem(1);
+		pistol.ID = 7;
+		app.Profile.Items.Add(pistol);
+		app.GetViewModel().GetMenu<MainMenu>().OnBtnWarehouse();
+		EngineHost.RunFrames(2);
+		WarehouseMenu warehouse = app.GetViewModel().GetMenu<WarehouseMenu>();
+		WarehouseContext context = app.GetViewModel().Context.warehouseMenu;
+
+		Assert.True(Shown("Panel-Warehouse"));
+		Assert.Equal("Pistol", context.Inventory.GetItem(0).Name);
+		Assert.Equal(0, context.Inventory.SelectedIndex);
+
+		Assert.Equal("12", context.UpgradeDataInfoAll.PropertyData.GetItem(0).CurrentValue);
+
+		// 50 money short and no coins: refused.
+		warehouse.OnBtnPropertyHandlerNew(0, false);
+		warehouse.OnCurrentPropertyOK();
+		Assert.True(Shown("Panel-NotEnoughCoin"));
+
+		app.Profile.Money = 50;
+		warehouse.OnBtnPropertyHandlerNew(0, false);
+		Assert.True(Shown("Panel-UpgradeTip"));
+		Assert.Equal("14", context.CurrentPropertyInfo.willValue);
+		warehouse.OnCurrentPropertyOK();
+		Assert.False(Shown("Panel-UpgradeTip"));
+		RunFramesUntil(() => pistol.OnEndUpgrade != null);
+
+		Assert.NotNull(pistol.OnEndUpgrade);
+	}
+}
