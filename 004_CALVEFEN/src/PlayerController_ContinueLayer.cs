@@ -61,7 +61,7 @@ public partial class PlayerController
 			}
 		}
 
-		private void OnBtnYes()
+		public void OnBtnYes()
 		{
 			Enabled = false;
 			m_continues++;

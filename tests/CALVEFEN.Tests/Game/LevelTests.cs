@@ -120,14 +120,20 @@ public class LevelTests
 		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
 	}
 
-	[Fact]
-	public void LosingTheTargetOffersToContinueAndGivingUpEndsTheLevel()
+	static Target LoseTheTarget(Level level)
 	{
-		Level_Defense level = PlayLevel();
 		Tap();
 		Target target = Object.FindObjectsOfType<Target>().Single();
 		target.TakeDamage(level.Enemies.Single(), 1000f, null, Vector3.zero);
 		EngineHost.RunFrames(2);
+		return target;
+	}
+
+	[Fact]
+	public void LosingTheTargetOffersToContinueAndGivingUpEndsTheLevel()
+	{
+		Level_Defense level = PlayLevel();
+		LoseTheTarget(level);
 
 		Assert.Equal(Level.GameResult.Lose, level.Result);
 		Assert.True(level.Player.ContinueLayerEx.Enabled);
@@ -139,5 +145,23 @@ public class LevelTests
 		// Played again, the level starts with its target standing.
 		level = PlayLevel();
 		Assert.Equal(Level.GameResult.Pending, level.Result);
+	}
+
+	[Fact]
+	public void ContinuingRebuildsTheTargetUnderAShieldThatRunsOut()
+	{
+		Level_Defense level = PlayLevel();
+		Target target = LoseTheTarget(level);
+
+		level.Player.ContinueLayerEx.OnBtnYes();
+		EngineHost.RunFrames(2);
+
+		Assert.True(target.gameObject.activeSelf);
+		Assert.Equal(target.MaxHp, (int)target.Hp);
+		Assert.False(target.TakeDamage(level.Enemies.Single(), 10f, null, Vector3.zero));
+		Assert.Equal(target.MaxHp, (int)target.Hp);
+		EngineHost.RunFrames(160);
+		target.TakeDamage(level.Enemies.Single(), 10f, null, Vector3.zero);
+		Assert.Equal(target.MaxHp - 10, (int)target.Hp);
 	}
 }
