@@ -24,9 +24,10 @@ public class GameApp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The menu scene, and the prefab of its UI root (ViewModel, MenuController and the pages).
+	/// The menu scene, the PVP map's scene, and the prefab of its UI root (ViewModel, MenuController and the pages).
 	/// </summary>
 	public string m_mainMenuScene = "MainMenu";
+	public string m_pvpScene = "PVP";
 	public string m_menuUIRoot = "MenuUIRoot";
 	/// <summary>
 	/// Factor of the tactics view's pan and zoom input.
@@ -153,11 +154,11 @@ public class GameApp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaves the menu for the scene of the level the profile has chosen.
+	/// Leaves the menu for the scene of the level the profile has chosen, or for the PVP map in PVP mode.
 	/// </summary>
 	public void LoadLevel()
 	{
-		Application.LoadLevel(Profile.CurrentLevelConfig.Name);
+		Application.LoadLevel(Profile.gameMode == PlayerProfile.GameMode.PVPMode ? m_pvpScene : Profile.CurrentLevelConfig.Name);
 	}
 
 	/// <summary>

@@ -102,13 +102,13 @@ public class Level_Round : NonTimeLimitedLevel
     /// </summary>
     protected override GameResult EvaluateGameResult()
     {
-        // Stays Pending until the round manager exists and has a process type other than None.
+        // Stays Pending until the round manager exists and a round is under way.
         if (RoundSpawnerManager.Instance() == null)
         {
             return GameResult.Pending;
         }
 
-        if (RoundSpawnerManager.Instance().PorcessType == RoundSpawnerManager.RoundProcess.None)
+        if (RoundSpawnerManager.Instance().PorcessType != RoundSpawnerManager.RoundProcess.Doing)
         {
             return GameResult.Pending;
         }

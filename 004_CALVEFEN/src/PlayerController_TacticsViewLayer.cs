@@ -480,7 +480,8 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget {
                                 m_player.PauseGame(false);
                                 ShowTurretMap(false);
                                 Level.Instance.Player.m_layerProps.TurretsNoSelect();
-                                NewGuideHelper.Instance.BeginTurretshowBack();
+                                if (NewGuideHelper.Instance != null)
+                                    NewGuideHelper.Instance.BeginTurretshowBack();
                             }
                         }
                         else {

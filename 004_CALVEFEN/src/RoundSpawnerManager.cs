@@ -45,7 +45,7 @@ public class RoundSpawnerManager : MonoBehaviour
 
 	//wave info
 	private int m_curRound = 1;
-	private RoundProcess m_eProcess = RoundProcess.None;
+	private RoundProcess m_eProcess = RoundProcess.PreStart;
 	public List<SpawnerList> m_lstRoundSpawner = new List<SpawnerList>();
 
     #region global 
@@ -139,10 +139,10 @@ public class RoundSpawnerManager : MonoBehaviour
         uiRound.CurRound = m_curRound;
         uiRound.VisiableCount = false;
         uiRound.Visiable = false;
-        // On a restart the first wave begins at once, with no PreStart countdown, and m_eProcess
-        // stays None.
+        // On a restart the first wave begins at once, with no PreStart countdown.
         if (null != GameApp.Instance.Loader && GameApp.Instance.Loader.Restart)
         {
+            m_eProcess = RoundProcess.Doing;
             RoundStart();
         }
     }

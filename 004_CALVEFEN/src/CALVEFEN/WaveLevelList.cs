@@ -41,7 +41,7 @@ namespace CALVEFEN
 			}
 
 			/// <summary>
-			/// The condition of this round (0-based), or null when the round has no reward.
+			/// The condition of this round (counted from 1), or null when the round has no reward.
 			/// </summary>
 			public WaveLevelCondition GetConditonByRound(int round)
 			{
@@ -75,7 +75,7 @@ namespace CALVEFEN
 		}
 
 		/// <summary>
-		/// True when the weapon menu is offered before this round (0-based).
+		/// True when the weapon menu is offered before this round (counted from 1).
 		/// </summary>
 		public bool CheckWeaponChange(int round)
 		{

@@ -1,0 +1,194 @@
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Threading;
+using CALVEFEN;
+using UnityEngine;
+using Xunit;
+
+public class ModeTests
+{
+	/// <summary>The menu's start button for a level; the test then builds what the level's scene holds.</summary>
+	static void StartLevel(int id, bool online)
+	{
+		EngineHost.Reset();
+		Object.Instantiate(Resources.Load("GameApp"));
+		Object.Instantiate(Resources.Load("MenuUIRoot"));
+		RunFramesUntil(() => !online || DataNetworkManager.Instance.bHandShake);
+		GameApp.Instance.Profile.currentLevelId = id;
+		GameApp.Instance.GetViewModel().GetMenu<PrepareMenu>().OnBtnStart();
+		EngineHost.RunFrames(1);
+	}
+
+	/// <summary>An object of the scene: its component's fields are set before it wakes.</summary>
+	static T SceneObject<T>(string name, System.Action<T> set) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		set(c);
+		go.SetActive(true);
+		return c;
+	}
+
+	static T LevelObject<T>(System.Action<T> set) where T : Level
+	{
+		Transform bornPoint = new GameObject("BornPoint").transform;
+		T level = SceneObject<T>("Level", l => { l.m_bornPoint = bornPoint; set(l); });
+		level.tag = "Level";
+		return level;
+	}
+
+	static Thread StartServer()
+	{
+		Thread server = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
+		server.IsBackground = true;
+		server.Start();
+		while (!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
+		{
+			Thread.Sleep(10);
+		}
+		return server;
+	}
+
+	static void RunFramesUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			EngineHost.RunFrame();
+			Thread.Sleep(5);
+		}
+	}
+
+	/// <summary>Kills each zombie of the current round as it comes up, until the round is over.</summary>
+	static void KillTheRound(Level level, RoundSpawnerManager rounds)
+	{
+		int round = rounds.CurrentRoundIndex;
+		for (int i = 0; i < 2000 && rounds.CurrentRoundIndex == round; i++)
+		{
+			foreach (Enemy zombie in level.Enemies.Where(e => !e.IsDied).ToList())
+			{
+				zombie.TakeDamage(level.Player, 1000f, null, zombie.transform.position);
+			}
+			EngineHost.RunFrame();
+		}
+	}
+
+	[Fact]
+	public void WaveMode_ARoundStartsAfterItsCountdownAndKillingItsZombiesEndsItWithItsReward()
+	{
+		Thread server = StartServer();
+		StartLevel(103, true);
+		PlayerProfile profile = GameApp.Instance.Profile;
+		profile.CurrentWaveID = 1;
+		// The second round's reward, as the profile holds it from the server.
+		profile.WaveRewards[2] = new PlayerProfile.WaveReward { money = 50 };
+		Level_Round level = LevelObject<Level_Round>(l => l.m_refFinishTime = 300);
+		GameObject spawners = new GameObject("Spawners");
+		new GameObject("Spawner1").transform.parent = spawners.transform;
+		RoundSpawnerManager rounds = new GameObject("RoundSpawnerManager").AddComponent<RoundSpawnerManager>();
+		RoundUI ui = level.ViewModelEx.Context.roundUI;
+		Assert.Equal(3, ui.MaxRound);
+
+		// Level1_3's plan: three rounds, the first after a 5 s countdown, five zombies at up to three at once.
+		EngineHost.RunFrames(30);
+		Assert.True(ui.VisiableCount);
+		Assert.Equal(1, ui.CurRound);
+		Assert.InRange(ui.WaitTime, 3, 4);
+		Assert.Empty(level.Enemies);
+		EngineHost.RunFrames(150);
+		Assert.Equal(RoundSpawnerManager.RoundProcess.Doing, rounds.PorcessType);
+		Assert.Equal(5, level.RemainderEnemies);
+		Assert.NotEmpty(level.Enemies);
+
+		// The round's five zombies, each killed as it comes up; the first round has no reward.
+		KillTheRound(level, rounds);
+		Assert.Equal(2, rounds.CurrentRoundIndex);
+		Assert.Equal(1, profile.CurrentWaveProcess);
+		Assert.Equal(Level.GameResult.Pending, level.Result);
+		// The victory text for 2 s, then the next round's countdown.
+		EngineHost.RunFrames(90);
+		Assert.True(ui.VisiableCount);
+		Assert.Equal(2, ui.CurRound);
+		Assert.Equal(RoundSpawnerManager.RoundProcess.PreStart, rounds.PorcessType);
+		Assert.Equal(0, level.ViewModelEx.Context.waveGiftMenu.WaveGift.Count);
+
+		// The second round's reward, granted by the server; its money icon shows.
+		KillTheRound(level, rounds);
+		Assert.Equal(2, profile.CurrentWaveProcess);
+		WaveGiftInGameUi gift = level.ViewModelEx.Context.waveGiftMenu;
+		RunFramesUntil(() => gift.WaveGift.Count > 0);
+		Assert.Equal("Money128", gift.WaveGift.GetItem(0).GiftImage);
+		Assert.Equal(50, gift.WaveGift.GetItem(0).GiftCount);
+		Assert.Equal("Reward for wave 2", gift.GiftText);
+		Assert.True(GameUIAPI.GetRootPanel("Panel-WaveGiftinGame").activeSelf);
+		DataNetworkManager.Instance.Disconnect();
+		Assert.True(server.Join(5000));
+	}
+
+	[Fact]
+	public void Tutorial_TheGuideAdvancesAsThePlayerFiresThenReloads()
+	{
+		EngineHost.Reset();
+		Object.Instantiate(Resources.Load("GameApp"));
+		EngineHost.RunFrames(1);
+		Application.LoadLevel("Tutorial");
+		GameObject story = new GameObject("FirstStory");
+		story.transform.parent = new GameObject("ApertureManager").AddComponent<ApertureManager>().transform;
+		story.SetActive(false);
+		NewGuideHelper guide = new GameObject("NewGuideHelper").AddComponent<NewGuideHelper>();
+		NewGuideTalkManager talks = new GameObject("Talks").AddComponent<NewGuideTalkManager>();
+		foreach (string step in new[] { "Fire", "Reload", "StageOne" })
+		{
+			GameObject talk = new GameObject(step);
+			talk.transform.parent = talks.transform;
+			talk.SetActive(false);
+		}
+		Level_Tutorial level = LevelObject<Level_Tutorial>(l => l.m_refFinishTime = 300);
+		EngineHost.RunFrames(2);
+		Assert.True(story.activeSelf);
+		Assert.False(talks.transform.Find("Fire").gameObject.activeSelf);
+		// Once the opening story is over, the guide starts with the level paused.
+		story.SetActive(false);
+		EngineHost.RunFrames(1);
+		Assert.True(level.PAUSE);
+		Assert.True(talks.transform.Find("Fire").gameObject.activeSelf);
+		FpsMenuUi fps = level.FpsUI;
+
+		// Reloading is not taught yet: the press is dropped.
+		fps.OnBtnReload();
+		Assert.False(talks.transform.Find("Reload").gameObject.activeSelf);
+		fps.OnBtnFire(true);
+		fps.OnBtnFire(false);
+		Assert.True(talks.transform.Find("Reload").gameObject.activeSelf);
+		fps.OnBtnReload();
+		EngineHost.RunFrames(2);
+
+		Assert.True(talks.transform.Find("StageOne").gameObject.activeSelf);
+		Assert.Equal(EventProcess.STAGE_TYPE.STAGE_ONE, RookieFirstPoint.m_eType);
+		Assert.False(level.PAUSE);
+		Assert.True(guide.CanChangeWeapon);
+	}
+
+	[Fact]
+	public void TimeLimitedDefense_HoldingOutUntilTheTimeRunsOutWins()
+	{
+		StartLevel(102, false);
+		Level_DefenseTimeLimited level = LevelObject<Level_DefenseTimeLimited>(l => l.m_timeLimit = 3);
+		SceneObject<Target>("Target", t => t.m_maxHp = 100);
+		SceneObject<Spawner>("Spawner", s =>
+		{
+			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = "Zombie" } };
+			s.m_totality = s.m_maxAlive = 1;
+			s.transform.position = new Vector3(0f, 0f, 30f);
+		});
+		EngineHost.RunFrames(60);
+		Assert.Equal(Level.GameResult.Pending, level.Result);
+		Assert.InRange(level.GameTime, 0.5f, 1.5f);
+
+		EngineHost.RunFrames(40);
+
+		Assert.Equal(Level.GameResult.Win, level.Result);
+		EngineHost.RunFrames(3);
+		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
+	}
+}

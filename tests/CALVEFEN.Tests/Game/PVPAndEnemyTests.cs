@@ -1,0 +1,181 @@
+using System.Linq;
+using CALVEFEN;
+using UnityEngine;
+using Xunit;
+
+public class PVPAndEnemyTests
+{
+	/// <summary>Level 101 started from the menu, with what its scene holds: the level, a target and a spawner of one
+	/// zombie; the dialogue and the first hint are tapped through.</summary>
+	static Level_Defense PlayLevel(Vector3 target, string enemy = "Zombie")
+	{
+		EngineHost.Reset();
+		Object.Instantiate(Resources.Load("GameApp"));
+		Object.Instantiate(Resources.Load("MenuUIRoot"));
+		EngineHost.RunFrames(3);
+		GameApp.Instance.Profile.currentLevelId = 101;
+		GameApp.Instance.GetViewModel().GetMenu<PrepareMenu>().OnBtnStart();
+		EngineHost.RunFrames(1);
+		Transform bornPoint = new GameObject("BornPoint").transform;
+		Level_Defense level = SceneObject<Level_Defense>("Level", l => { l.m_bornPoint = bornPoint; l.m_refFinishTime = 300; });
+		level.tag = "Level";
+		SceneObject<Target>("Target", t => { t.m_maxHp = 100; t.transform.position = target; });
+		SceneObject<Spawner>("Spawner", s =>
+		{
+			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = enemy } };
+			s.m_totality = s.m_maxAlive = 1;
+			s.transform.position = new Vector3(0f, 0f, 10f);
+		});
+		EngineHost.RunFrames(4);
+		level.ViewModelEx.Context.talkUI.OnHandle();
+		level.ViewModelEx.Context.talkUI.OnHandle();
+		EngineHost.RunFrames(18);
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.RunFrame();
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.RunFrame();
+		return level;
+	}
+
+	static T SceneObject<T>(string name, System.Action<T> set) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		set(c);
+		go.SetActive(true);
+		return c;
+	}
+
+	/// <summary>Frames until the zombie's next attack clip plays, then the clip's "Attack" event.</summary>
+	static void Bite(Enemy zombie)
+	{
+		while (zombie.AnimController.IsPlaying(zombie.AnimController.Attack))
+		{
+			EngineHost.RunFrame();
+		}
+		for (int i = 0; i < 300 && !zombie.AnimController.IsPlaying(zombie.AnimController.Attack); i++)
+		{
+			EngineHost.RunFrame();
+		}
+		zombie.transform.Find("Mesh").SendMessage("Attack", SendMessageOptions.RequireReceiver);
+	}
+
+	[Fact]
+	public void TheZombieBitesTheTargetThenThePlayerWhoComesNear()
+	{
+		Level_Defense level = PlayLevel(new Vector3(0f, 0f, 5f));
+		Enemy zombie = level.Enemies.Single();
+		Target target = Object.FindObjectsOfType<Target>().Single();
+
+		Bite(zombie);
+		Assert.Equal(90f, target.Hp);
+		Assert.True(zombie.InAttackRange(target));
+
+		// The player walks within the zombie's find radius: it leaves the target for him.
+		level.Player.transform.position = new Vector3(0f, 0f, 8f);
+		EngineHost.RunFrames(2);
+		Bite(zombie);
+		Assert.Equal(90f, level.Player.Hp);
+		Assert.Equal(90f, target.Hp);
+	}
+
+	[Fact]
+	public void AWoundedBruteRoarsAndRunsFasterForAWhile()
+	{
+		Level_Defense level = PlayLevel(new Vector3(0f, 0f, 5f), "Brute");
+		Enemy brute = level.Enemies.Single();
+		EngineHost.RunFrames(20);
+		float speed = brute.GetSpeed();
+
+		brute.TakeDamage(level.Player, 70f, null, Vector3.zero);
+		for (int i = 0; i < 300 && !brute.AnimController.IsPlaying("Roar"); i++)
+		{
+			EngineHost.RunFrame();
+		}
+		Assert.True(brute.AnimController.IsPlaying("Roar"));
+		// The roar clip's "SpawnBuff" event.
+		brute.transform.Find("Mesh").SendMessage("OnAnimationSkill", "SpawnBuff", SendMessageOptions.RequireReceiver);
+		EngineHost.RunFrame();
+		Assert.Equal(speed + 1f, brute.GetSpeed());
+		EngineHost.RunFrames(70);
+		Assert.Equal(speed, brute.GetSpeed());
+	}
+
+	/// <summary>The PVP page's challenge of the player's own base, then what the PVP map holds: the level, an area
+	/// spawner of a zombie for each of two areas, the door of the second area and the defender.</summary>
+	static Level_PVP ChallengeOwnBase(int openAreas, int timeLimit)
+	{
+		EngineHost.Reset();
+		Object.Instantiate(Resources.Load("GameApp"));
+		Object.Instantiate(Resources.Load("MenuUIRoot"));
+		EngineHost.RunFrames(3);
+		PlayerProfile profile = GameApp.Instance.Profile;
+		profile.pvpInfo.OpenAreaNum = openAreas;
+		profile.pvpInfo.Zombies["Zombie"] = new PlayerProfile.PVPInfo.Zombie(3001, 1) { HP = 80, Attack = 7 };
+		GameApp.Instance.GetViewModel().GetMenu<PVPModeMenu>().OnBtnChallengeYouself();
+		EngineHost.RunFrames(1);
+		Assert.Equal("PVP", EngineHost.LoadedLevelName);
+
+		Transform bornPoint = new GameObject("BornPoint").transform;
+		Level_PVP level = SceneObject<Level_PVP>("Level", l => { l.m_bornPoint = bornPoint; l.m_timeLimit = timeLimit; });
+		level.tag = "Level";
+		Spawner first = AreaSpawner(10f), second = AreaSpawner(40f);
+		SceneObject<PVPSpawnerManager>("Areas", m => m.m_areas = new[]
+		{
+			new PVPSpawnerManager.Area { m_spawners = new[] { first } },
+			new PVPSpawnerManager.Area { m_spawners = new[] { second } }
+		});
+		SceneObject<AreaDoor>("Door", d => { d.m_areaIndex = 1; d.m_radius = 5; d.transform.position = new Vector3(0f, 0f, 30f); });
+		Object.Instantiate(Resources.Load("PVPDefender"), new Vector3(0f, 0f, 50f), Quaternion.identity);
+		EngineHost.RunFrames(30);
+		return level;
+	}
+
+	/// <summary>A spawner that waits, switched off, for its area to open.</summary>
+	static Spawner AreaSpawner(float z)
+	{
+		return SceneObject<Spawner>("Spawner", s =>
+		{
+			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = "Zombie" } };
+			s.m_totality = s.m_maxAlive = 1;
+			s.transform.position = new Vector3(0f, 0f, z);
+			s.enabled = false;
+		});
+	}
+
+	[Fact]
+	public void ChallengingTheOwnBaseOpensItsAreasAndKillingTheDefenderWins()
+	{
+		Level_PVP level = ChallengeOwnBase(2, 60);
+
+		// The first area opens with the level; its zombie has the base's HP, not the prefab's.
+		Enemy zombie = level.Enemies.Single(e => !(e is PVPDefender));
+		Assert.Equal(80f, zombie.Hp);
+		Assert.Equal(7f, zombie.m_attackPower);
+
+		// Near the door of the second area, that area's spawner starts.
+		level.Player.transform.position = new Vector3(0f, 0f, 27f);
+		EngineHost.RunFrames(30);
+		Assert.Equal(2, level.Enemies.Count(e => !(e is PVPDefender)));
+
+		level.Defender.TakeDamage(level.Player, 100000f, null, Vector3.zero);
+		EngineHost.RunFrames(5);
+		Assert.Equal(Level.GameResult.Win, level.Result);
+		Assert.Equal("MainMenu", EngineHost.LoadedLevelName);
+	}
+
+	[Fact]
+	public void ALockedAreaStaysShutAndRunningOutOfTimeLoses()
+	{
+		Level_PVP level = ChallengeOwnBase(1, 2);
+
+		level.Player.transform.position = new Vector3(0f, 0f, 27f);
+		EngineHost.RunFrames(30);
+		Assert.Single(level.Enemies, e => !(e is PVPDefender));
+		Assert.Equal(Level.GameResult.Pending, level.Result);
+
+		EngineHost.RunFrames(60);
+		Assert.Equal(Level.GameResult.Lose, level.Result);
+	}
+}
