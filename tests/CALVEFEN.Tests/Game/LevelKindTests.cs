@@ -6,22 +6,6 @@ using static LevelScene;
 
 public class LevelKindTests
 {
-	/// <summary>The menu's start button for a level, then the level object of its scene.</summary>
-	static T StartLevel<T>(int id, System.Action<T> set) where T : Level
-	{
-		EngineHost.Reset();
-		Object.Instantiate(Resources.Load("GameApp"));
-		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(3);
-		GameApp.Instance.Profile.currentLevelId = id;
-		GameApp.Instance.GetViewModel().GetMenu<PrepareMenu>().OnBtnStart();
-		EngineHost.RunFrames(1);
-		Transform bornPoint = new GameObject("BornPoint").transform;
-		T level = SceneObject<T>("Level", l => { l.m_bornPoint = bornPoint; set(l); });
-		level.tag = "Level";
-		return level;
-	}
-
 	static Spawner SpawnerOf(string prefab, int totality, Vector3 position, WayPoint start = null)
 	{
 		return SceneObject<Spawner>("Spawner", s =>

@@ -1,31 +1,66 @@
 using System.Linq;
+using System.Net.NetworkInformation;
+using System.Threading;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Level 101 as the menu starts it, with what its scene holds.</summary>
+/// <summary>The scenes the game tests start from (the first scene, a level from the menu, level 101) and their small helpers.</summary>
 internal static class LevelScene
 {
-	/// <summary>The menu's start button for level 101 (a defense level), then what its scene holds: a born point, the
-	/// level object, a target to protect and a spawner of one zombie; the dialogue is tapped through.
-	/// setUp runs once the scene is built, before the level starts.</summary>
-	internal static Level_Defense PlayLevel(System.Action setUp = null)
+	/// <summary>The first scene (the game and the menu), run until ready or, by default, for three frames.</summary>
+	internal static GameApp StartGame(System.Func<bool> ready = null)
 	{
 		EngineHost.Reset();
 		Object.Instantiate(Resources.Load("GameApp"));
 		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(3);
-		GameApp.Instance.Profile.currentLevelId = 101;
+		if (ready == null)
+		{
+			EngineHost.RunFrames(3);
+		}
+		else
+		{
+			RunFramesUntil(ready);
+		}
+		return GameApp.Instance;
+	}
+
+	/// <summary>The menu's start button for a level (the first scene run as StartGame runs it); the test then builds the level's scene.</summary>
+	internal static void StartLevel(int id, System.Func<bool> ready = null)
+	{
+		StartGame(ready);
+		GameApp.Instance.Profile.currentLevelId = id;
 		GameApp.Instance.GetViewModel().GetMenu<PrepareMenu>().OnBtnStart();
 		EngineHost.RunFrames(1);
+	}
 
+	/// <summary>The menu's start button for a level, then the level object of its scene.</summary>
+	internal static T StartLevel<T>(int id, System.Action<T> set) where T : Level
+	{
+		StartLevel(id);
+		return LevelObject(set);
+	}
+
+	/// <summary>The level object of the scene, tagged "Level", with a born point; set fills its fields before it wakes.</summary>
+	internal static T LevelObject<T>(System.Action<T> set) where T : Level
+	{
 		Transform bornPoint = new GameObject("BornPoint").transform;
-		Level_Defense level = SceneObject<Level_Defense>("Level", l => { l.m_bornPoint = bornPoint; l.m_refFinishTime = 300; });
+		T level = SceneObject<T>("Level", l => { l.m_bornPoint = bornPoint; set(l); });
 		level.tag = "Level";
-		SceneObject<Target>("Target", t => t.m_maxHp = 100);
+		return level;
+	}
+
+	/// <summary>The menu's start button for level 101 (a defense level), then what its scene holds: a born point, the
+	/// level object, a target to protect (at target) and a spawner of one enemy (the enemy prefab); the dialogue is
+	/// tapped through. setUp runs once the scene is built, before the level starts.</summary>
+	internal static Level_Defense PlayLevel(System.Action setUp = null, Vector3 target = default, string enemy = "Zombie")
+	{
+		StartLevel(101);
+		Level_Defense level = LevelObject<Level_Defense>(l => l.m_refFinishTime = 300);
+		SceneObject<Target>("Target", t => { t.m_maxHp = 100; t.transform.position = target; });
 		SceneObject<Spawner>("Spawner", s =>
 		{
-			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = "Zombie" } };
+			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = enemy } };
 			s.m_totality = s.m_maxAlive = 1;
 			s.transform.position = new Vector3(0f, 0f, 10f);
 		});
@@ -42,6 +77,40 @@ internal static class LevelScene
 		return level;
 	}
 
+	/// <summary>The server stand-in on a background thread, once it listens on port 17800; afterPrevious first waits for the previous test's server to exit.</summary>
+	internal static Thread StartServer(bool afterPrevious = false)
+	{
+		while (afterPrevious && Listening())
+		{
+			Thread.Sleep(10);
+		}
+		Thread server = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
+		server.IsBackground = true;
+		server.Start();
+		while (!Listening())
+		{
+			Thread.Sleep(10);
+		}
+		return server;
+	}
+
+	/// <summary>Whether something listens on the server's port, 17800.</summary>
+	static bool Listening()
+	{
+		return IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800);
+	}
+
+	/// <summary>Frames, 5 ms apart so the network threads keep up, until done (at most 500).</summary>
+	internal static void RunFramesUntil(System.Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			EngineHost.RunFrame();
+			Thread.Sleep(5);
+		}
+	}
+
+	/// <summary>The names of the UI panels shown, in ordinal order.</summary>
 	internal static string[] ShownPanels()
 	{
 		return Object.FindObjectsOfType<UIPanel>().Select(p => p.name).OrderBy(n => n, System.StringComparer.Ordinal).ToArray();

@@ -1,40 +1,24 @@
 using System.Linq;
-using System.Net.NetworkInformation;
 using System.Threading;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class MenuJobTests
 {
 	/// <summary>
-	/// The first scene; without the network manager no connection is tried.
+	/// The first scene without the network manager, so no connection is tried (StartGame has it).
 	/// </summary>
-	static GameApp Start(bool network = false)
+	static GameApp Start()
 	{
 		EngineHost.Reset();
-		if (network)
-		{
-			Object.Instantiate(Resources.Load("GameApp"));
-		}
-		else
-		{
-			GameObject go = new GameObject("GameApp");
-			go.AddComponent<GameApp>();
-			go.AddComponent<GuideComm>();
-		}
+		GameObject go = new GameObject("GameApp");
+		go.AddComponent<GameApp>();
+		go.AddComponent<GuideComm>();
 		Object.Instantiate(Resources.Load("MenuUIRoot"));
 		EngineHost.RunFrames(3);
 		return GameApp.Instance;
-	}
-
-	static void RunFramesUntil(System.Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++)
-		{
-			EngineHost.RunFrame();
-			Thread.Sleep(5);
-		}
 	}
 
 	static bool Shown(string panel)
@@ -45,14 +29,8 @@ public class MenuJobTests
 	[Fact]
 	public void TheAchievementPageListsTheGroupsAndAGrantedRewardMovesTheRowOn()
 	{
-		Thread server = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
-		server.IsBackground = true;
-		server.Start();
-		while (!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
-		{
-			Thread.Sleep(10);
-		}
-		GameApp app = Start(true);
+		Thread server = StartServer();
+		GameApp app = StartGame();
 		RunFramesUntil(() => DataNetworkManager.Instance.bHandShake);
 		app.Profile.GetAchievementInfoByGourpIndex(1).CurrentValue = 2;
 
@@ -164,7 +142,7 @@ public class MenuJobTests
 	[Fact]
 	public void WithNoServerTheThirdFailedAttemptBeforeLoginStopsReconnectingAndShowsTheTimeOut()
 	{
-		GameApp app = Start(true);
+		GameApp app = StartGame();
 		DataNetworkManager network = DataNetworkManager.Instance;
 		EngineHost.FrameTime = 1f;
 		try

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 /// <summary>
 /// The first scene connected to a socket the test holds, which speaks for the server: what it
@@ -40,15 +41,6 @@ public class MessageTests : IDisposable
 		// The notices' flags are static: left set, the next test's main menu would pop them.
 		MsgPVPRecord.ShowRankRewardMenu = false;
 		MsgLoginGift.delayShowLoginGift = false;
-	}
-
-	static void RunFramesUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++)
-		{
-			EngineHost.RunFrame();
-			Thread.Sleep(5);
-		}
 	}
 
 	static byte[] Packet(ushort type, ushort action, params int[] body)

@@ -1,64 +1,12 @@
 using System.Linq;
-using System.Net.NetworkInformation;
 using System.Threading;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class ModeTests
 {
-	/// <summary>The menu's start button for a level; the test then builds what the level's scene holds.</summary>
-	static void StartLevel(int id, bool online)
-	{
-		EngineHost.Reset();
-		Object.Instantiate(Resources.Load("GameApp"));
-		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		RunFramesUntil(() => !online || DataNetworkManager.Instance.bHandShake);
-		GameApp.Instance.Profile.currentLevelId = id;
-		GameApp.Instance.GetViewModel().GetMenu<PrepareMenu>().OnBtnStart();
-		EngineHost.RunFrames(1);
-	}
-
-	/// <summary>An object of the scene: its component's fields are set before it wakes.</summary>
-	static T SceneObject<T>(string name, System.Action<T> set) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		set(c);
-		go.SetActive(true);
-		return c;
-	}
-
-	static T LevelObject<T>(System.Action<T> set) where T : Level
-	{
-		Transform bornPoint = new GameObject("BornPoint").transform;
-		T level = SceneObject<T>("Level", l => { l.m_bornPoint = bornPoint; set(l); });
-		level.tag = "Level";
-		return level;
-	}
-
-	static Thread StartServer()
-	{
-		Thread server = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
-		server.IsBackground = true;
-		server.Start();
-		while (!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
-		{
-			Thread.Sleep(10);
-		}
-		return server;
-	}
-
-	static void RunFramesUntil(System.Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++)
-		{
-			EngineHost.RunFrame();
-			Thread.Sleep(5);
-		}
-	}
-
 	/// <summary>Kills each zombie of the current round as it comes up, until the round is over.</summary>
 	static void KillTheRound(Level level, RoundSpawnerManager rounds)
 	{
@@ -77,7 +25,7 @@ public class ModeTests
 	public void WaveMode_ARoundStartsAfterItsCountdownAndKillingItsZombiesEndsItWithItsReward()
 	{
 		Thread server = StartServer();
-		StartLevel(103, true);
+		StartLevel(103, () => DataNetworkManager.Instance.bHandShake);
 		PlayerProfile profile = GameApp.Instance.Profile;
 		profile.CurrentWaveID = 1;
 		// The second round's reward, as the profile holds it from the server.
@@ -172,7 +120,8 @@ public class ModeTests
 	[Fact]
 	public void TimeLimitedDefense_HoldingOutUntilTheTimeRunsOutWins()
 	{
-		StartLevel(102, false);
+		// Offline the button is pressed before any frame runs.
+		StartLevel(102, () => true);
 		Level_DefenseTimeLimited level = LevelObject<Level_DefenseTimeLimited>(l => l.m_timeLimit = 3);
 		SceneObject<Target>("Target", t => t.m_maxHp = 100);
 		SceneObject<Spawner>("Spawner", s =>

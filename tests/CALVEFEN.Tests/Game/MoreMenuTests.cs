@@ -2,6 +2,7 @@ using System.Linq;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class MoreMenuTests
 {
@@ -95,7 +96,7 @@ public class MoreMenuTests
 	[Fact]
 	public void TheGyroSliderInALevelKeepsItsValueUnlessTheGyroIsOn()
 	{
-		Level level = LevelScene.PlayLevel();
+		Level level = PlayLevel();
 		PlayerProfile profile = GameApp.Instance.Profile;
 		// The level scene's helper object, which the settings' gyro slider calls.
 		LevelHelp help = new GameObject("LevelHelp").AddComponent<LevelHelp>();

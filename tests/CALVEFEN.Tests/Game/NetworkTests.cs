@@ -1,31 +1,15 @@
-using System.Linq;
-using System.Net.NetworkInformation;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class NetworkTests
 {
-	static void RunFramesUntil(System.Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++)
-		{
-			EngineHost.RunFrame();
-			Thread.Sleep(5);
-		}
-	}
-
 	[Fact]
 	public void UseItem_GoesThroughDataNetworkAndTheServerStandInsAnswerIsApplied()
 	{
 		EngineHost.Reset();
-		Thread server = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
-		server.IsBackground = true;
-		server.Start();
-		while (!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
-		{
-			Thread.Sleep(10);
-		}
+		Thread server = StartServer();
 
 		new GameObject("GameApp").AddComponent<GameApp>();
 		// GameApp.Start signs in as guest and starts the connection.

@@ -2,49 +2,16 @@ using System.Linq;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class PVPAndEnemyTests
 {
-	/// <summary>Level 101 started from the menu, with what its scene holds: the level, a target and a spawner of one
-	/// zombie; the dialogue and the first hint are tapped through.</summary>
+	/// <summary>Level 101 with the target at target and a spawner of one enemy; the dialogue and the first hint are tapped through.</summary>
 	static Level_Defense PlayLevel(Vector3 target, string enemy = "Zombie")
 	{
-		EngineHost.Reset();
-		Object.Instantiate(Resources.Load("GameApp"));
-		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(3);
-		GameApp.Instance.Profile.currentLevelId = 101;
-		GameApp.Instance.GetViewModel().GetMenu<PrepareMenu>().OnBtnStart();
-		EngineHost.RunFrames(1);
-		Transform bornPoint = new GameObject("BornPoint").transform;
-		Level_Defense level = SceneObject<Level_Defense>("Level", l => { l.m_bornPoint = bornPoint; l.m_refFinishTime = 300; });
-		level.tag = "Level";
-		SceneObject<Target>("Target", t => { t.m_maxHp = 100; t.transform.position = target; });
-		SceneObject<Spawner>("Spawner", s =>
-		{
-			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = enemy } };
-			s.m_totality = s.m_maxAlive = 1;
-			s.transform.position = new Vector3(0f, 0f, 10f);
-		});
-		EngineHost.RunFrames(4);
-		level.ViewModelEx.Context.talkUI.OnHandle();
-		level.ViewModelEx.Context.talkUI.OnHandle();
-		EngineHost.RunFrames(18);
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrame();
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.RunFrame();
+		Level_Defense level = LevelScene.PlayLevel(target: target, enemy: enemy);
+		Tap();
 		return level;
-	}
-
-	static T SceneObject<T>(string name, System.Action<T> set) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		set(c);
-		go.SetActive(true);
-		return c;
 	}
 
 	/// <summary>Frames until the zombie's next attack clip plays, then the clip's "Attack" event.</summary>
@@ -106,20 +73,14 @@ public class PVPAndEnemyTests
 	/// spawner of a zombie for each of two areas, the door of the second area and the defender.</summary>
 	static Level_PVP ChallengeOwnBase(int openAreas, int timeLimit)
 	{
-		EngineHost.Reset();
-		Object.Instantiate(Resources.Load("GameApp"));
-		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(3);
-		PlayerProfile profile = GameApp.Instance.Profile;
+		PlayerProfile profile = StartGame().Profile;
 		profile.pvpInfo.OpenAreaNum = openAreas;
 		profile.pvpInfo.Zombies["Zombie"] = new PlayerProfile.PVPInfo.Zombie(3001, 1) { HP = 80, Attack = 7 };
 		GameApp.Instance.GetViewModel().GetMenu<PVPModeMenu>().OnBtnChallengeYouself();
 		EngineHost.RunFrames(1);
 		Assert.Equal("PVP", EngineHost.LoadedLevelName);
 
-		Transform bornPoint = new GameObject("BornPoint").transform;
-		Level_PVP level = SceneObject<Level_PVP>("Level", l => { l.m_bornPoint = bornPoint; l.m_timeLimit = timeLimit; });
-		level.tag = "Level";
+		Level_PVP level = LevelObject<Level_PVP>(l => l.m_timeLimit = timeLimit);
 		Spawner first = AreaSpawner(10f), second = AreaSpawner(40f);
 		SceneObject<PVPSpawnerManager>("Areas", m => m.m_areas = new[]
 		{

@@ -1,23 +1,14 @@
-using System.Linq;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class StartTests
 {
-	static GameApp Start()
-	{
-		EngineHost.Reset();
-		Object.Instantiate(Resources.Load("GameApp"));
-		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(3);
-		return GameApp.Instance;
-	}
-
 	[Fact]
 	public void TheFirstSceneLoadsTheGameAndShowsTheMainPanels()
 	{
-		GameApp app = Start();
+		GameApp app = StartGame();
 
 		Assert.NotNull(app.Profile);
 		Assert.Equal(LevelMode.Defense, app.LevelList.FindLevel(101).Mode);
@@ -32,15 +23,10 @@ public class StartTests
 		Assert.Equal(new[] { "Panel-Background", "Panel-Mainmenu", "Panel-playerinfo" }, ShownPanels());
 	}
 
-	static string[] ShownPanels()
-	{
-		return Object.FindObjectsOfType<UIPanel>().Select(p => p.name).OrderBy(n => n, System.StringComparer.Ordinal).ToArray();
-	}
-
 	[Fact]
 	public void RestartingALevelReturnsToTheMenuWithThePreparePanels()
 	{
-		GameApp app = Start();
+		GameApp app = StartGame();
 
 		// As Level.Restart leaves a level.
 		app.LoadMainMenu<MissionMenu_Level>();
@@ -56,7 +42,7 @@ public class StartTests
 	[Fact]
 	public void AnAchievementTracksItsValueAndRewardIndex()
 	{
-		PlayerProfile profile = Start().Profile;
+		PlayerProfile profile = StartGame().Profile;
 		PlayerProfile.AchievementInfo info = profile.GetAchievementInfoByGourpIndex(1);
 
 		info.SendValue(2);

@@ -1,43 +1,21 @@
 using System.Linq;
-using System.Net.NetworkInformation;
-using System.Threading;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
+using static LevelScene;
 
 public class StoreTests
 {
-	static void RunFramesUntil(System.Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++)
-		{
-			EngineHost.RunFrame();
-			Thread.Sleep(5);
-		}
-	}
-
 	// The first scene; with the server stand-in running first when the test talks to it.
 	static GameApp Start(bool server)
 	{
-		EngineHost.Reset();
 		if (server)
 		{
-			// The previous test's server has exited: the stand-in serves one client.
-			while (IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
-			{
-				Thread.Sleep(10);
-			}
-			Thread thread = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
-			thread.IsBackground = true;
-			thread.Start();
-			while (!IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Any(e => e.Port == 17800))
-			{
-				Thread.Sleep(10);
-			}
+			// The previous test's server exits once its client is reset away: the stand-in serves one client.
+			EngineHost.Reset();
+			StartServer(afterPrevious: true);
 		}
-		Object.Instantiate(Resources.Load("GameApp"));
-		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(3);
+		StartGame();
 		if (server)
 		{
 			RunFramesUntil(() => DataNetworkManager.Instance.bHandShake);
