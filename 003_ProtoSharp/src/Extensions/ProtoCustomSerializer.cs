@@ -91,7 +91,7 @@ namespace ProtoSharp.Extensions
 
         #region IProtoMetaProvider 成员
 
-        public Guid MetaId
+        public virtual Guid MetaId
         {
             get { return MetaId_Static; }
         }

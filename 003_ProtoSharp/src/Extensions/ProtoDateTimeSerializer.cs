@@ -11,6 +11,15 @@ namespace ProtoSharp.Extensions
         private static readonly int DATETIME_SIZE = 8;
         public static readonly ProtoDateTimeSerializer Instance = new ProtoDateTimeSerializer();
 
+        // Pins the meta id to the one the generated metadata names for DateTime; typeof(DateTime).GUID
+        // differs between runtimes.
+        public static new readonly Guid MetaId_Static = new Guid("c48bfdf5-a271-384b-bf13-bd21d931c1bf");
+
+        public override Guid MetaId
+        {
+            get { return MetaId_Static; }
+        }
+
         public override bool IsPackable
         {
             get { return true; }

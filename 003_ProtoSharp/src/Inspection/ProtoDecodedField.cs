@@ -489,8 +489,9 @@ namespace ProtoSharp.Inspection
                 return (int)ProtoFieldDecodingError.ExpectedWireType;
             }
 
-            // Invalid offset
-            if(offset < 0 || offset >= _length)
+            // Invalid offset; the end of the value is valid only when nothing needs to be read, as
+            // for an empty string.
+            if(offset < 0 || offset > _length || (offset == _length && expectedLength > 0))
             {
                 return (int)ProtoFieldDecodingError.InvalidOffset;
             }
@@ -625,7 +626,7 @@ namespace ProtoSharp.Inspection
         /// <param name="encoding">Encoding type to apply</param>
         /// <param name="offset">Offset within the field value</param>
         /// <param name="result">The resulting string</param>
-        /// <returns>Positive value if valid, non-positive value otherwise</returns>
+        /// <returns>Number of bytes read if valid, a negative error code otherwise</returns>
         public int ToString(ProtoFieldType type, ProtoFieldEncoding encoding, int offset, out string result)
         {
             // Each branch pairs a converter with a formatter that uses the invariant culture, so
@@ -687,14 +688,13 @@ namespace ProtoSharp.Inspection
         /// <param name="result">The resulting string</param>
         /// <param name="converter">Converter from the field value</param>
         /// <param name="formatter">Formatter of the converted value</param>
-        /// <returns>Positive value if valid, non-positive value otherwise</returns>
+        /// <returns>Number of bytes read if valid, a negative error code otherwise</returns>
         private int FormatValue<T>(int offset, out string result, ConvertType<T> converter, FormatType<T> formatter)
         {
             T v;
             int ret = converter(out v, offset);
-            // A zero return counts as failure, like negative codes. Zero matches None, so it is
-            // shown as "(unknown)".
-            if(ret <= 0)
+            // Only negative codes are failures; zero is the byte count of an empty string.
+            if(ret < 0)
             {
                 result = FormatDecodeError(ret, offset);
             }

@@ -114,7 +114,9 @@ namespace CALVEFEN.Tests.Library
 		[Fact]
 		public void InspectionNamesFieldsThroughSerializerAndCache()
 		{
-			byte[] bytes = ProtoSerializer<ClientManifest>.Serialize(MakeClientManifest());
+			ClientManifest manifest = MakeClientManifest();
+			manifest.Containers[0].Group = "";
+			byte[] bytes = ProtoSerializer<ClientManifest>.Serialize(manifest);
 
 			string text = ProtoSerializer<ClientManifest>.Instance.Inspect(bytes);
 
@@ -125,6 +127,9 @@ namespace CALVEFEN.Tests.Library
 			Assert.Contains("ItemType : AFM.Protocols.ManifestProtocol.AssetManifestItemType = DependencyAsset", text);
 			Assert.Contains("ItemType : AFM.Protocols.FileType = Level", text);
 			Assert.Contains("Dependencies[2] : System.Collections.Generic.List<int> = {1, -2}", text);
+			Assert.Contains("Timestamp : System.DateTime = 2021/05/06 07:08:09.000", text);
+			Assert.Contains("ModifiedTime : System.DateTime = 2021/05/07 07:08:09.000", text);
+			Assert.Contains("Group : string = " + Environment.NewLine, text);
 
 			// The metadata travels as a sync would send it, through a saved file.
 			var cache = new ProtoMetaCache();
