@@ -126,4 +126,13 @@ public class AchievementInfo : Context
         set { this.GroupIndexProperty.SetValue(value); }
         get { return this.GroupIndexProperty.GetValue(); }
     }
+
+    /// <summary>
+    /// The row's claim button: asks the server for the group's current reward.
+    /// </summary>
+    public void OnBtnGetReward()
+    {
+        AchievementMenu menu = ViewModel.Instance.GetMenuByType(typeof(AchievementMenu)) as AchievementMenu;
+        menu.SendGetReward(GroupIndex, CurrentIndex);
+    }
 }

@@ -14,6 +14,11 @@ public static class CALVEFENConfig
 	public static readonly int[] UpgradeTipStarShow = { 1, 5, 10, 15, 20, 25 };
 
 	/// <summary>
+	/// Money that opening one more slot of the turret bar costs.
+	/// </summary>
+	public const int TurretSlotMoney = 500;
+
+	/// <summary>
 	/// Money that one coin is worth.
 	/// </summary>
 	private const int MoneyPerCoin = 100;

@@ -56,6 +56,11 @@ public class GameApp : MonoBehaviour
 	public PropItem[] UsingProps;
 
 	public LastGameState LastState = LastGameState.eNone;
+	/// <summary>
+	/// The last fight, for the score page: won or not, and its stars (Level.FromStarFlag).
+	/// </summary>
+	public bool LastWin;
+	public int LastStarFlag;
 	public bool InTutorial;
 	public bool AutoAim;
 	public bool IsRagroll = true;

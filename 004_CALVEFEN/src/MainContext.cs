@@ -1,13 +1,52 @@
 using EZData;
 
 /// <summary>
-/// Main menu context: which entry buttons show. Each entry starts hidden; NewGuideLevelFlash
-/// shows it once its guide allows.
+/// Main menu context: which entry buttons show, and their commands, which go to the main menu
+/// page. Each entry starts hidden; NewGuideLevelFlash shows it once its guide allows.
 /// </summary>
 public class MainContext : Context
 {
+    private ViewModel _viewModel;
+
     public MainContext(ViewModel viewModel)
     {
+        _viewModel = viewModel;
+    }
+
+    public void OnBtnStore()
+    {
+        MainMenu menu = _viewModel.GetMenuByType(typeof(MainMenu)) as MainMenu;
+        menu.OnBtnStore();
+    }
+
+    public void OnBtnWarehouse()
+    {
+        MainMenu menu = _viewModel.GetMenuByType(typeof(MainMenu)) as MainMenu;
+        menu.OnBtnWarehouse();
+    }
+
+    public void OnBtnMission()
+    {
+        MainMenu menu = _viewModel.GetMenuByType(typeof(MainMenu)) as MainMenu;
+        menu.OnBtnMission();
+    }
+
+    public void OnBtnPVP()
+    {
+        MainMenu menu = _viewModel.GetMenuByType(typeof(MainMenu)) as MainMenu;
+        menu.OnBtnPVP();
+    }
+
+    public void OnBtnAward()
+    {
+        MainMenu menu = _viewModel.GetMenuByType(typeof(MainMenu)) as MainMenu;
+        menu.OnBtnAward();
+    }
+
+    public void OnBtnXMODE()
+    {
+        MainMenu menu = _viewModel.GetMenuByType(typeof(MainMenu)) as MainMenu;
+        menu.OnBtnXMODE();
     }
 
     private readonly Property<bool> _privateMallVisibleProperty = new Property<bool>();

@@ -2,19 +2,26 @@ using System.Collections.Generic;
 using CALVEFEN;
 
 /// <summary>
-/// The main menu page: opens the store and the warehouse, pops the pending notices when shown, and
-/// starts the forced guide's first child step here.
+/// The main menu page: opens the store, the warehouse, the stages, the PVP base, the achievements
+/// and the wave mode, pops the pending notices when shown, and starts the forced guide's first
+/// child step here.
 /// </summary>
 public class MainMenu : MenuPage
 {
 	private StoreMenu m_storeMenu;
 	private WarehouseMenu m_warehouseMenu;
+	private MissionMenu_Level m_stageMenu;
+	private PVPModeMenu m_pvpMenu;
+	private AchievementMenu m_achievementMenu;
 
 	public override void Initialize(ViewModel viewModel)
 	{
 		base.Initialize(viewModel);
 		m_storeMenu = viewModel.GetMenu<StoreMenu>();
 		m_warehouseMenu = viewModel.GetMenu<WarehouseMenu>();
+		m_stageMenu = viewModel.GetMenu<MissionMenu_Level>();
+		m_pvpMenu = viewModel.GetMenu<PVPModeMenu>();
+		m_achievementMenu = viewModel.GetMenu<AchievementMenu>();
 	}
 
 	protected override void OnShow(bool show)
@@ -25,6 +32,8 @@ public class MainMenu : MenuPage
 			GameUIAPI.ShowWindow("Panel-Mainmenu", null);
 			GameUIAPI.ShowWindow("Panel-Background", null, true);
 			GameUIAPI.ShowWindow("Panel-playerinfo", null);
+			// The entry buttons follow the player's level from now on.
+			NewGuideLevelFlash.MAINMENUSHOWED = true;
 			m_viewModel.PopMenu();
 		}
 		else
@@ -43,6 +52,33 @@ public class MainMenu : MenuPage
 	{
 		Hide();
 		m_warehouseMenu.Show(this);
+	}
+
+	public void OnBtnMission()
+	{
+		Hide();
+		m_stageMenu.Show(this);
+	}
+
+	public void OnBtnPVP()
+	{
+		Hide();
+		m_pvpMenu.Show(this);
+	}
+
+	public void OnBtnAward()
+	{
+		Hide();
+		m_achievementMenu.Show(this);
+	}
+
+	/// <summary>
+	/// The wave mode has no page of its own: its context shows its panel.
+	/// </summary>
+	public void OnBtnXMODE()
+	{
+		Hide();
+		m_viewModel.Context.wavemodeMenu.OnShow(true);
 	}
 
 	/// <summary>

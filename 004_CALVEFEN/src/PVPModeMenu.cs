@@ -68,10 +68,31 @@ public class PVPModeMenu : MenuPage
 		GameUIAPI.ShowWindow("Panel-PVPZombie", null, false);
 	}
 
+	/// <summary>
+	/// The fight's prepare panel, with the player the server matched.
+	/// </summary>
 	public void OnBtnPrepareMenu()
 	{
 		Hide();
+		PVPPrepareContext prepare = m_viewModel.Context.pvpPrepareMenu;
+		prepare.Name = Profile.MatchRole.name;
+		prepare.Level = Profile.MatchRole.level;
 		GameUIAPI.ShowWindow("Panel-PVPPrepare", null, true);
+	}
+
+	/// <summary>
+	/// Fights the matched player's base (pvpDefanderInfo).
+	/// </summary>
+	public void OnBtnStartFight()
+	{
+		Profile.gameMode = PlayerProfile.GameMode.PVPMode;
+		GameApp.Instance.LoadLevel();
+	}
+
+	public void OnBtnClosePrepare()
+	{
+		GameUIAPI.ShowWindow("Panel-PVPPrepare", null, false);
+		Show(LastPage);
 	}
 
 	/// <summary>

@@ -295,10 +295,13 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 			targetsHp += target.HP;
 		}
 		score.TargetHpPercent = level.TotalTargetsHp > 0 ? targetsHp / level.TotalTargetsHp : 1f;
+		GameApp.Instance.LastWin = win;
+		GameApp.Instance.LastStarFlag = 0;
 		if (Profile.gameMode == PlayerProfile.GameMode.Normal && Profile.CurrentLevelConfig != null)
 		{
 			level.EvaluateGameStar(win, true);
-			new MsgChapter().SendEndFight(Profile.CurrentLevelConfig.ID, m_layerProfile.Money, level.FromStarFlag(), win, null);
+			GameApp.Instance.LastStarFlag = level.FromStarFlag();
+			new MsgChapter().SendEndFight(Profile.CurrentLevelConfig.ID, m_layerProfile.Money, GameApp.Instance.LastStarFlag, win, null);
 		}
 		score.CaculateAchievement();
 		GameApp.Instance.LoadMainMenu<LevelScoreMenu>();

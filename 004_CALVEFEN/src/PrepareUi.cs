@@ -27,10 +27,45 @@ public class TurretsSelContext : Context
         preMenu.OnBtnStart();
     }
 
-    public void OnBtnBack()
+    /// <summary>
+    /// The turrets the player holds; picking one puts it on the bar or takes it off.
+    /// </summary>
+    private readonly Collection<ItemInfo> _privateInventory = new Collection<ItemInfo>();
+    public Collection<ItemInfo> Inventory
     {
+        get { return _privateInventory; }
     }
 
+    /// <summary>
+    /// The price the unlock check shows.
+    /// </summary>
+    private readonly Property<int> _privateUnlockMoneyProperty = new Property<int>();
+    public Property<int> UnlockMoneyProperty
+    {
+        get { return _privateUnlockMoneyProperty; }
+    }
+    public int UnlockMoney
+    {
+        get { return UnlockMoneyProperty.GetValue(); }
+        set { UnlockMoneyProperty.SetValue(value); }
+    }
+
+    public void OnBtnBack()
+    {
+        TurretsSelMenu preMenu = _viewModel.GetMenuByType(typeof(TurretsSelMenu)) as TurretsSelMenu;
+        preMenu.OnBtnBack();
+    }
+
+    public void OnBtnConfirmUnlock()
+    {
+        TurretsSelMenu preMenu = _viewModel.GetMenuByType(typeof(TurretsSelMenu)) as TurretsSelMenu;
+        preMenu.SendUnlockSlot();
+    }
+
+    public void OnBtnCancelUnlock()
+    {
+        GameUIAPI.ShowWindow("Panel-UnlockSlotCheck", null, false);
+    }
 }
 
 

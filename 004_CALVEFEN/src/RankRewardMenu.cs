@@ -1,5 +1,6 @@
 /// <summary>
-/// The PVP rank reward notice, which the main menu pops up when the server has sent one.
+/// The PVP rank reward notice, which the main menu pops up when the server has sent one. Closing
+/// it lets the next pending notice pop.
 /// </summary>
 public class RankRewardMenu : MenuPage
 {
@@ -7,5 +8,12 @@ public class RankRewardMenu : MenuPage
 	{
 		base.OnShow(show);
 		GameUIAPI.ShowWindow("Panel-RankReward", null, true, show);
+	}
+
+	public void OnBtnClose()
+	{
+		Hide();
+		m_viewModel.EndPop();
+		m_viewModel.PopMenu();
 	}
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Data context for the store screen: the goods list, the selected goods' detail and the buy
-/// panel's state. StoreMenu fills it; the weapon tab relays to the StoreMenu fetched from the view
-/// model.
+/// panel's state. StoreMenu fills it; the tab, buy, count and page commands relay to the StoreMenu
+/// fetched from the view model.
 /// </summary>
 public class StoreContext : Context
 {
@@ -194,6 +194,81 @@ public class StoreContext : Context
         StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
         menu.OnBtnWeapons();
         GameUIAPI.ResetDraggablePosition("Panel-Store", "Panel-Gunlist");
+    }
+
+    /// <summary>
+    /// The other tabs uncheck the weapon tab, let the menu fill their list, then reset the scroll.
+    /// </summary>
+    public void OnBtnTurrets()
+    {
+        WeaponChecked = false;
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.OnBtnTurrets();
+        GameUIAPI.ResetDraggablePosition("Panel-Store", "Panel-Gunlist");
+    }
+
+    public void OnBtnProps()
+    {
+        WeaponChecked = false;
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.OnBtnProps();
+        GameUIAPI.ResetDraggablePosition("Panel-Store", "Panel-Gunlist");
+    }
+
+    public void OnBtnCards()
+    {
+        WeaponChecked = false;
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.OnBtnCards();
+        GameUIAPI.ResetDraggablePosition("Panel-Store", "Panel-Gunlist");
+    }
+
+    public void OnBtnPackages()
+    {
+        WeaponChecked = false;
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.OnBtnPackages();
+        GameUIAPI.ResetDraggablePosition("Panel-Store", "Panel-Gunlist");
+    }
+
+    public void OnBtnBuy()
+    {
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.OnBtnBuy();
+    }
+
+    /// <summary>
+    /// The buy check's confirm.
+    /// </summary>
+    public void OnBtnConfirmBuy()
+    {
+        GameUIAPI.ShowWindow("Panel-StoreBuyCheck", null, true, false);
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.SendBuyItem();
+    }
+
+    public void OnBtnAdd()
+    {
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.ChangeBuyingCount(true);
+    }
+
+    public void OnBtnMinus()
+    {
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.ChangeBuyingCount(false);
+    }
+
+    public void OnBtnWarehouse()
+    {
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.OnBtnWarehouse();
+    }
+
+    public void OnBtnBack()
+    {
+        StoreMenu menu = _viewModel.GetMenuByType(typeof(StoreMenu)) as StoreMenu;
+        menu.Back();
     }
 
     /// <summary>

@@ -350,4 +350,22 @@ public class UpgradeData : Context
         virtualmoney = string.Empty;
         CanUpgradeVisible = false;
     }
+
+    /// <summary>
+    /// The row's upgrade button: the warehouse page opens the upgrade tip for this property.
+    /// </summary>
+    public void OnBtnUpgrade()
+    {
+        WarehouseMenu menu = ViewModel.Instance.GetMenuByType(typeof(WarehouseMenu)) as WarehouseMenu;
+        menu.OnBtnPropertyHandlerNew(nIndex, false);
+    }
+
+    /// <summary>
+    /// The row's speed-up button, shown while the property upgrades (bSpeedUp).
+    /// </summary>
+    public void OnBtnSpeedUp()
+    {
+        WarehouseMenu menu = ViewModel.Instance.GetMenuByType(typeof(WarehouseMenu)) as WarehouseMenu;
+        menu.OnBtnPropertyHandlerNew(nIndex, true);
+    }
 }

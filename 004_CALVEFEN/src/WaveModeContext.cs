@@ -1,9 +1,16 @@
 using EZData;
 
+/// <summary>
+/// The wave mode's panel, which the main menu opens: the last round finished. Back returns to the
+/// main menu.
+/// </summary>
 public class WaveModeContext : Context
 {
+    private ViewModel _viewModel;
+
     public WaveModeContext(ViewModel viewModel)
     {
+        _viewModel = viewModel;
     }
 
     private readonly Property<int> _privateWaveProcessProperty = new Property<int>();
@@ -24,5 +31,17 @@ public class WaveModeContext : Context
     public void Update()
     {
         WaveProcess = GameApp.Instance.Profile.CurrentWaveProcess;
+    }
+
+    public void OnShow(bool bShow)
+    {
+        GameUIAPI.ShowWindow("Panel-WaveMode", null, false, bShow);
+    }
+
+    public void OnBtnBack()
+    {
+        OnShow(false);
+        MainMenu menu = _viewModel.GetMenuByType(typeof(MainMenu)) as MainMenu;
+        menu.Show(null);
     }
 }

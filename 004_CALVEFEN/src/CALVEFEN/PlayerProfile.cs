@@ -411,6 +411,10 @@ namespace CALVEFEN
 		/// </summary>
 		public int[] TurretSelect = new int[5];
 		/// <summary>
+		/// How many turret bar slots are open, from the first; the others are locked until bought.
+		/// </summary>
+		public int TurretSlotCount = 1;
+		/// <summary>
 		/// The item type id in each of the 8 fight slots, 0 for an empty slot.
 		/// </summary>
 		public int[] FightSelect = new int[8];

@@ -27,7 +27,8 @@ public class ModeTests
 		Thread server = StartServer();
 		StartLevel(103, () => DataNetworkManager.Instance.bHandShake);
 		PlayerProfile profile = GameApp.Instance.Profile;
-		profile.CurrentWaveID = 1;
+		// The start of a wave level plays the wave list of its ID.
+		Assert.Equal(103, profile.CurrentWaveID);
 		// The second round's reward, as the profile holds it from the server.
 		profile.WaveRewards[2] = new PlayerProfile.WaveReward { money = 50 };
 		Level_Round level = LevelObject<Level_Round>(l => l.m_refFinishTime = 300);
