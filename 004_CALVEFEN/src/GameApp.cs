@@ -106,9 +106,11 @@ public class GameApp : MonoBehaviour
 		{
 			DataNetworkManager.Instance.StartConnect();
 		}
+		// The first scene opens on the main menu page.
 		ViewModel viewModel = GetViewModel();
 		if (viewModel != null)
 		{
+			viewModel.GetMenu<MainMenu>().Show(null);
 			viewModel.InitUI();
 		}
 	}

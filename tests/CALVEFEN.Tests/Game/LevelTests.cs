@@ -62,6 +62,10 @@ public class LevelTests
 		Assert.Equal(Level.GameResult.Win, level.Result);
 		Assert.False(level);
 		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
+		// Level1_1's stars: the win, its time limit kept, not its five headshots.
+		Assert.Equal(new[] { "Panel-Background", "Panel-Win", "Panel-playerinfo" }, ShownPanels());
+		ScoreMenuContext stars = GameApp.Instance.GetViewModel().Context.scoreMenu;
+		Assert.Equal(new[] { "StarNew", "StarNew", "StageSartBG" }, new[] { stars.StarSprite1, stars.StarSprite2, stars.StarSprite3 });
 	}
 
 	static Target LoseTheTarget(Level level)
@@ -85,6 +89,8 @@ public class LevelTests
 		level.Player.ContinueLayerEx.OnBtnNo();
 		EngineHost.RunFrames(3);
 		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
+		Assert.DoesNotContain("Panel-Win", ShownPanels());
+		Assert.Equal("StageSartBG", GameApp.Instance.GetViewModel().Context.scoreMenu.StarSprite1);
 
 		// Played again, the level starts with its target standing.
 		level = PlayLevel();

@@ -50,7 +50,8 @@ public class MenuJobTests
 		Assert.True(row.GetBtnShow);
 		Assert.False(rows.GetItem(1).GetBtnShow);
 
-		viewModel.GetMenu<AchievementMenu>().SendGetReward(row.GroupIndex, row.CurrentIndex);
+		// The row's claim button.
+		row.OnBtnGetReward();
 		// The server's update for the group comes with the reward taken.
 		new MsgAchievement().Process(new MessageData { usMsgAction = 2, bytes = new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 2, 0, 0, 0, 1, 0, 0, 0 } });
 		Assert.Equal(1, rows.GetItem(0).GroupIndex);

@@ -51,24 +51,130 @@ public class MoreMenuTests
 	}
 
 	[Fact]
-	public void TheServersRankRewardPopsOnTheMainMenuAndTheLoginGiftOnTheNextMenu()
+	public void TheRankRewardAndTheLoginGiftPopOnTheMainMenuOneAfterTheOther()
 	{
 		GameApp app = Start();
 		new MsgPVPRecord().Process(new MessageData { usMsgAction = 2, bytes = new byte[0] });
 		new MsgLoginGift().Process(new MessageData { usMsgAction = 1, bytes = new byte[0] });
+		GameUIRoot ui = app.GetViewModel().Context;
 
-		// Back from the store the main menu pops the rank reward; one pop per menu scene.
-		MainMenu mainMenu = app.GetViewModel().GetMenu<MainMenu>();
-		mainMenu.OnBtnStore();
-		app.GetViewModel().GetMenu<StoreMenu>().Back();
+		// Back from the store the main menu pops the rank reward first.
+		ui.mainMenu.OnBtnStore();
+		ui.storeMenu.OnBtnBack();
 		Assert.True(Shown("Panel-RankReward"));
 		Assert.False(Shown("Panel-LoginGift"));
-		Assert.True(app.GetViewModel().IsNeedPopMenu());
 
-		app.LoadMainMenu<MainMenu>();
-		EngineHost.RunFrames(3);
+		ui.RankRewardMenu.OnBtnClose();
+		Assert.False(Shown("Panel-RankReward"));
 		Assert.True(Shown("Panel-LoginGift"));
+		ui.LoginGiftMenu.OnBtnClose();
+		Assert.False(Shown("Panel-LoginGift"));
 		Assert.False(app.GetViewModel().IsNeedPopMenu());
+	}
+
+	[Fact]
+	public void TheMainMenuEntriesShowAtTheirLevelsOpenTheirPagesAndBackReturns()
+	{
+		GameApp app = Start();
+		MainContext main = app.GetViewModel().Context.mainMenu;
+		GameUIRoot ui = app.GetViewModel().Context;
+		EngineHost.RunFrame();
+		Assert.True(main.MallVisible);
+		Assert.False(main.MissionVisible || main.AwardVisible || main.LotteryVisible || main.XMODEVisible || main.PVPVisible);
+
+		// NewUserGuideLevel: the stages at level 1, the achievements at 3, the lottery at 5, the waves at 8, PVP at 10.
+		app.Profile.Level = 3;
+		EngineHost.RunFrame();
+		Assert.True(main.MissionVisible && main.AwardVisible);
+		Assert.False(main.LotteryVisible || main.XMODEVisible || main.PVPVisible);
+		app.Profile.Level = 10;
+		EngineHost.RunFrame();
+		Assert.True(main.LotteryVisible && main.XMODEVisible && main.PVPVisible);
+
+		var entries = new (System.Action open, string panel, System.Action back)[]
+		{
+			(main.OnBtnMission, "Panel-Stages", ui.stageMenu.OnBtnBack),
+			(main.OnBtnAward, "Panel-Achievement", ui.achievementMenu.OnBtnBack),
+			(main.OnBtnXMODE, "Panel-WaveMode", ui.wavemodeMenu.OnBtnBack),
+			(main.OnBtnPVP, "Panel-PVPMode", ui.pvpModeMenu.OnBtnBack),
+		};
+		foreach (var entry in entries)
+		{
+			entry.open();
+			Assert.True(Shown(entry.panel));
+			Assert.False(Shown("Panel-Mainmenu"));
+			entry.back();
+			Assert.False(Shown(entry.panel));
+			Assert.True(Shown("Panel-Mainmenu"));
+		}
+	}
+
+	[Fact]
+	public void AStageIsPickedTwoTurretsGoOnTheBarAfterASlotIsBoughtAndStartPlaysTheLevel()
+	{
+		GameApp app = Start();
+		PlayerProfile profile = app.Profile;
+		profile.Items.Add(app.ItemTypeManager.GetItemType(2001).CreateItem(1));
+		profile.Items.Add(app.ItemTypeManager.GetItemType(2002).CreateItem(1));
+		// The server's record of the second level: two of its three stars.
+		profile.currentLevelId = 102;
+		profile.CurrentChapter.GetRecord(102).StarFlag = 3;
+		GameUIRoot ui = app.GetViewModel().Context;
+
+		ui.mainMenu.OnBtnMission();
+		EZData.Collection<ItemInfo> levels = ui.stageMenu.Levels;
+		Assert.Equal(9, levels.Count);
+		Assert.Equal("Level1_2", levels.GetItem(1).Name);
+		Assert.Equal(2f / 3f, levels.GetItem(1).Rank);
+		levels.SelectItem(0);
+		Assert.Equal(101, profile.currentLevelId);
+		Assert.Equal(new[] { "Panel-Background", "Panel-Prepare", "Panel-TurretSelect", "Panel-playerinfo" }, LevelScene.ShownPanels());
+
+		// One slot is open: the first turret takes it, the second finds none.
+		TurretsSelContext turrets = ui.turretsSelMenu;
+		Assert.True(turrets.TurretUIList.GetItem(0).Enabled);
+		Assert.False(turrets.TurretUIList.GetItem(1).Enabled);
+		turrets.Inventory.SelectItem(0);
+		turrets.Inventory.SelectItem(1);
+		Assert.Equal(new[] { 2001, 0, 0, 0, 0 }, profile.TurretSelect);
+		Assert.True(turrets.Inventory.GetItem(0).Checked);
+
+		// A locked slot without the money is refused.
+		turrets.TurretUIList.SelectItem(1);
+		Assert.True(Shown("Panel-NotEnoughCoin"));
+		Assert.False(Shown("Panel-UnlockSlotCheck"));
+		profile.Money = CALVEFENConfig.TurretSlotMoney;
+		turrets.TurretUIList.SelectItem(1);
+		Assert.True(Shown("Panel-UnlockSlotCheck"));
+		turrets.OnBtnConfirmUnlock();
+		Assert.Equal(0, profile.Money);
+		Assert.True(turrets.TurretUIList.GetItem(1).Enabled);
+		turrets.Inventory.SelectItem(1);
+		Assert.Equal("IceRingTower", turrets.TurretUIList.GetItem(1).Name);
+
+		ui.prepareMenu.OnBtnStart();
+		EngineHost.RunFrame();
+		Assert.Equal("Level1_1", EngineHost.LoadedLevelName);
+		Assert.Equal(new[] { 2001, 2002, 0, 0, 0 }, profile.TurretSelect);
+	}
+
+	[Fact]
+	public void ThePVPPrepareShowsTheMatchedPlayerAndStartFightsTheirBase()
+	{
+		GameApp app = Start();
+		app.Profile.MatchRole.name = "Rival";
+		app.Profile.MatchRole.level = 7;
+		GameUIRoot ui = app.GetViewModel().Context;
+		ui.mainMenu.OnBtnPVP();
+
+		ui.pvpModeMenu.OnBtnPrepareMenu();
+		Assert.True(Shown("Panel-PVPPrepare"));
+		Assert.Equal("Rival", ui.pvpPrepareMenu.Name);
+		Assert.Equal(7, ui.pvpPrepareMenu.Level);
+		ui.pvpPrepareMenu.OnBtnStart();
+		EngineHost.RunFrame();
+		Assert.Equal(app.m_pvpScene, EngineHost.LoadedLevelName);
+		Assert.Equal(PlayerProfile.GameMode.PVPMode, app.Profile.gameMode);
 	}
 
 	[Fact]

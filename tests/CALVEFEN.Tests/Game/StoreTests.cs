@@ -103,12 +103,13 @@ public class StoreTests
 		Assert.Equal("12", context.UpgradeDataInfoAll.PropertyData.GetItem(0).CurrentValue);
 
 		// 50 money short and no coins: refused.
-		warehouse.OnBtnPropertyHandlerNew(0, false);
+		UpgradeData row = context.UpgradeDataInfoAll.PropertyData.GetItem(0);
+		row.OnBtnUpgrade();
 		warehouse.OnCurrentPropertyOK();
 		Assert.True(Shown("Panel-NotEnoughCoin"));
 
 		app.Profile.Money = 50;
-		warehouse.OnBtnPropertyHandlerNew(0, false);
+		row.OnBtnUpgrade();
 		Assert.True(Shown("Panel-UpgradeTip"));
 		Assert.Equal("14", context.CurrentPropertyInfo.willValue);
 		warehouse.OnCurrentPropertyOK();
@@ -116,5 +117,29 @@ public class StoreTests
 		RunFramesUntil(() => pistol.OnEndUpgrade != null);
 
 		Assert.NotNull(pistol.OnEndUpgrade);
+		// The server's record of the upgrade under way: the row's speed-up opens its tip, ten minutes for a coin.
+		pistol.GetProperty(0).upgradeTime = TimeManager.Instance.GetServerNow().AddMinutes(10);
+		row.OnBtnSpeedUp();
+		Assert.True(Shown("Panel-UpgradeTip"));
+		Assert.True(context.CurrentPropertyInfo.bSpeedup);
+		Assert.Equal("1", context.CurrentPropertyInfo.speedTip);
+	}
+
+	[Fact]
+	public void AStoreTabListsItsCategoryAndTheWarehouseButtonOpensTheWarehouse()
+	{
+		GameApp app = Start(false);
+		OpenStore(app);
+		StoreContext context = app.GetViewModel().Context.storeMenu;
+
+		context.OnBtnTurrets();
+		Assert.Equal(new[] { "Cannon Tower", "Ice Ring Tower" }, Enumerable.Range(0, context.Inventory.Count).Select(i => context.Inventory.GetItem(i).Name));
+		Assert.False(context.WeaponChecked);
+		context.OnBtnProps();
+		Assert.Equal("Landmine", context.Inventory.GetItem(0).Name);
+
+		context.OnBtnWarehouse();
+		Assert.False(Shown("Panel-Store"));
+		Assert.True(Shown("Panel-Warehouse"));
 	}
 }
