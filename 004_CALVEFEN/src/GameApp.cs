@@ -56,6 +56,11 @@ public class GameApp : MonoBehaviour
 	public PropItem[] UsingProps;
 
 	public LastGameState LastState = LastGameState.eNone;
+	/// <summary>
+	/// The last fight, for the score page: won or not, and its stars (Level.FromStarFlag).
+	/// </summary>
+	public bool LastWin;
+	public int LastStarFlag;
 	public bool InTutorial;
 	public bool AutoAim;
 	public bool IsRagroll = true;
@@ -101,9 +106,11 @@ public class GameApp : MonoBehaviour
 		{
 			DataNetworkManager.Instance.StartConnect();
 		}
+		// The first scene opens on the main menu page.
 		ViewModel viewModel = GetViewModel();
 		if (viewModel != null)
 		{
+			viewModel.GetMenu<MainMenu>().Show(null);
 			viewModel.InitUI();
 		}
 	}
