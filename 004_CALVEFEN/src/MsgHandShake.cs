@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// The server opens each connection with its key. From then on every packet it sends is encrypted
 /// with that key and carries a CRC; the client's acknowledgement, still plain, tells the server the
-/// client has switched.
+/// client has switched. The guest login follows it.
 /// </summary>
 public class MsgHandShake : NetMsg
 {
@@ -21,6 +21,10 @@ public class MsgHandShake : NetMsg
 			m_uAction = (int)MSG_HANDSHAKE_ACTION.MSG_HANDSHAKE_ACTION_ACK;
 			SendMessage(new byte[0]);
 			DataNetworkManager.Instance.bHandShake = true;
+			if (SDKManager.Instance.GuestLogin)
+			{
+				new MsgLogin().SendGuestLogin();
+			}
 		}
 		else
 		{

@@ -1,5 +1,10 @@
 using System.Runtime.InteropServices;
+using CALVEFEN;
 
+/// <summary>
+/// The player's role: the server's record (sent at login and whenever it changes) is written into
+/// the profile; the client reports the guide steps.
+/// </summary>
 public class MsgRoleInfo : NetMsg
 {
 	public override ushort GetMsgType()
@@ -9,7 +14,7 @@ public class MsgRoleInfo : NetMsg
 
 	/// <summary>
 	/// Reports a guide step: type 0 is the force step, types 1-3 the function-guide words. The server
-	/// does not answer it.
+	/// answers with its updated role record.
 	/// </summary>
 	public void SendGuideCommon(int type, int step)
 	{
@@ -20,9 +25,36 @@ public class MsgRoleInfo : NetMsg
 		this.SendMessage<MSG_C2S_GUIDE>(ref c2sGuide);
 	}
 
+	public override void Process(MessageData data)
+	{
+		// The login's record and the server's later updates share one layout.
+		if (data.usMsgAction == (int)MSG_ROLEINFO_ACTION.MSG_ROLEINFO_ACTION_QUERY || data.usMsgAction == (int)MSG_ROLEINFO_ACTION.MSG_ROLEINFO_ACTION_UPDATE_SRV)
+		{
+			MSG_S2C_ROLE role = GetMessage<MSG_S2C_ROLE>(data);
+			PlayerProfile profile = GameApp.Instance.Profile;
+			TimeManager.Instance.SetServerNow(role.nServerTime);
+			profile.ID = role.nID;
+			profile.Name = role.szName;
+			profile.Level = role.nLevel;
+			profile.Exp = role.nExp;
+			profile.Money = role.nMoney;
+			profile.Coins = role.nCoins;
+			profile.ForceGuideStep = role.nForceGuideStep;
+			profile.FuncGuideData1 = role.nFuncGuideData1;
+			profile.FuncGuideData2 = role.nFuncGuideData2;
+			profile.FuncGuideData3 = role.nFuncGuideData3;
+		}
+		else
+		{
+			base.Process(data);
+		}
+	}
+
 	private enum MSG_ROLEINFO_ACTION
 	{
+		MSG_ROLEINFO_ACTION_QUERY = 0,      // 查询(登录时)
 		MSG_ROLEINFO_ACTION_GUIDE = 1,  // 新手引导进度
+		MSG_ROLEINFO_ACTION_UPDATE_SRV = 2, // 服务器修改
 	};
 
 	[StructLayoutAttribute(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
@@ -30,5 +62,22 @@ public class MsgRoleInfo : NetMsg
 	{
 		public int nType;
 		public int nStep;
+	}
+
+	[StructLayoutAttribute(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+	public struct MSG_S2C_ROLE
+	{
+		public int nID;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+		public string szName;
+		public int nLevel;
+		public int nExp;
+		public int nMoney;
+		public int nCoins;
+		public int nForceGuideStep;
+		public int nFuncGuideData1;     // 功能引导的完成位
+		public int nFuncGuideData2;
+		public int nFuncGuideData3;
+		public int nServerTime;         // 服务器时间(秒)
 	}
 }

@@ -1,11 +1,10 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 /// <summary>
 /// Sender and receiver of one message type. A packet sent is its size, body size, type and action,
-/// each a little-endian ushort, then the body: the struct's bytes as its Pack=1 layout lays them out.
+/// each a little-endian ushort, then the body: the struct as Marshal lays it out by its StructLayout (Pack=1).
 /// </summary>
 public abstract class NetMsg
 {
@@ -20,7 +19,19 @@ public abstract class NetMsg
 
 	public void SendMessage<T>(ref T body) where T : struct
 	{
-		SendMessage(MemoryMarshal.AsBytes(MemoryMarshal.CreateSpan(ref body, 1)).ToArray());
+		int size = Marshal.SizeOf(typeof(T));
+		byte[] bytes = new byte[size];
+		IntPtr ptr = Marshal.AllocHGlobal(size);
+		try
+		{
+			Marshal.StructureToPtr(body, ptr, false);
+			Marshal.Copy(ptr, bytes, 0, size);
+		}
+		finally
+		{
+			Marshal.FreeHGlobal(ptr);
+		}
+		SendMessage(bytes);
 	}
 
 	protected void SendMessage(byte[] body)
@@ -40,9 +51,19 @@ public abstract class NetMsg
 	/// </summary>
 	public T GetMessage<T>(MessageData data) where T : struct
 	{
-		byte[] bytes = new byte[Unsafe.SizeOf<T>()];
-		Array.Copy(data.bytes, bytes, Math.Min(bytes.Length, data.bytes.Length));
-		return MemoryMarshal.Read<T>(bytes);
+		int size = Marshal.SizeOf(typeof(T));
+		IntPtr ptr = Marshal.AllocHGlobal(size);
+		try
+		{
+			byte[] bytes = new byte[size];
+			Array.Copy(data.bytes, bytes, Math.Min(size, data.bytes.Length));
+			Marshal.Copy(bytes, 0, ptr, size);
+			return (T)Marshal.PtrToStructure(ptr, typeof(T));
+		}
+		finally
+		{
+			Marshal.FreeHGlobal(ptr);
+		}
 	}
 
 	// 通用返回结果, 0 为成功

@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// The PVP base page: the base level and its upgrade, the defend weapons, the towers and zombies
-/// with their upgrades and the points they stand on, the rank and record tabs, and the fights. No
-/// PVP request goes to the server, so upgrades are paid and timed here on the profile's pvpInfo.
+/// with their upgrades and the points they stand on, the rank and record tabs, and the fights. The
+/// server pays and times the upgrades; its records fill the profile's pvpInfo, rank list and records.
 /// </summary>
 public class PVPModeMenu : MenuPage
 {
@@ -50,6 +50,18 @@ public class PVPModeMenu : MenuPage
 		{
 			Reset();
 			m_internalUI.BaseLevel = Info.BaseLevel;
+			m_internalUI.Rank = Profile.PVPRank;
+			m_internalUI.Ticket = Profile.PVPTicket.ToString();
+			m_internalUI.TicketRecoverTimes = Profile.PVPTicketRecoverTimes.ToString();
+			EndUpgrades();
+		}
+	}
+
+	void Update()
+	{
+		// Upgrades the server ends while the page is open are announced at once.
+		if (IsShow && (Info.EndedUpgrades.Count > 0 || Info.BaseUpgradeEnded))
+		{
 			EndUpgrades();
 		}
 	}
@@ -111,9 +123,9 @@ public class PVPModeMenu : MenuPage
 
 	public void SendBaseLevelUp()
 	{
-		if (Info.BaseUpgradeTime == null && PayMoney(BaseUpgradeMoney))
+		if (Info.BaseUpgradeTime == null && CanPayMoney(BaseUpgradeMoney))
 		{
-			Info.BaseUpgradeTime = TimeManager.Instance.GetServerNow().AddSeconds(BaseUpgradeSeconds);
+			new MsgPVPData().SendBaseUpgrade(null);
 		}
 		GameUIAPI.ShowWindow("Panel-PVPBaseLevelUp", null, false);
 	}
@@ -134,10 +146,9 @@ public class PVPModeMenu : MenuPage
 
 	public void SendBaseSpeedUp()
 	{
-		if (Info.BaseUpgradeTime != null && PayCoins(SpeedUpCoin(Info.BaseUpgradeTime.Value - TimeManager.Instance.GetServerNow())))
+		if (Info.BaseUpgradeTime != null && CanPayCoins(SpeedUpCoin(Info.BaseUpgradeTime.Value - TimeManager.Instance.GetServerNow())))
 		{
-			Info.BaseUpgradeTime = TimeManager.Instance.GetServerNow();
-			EndUpgrades();
+			new MsgPVPData().SendBaseSpeedUp(null);
 		}
 		GameUIAPI.ShowWindow("Panel-PVPBaseLevelUp", null, false);
 	}
@@ -175,13 +186,42 @@ public class PVPModeMenu : MenuPage
 
 	public void OnBtnCheckRank()
 	{
-		m_internalUI.RankPanel.Reset();
-		m_internalUI.RankPanel.Rank = m_internalUI.Rank;
+		PVPRankPanel panel = m_internalUI.RankPanel;
+		panel.Reset();
+		panel.Rank = m_internalUI.Rank;
+		panel.Score = Profile.PVPScore;
+		panel.Name = Profile.Name;
+		for (int i = 0; i < panel.RankList.Count; i++)
+		{
+			PVPRankInfo row = panel.RankList.GetItem(i);
+			PlayerProfile.RankRecord rank = i < Profile.RankList.Count ? Profile.RankList[i] : null;
+			row.Visible = rank != null;
+			if (rank != null)
+			{
+				row.Name = rank.Name;
+				row.Rank = rank.Rank;
+				row.Score = rank.Score;
+			}
+		}
 	}
 
 	public void OnBtnCheckRecord()
 	{
 		m_internalUI.RecordPanel.Reset();
+		for (int i = 0; i < Profile.PVPRecords.Count && i < m_internalUI.RecordPanel.RecordList.Count; i++)
+		{
+			PlayerProfile.PVPRecord record = Profile.PVPRecords[i];
+			PVPRecordInfo row = m_internalUI.RecordPanel.RecordList.GetItem(i);
+			row.messageID = record.ID;
+			row.Name = record.Name;
+			row.Win = record.Win;
+			row.Level = record.Level;
+			row.Time = record.Time != null ? record.Time.Value.ToString("yyyy-MM-dd HH:mm") : string.Empty;
+			row.Reward = record.Reward;
+			row.Message = record.Message;
+			row.Gated = record.Taken;
+			row.Visible = true;
+		}
 	}
 
 	public void OnBtnViewRecordMessage(string message)
@@ -260,10 +300,9 @@ public class PVPModeMenu : MenuPage
 	{
 		GameUIAPI.ShowWindow("Panel-PVPTowerUpgrade", null, false);
 		PlayerProfile.PVPInfo.Tower info = m_currentTower != null ? m_currentTower.info : null;
-		if (info != null && info.UpgradeTime == null && PayMoney(info.Money))
+		if (info != null && info.UpgradeTime == null && CanPayMoney(info.Money))
 		{
-			info.UpgradeTime = TimeManager.Instance.GetServerNow().AddSeconds(info.Time);
-			LoadTowerDetail(m_currentTower);
+			new MsgTowerInfo().SendUpgrade(Config.TowersConfig.IndexOf(m_currentTower.config), OnTowerUpgrade);
 		}
 	}
 
@@ -271,31 +310,48 @@ public class PVPModeMenu : MenuPage
 	{
 		GameUIAPI.ShowWindow("Panel-PVPZombieUpgrade", null, false);
 		PlayerProfile.PVPInfo.Zombie info = m_currentZombie != null ? m_currentZombie.info : null;
-		if (info != null && info.UpgradeTime == null && PayMoney(info.Money))
+		if (info != null && info.UpgradeTime == null && CanPayMoney(info.Money))
 		{
-			info.UpgradeTime = TimeManager.Instance.GetServerNow().AddSeconds(info.Time);
-			LoadZombieDetail(m_currentZombie);
+			new MsgCorpseInfo().SendUpgrade(Config.ZombiesConfig.IndexOf(m_currentZombie.config), OnZombieUpgrade);
 		}
 	}
 
 	public void SendSpeedUpTower()
 	{
 		PlayerProfile.PVPInfo.Tower info = m_currentTower != null ? m_currentTower.info : null;
-		if (info != null && info.UpgradeTime != null && PayCoins(SpeedUpCoin(info.UpgradeTime.Value - TimeManager.Instance.GetServerNow())))
+		if (info != null && info.UpgradeTime != null && CanPayCoins(SpeedUpCoin(info.UpgradeTime.Value - TimeManager.Instance.GetServerNow())))
 		{
-			info.UpgradeTime = TimeManager.Instance.GetServerNow();
-			EndUpgrades();
-			FillTowers();
-			LoadTowerDetail(m_currentTower);
+			new MsgTowerInfo().SendSpeedUp(Config.TowersConfig.IndexOf(m_currentTower.config), OnTowerUpgrade);
 		}
 	}
 
 	public void SendSpeedUpZombie()
 	{
 		PlayerProfile.PVPInfo.Zombie info = m_currentZombie != null ? m_currentZombie.info : null;
-		if (info != null && info.UpgradeTime != null && PayCoins(SpeedUpCoin(info.UpgradeTime.Value - TimeManager.Instance.GetServerNow())))
+		if (info != null && info.UpgradeTime != null && CanPayCoins(SpeedUpCoin(info.UpgradeTime.Value - TimeManager.Instance.GetServerNow())))
 		{
-			info.UpgradeTime = TimeManager.Instance.GetServerNow();
+			new MsgCorpseInfo().SendSpeedUp(Config.ZombiesConfig.IndexOf(m_currentZombie.config), OnZombieUpgrade);
+		}
+	}
+
+	/// <summary>
+	/// The server's answer to a tower upgrade or speed-up, after its records: the list and the
+	/// detail show the tower the profile now holds.
+	/// </summary>
+	private void OnTowerUpgrade(bool result)
+	{
+		if (result && m_currentTower != null)
+		{
+			EndUpgrades();
+			FillTowers();
+			LoadTowerDetail(m_currentTower);
+		}
+	}
+
+	private void OnZombieUpgrade(bool result)
+	{
+		if (result && m_currentZombie != null)
+		{
 			EndUpgrades();
 			FillZombies();
 			LoadZombieDetail(m_currentZombie);
@@ -309,37 +365,34 @@ public class PVPModeMenu : MenuPage
 	}
 
 	/// <summary>
-	/// Raises by one level every tower, zombie and the base whose upgrade time has come, lists them
-	/// in the end-upgrade notice and shows it.
+	/// Lists every tower, zombie and the base whose upgrade the server has ended in the end-upgrade
+	/// notice and shows it.
 	/// </summary>
 	private void EndUpgrades()
 	{
-		DateTime now = TimeManager.Instance.GetServerNow();
 		bool ended = false;
 		foreach (PVPConfig.TowerConfig config in Config.TowersConfig)
 		{
-			PlayerProfile.PVPInfo.Tower tower = Info.GetTower(config.Name);
-			if (tower != null && tower.UpgradeTime != null && tower.UpgradeTime.Value <= now)
+			int levelFrom;
+			if (Info.EndedUpgrades.TryGetValue(config.Name, out levelFrom))
 			{
-				Info.Towers[config.Name] = new PlayerProfile.PVPInfo.Tower(tower.IDType, tower.Level + 1);
-				AddEndUpgrade(config.LocName, config.Icon, tower.Level);
+				AddEndUpgrade(config.LocName, config.Icon, levelFrom);
 				ended = true;
 			}
 		}
 		foreach (PVPConfig.ZombieConfig config in Config.ZombiesConfig)
 		{
-			PlayerProfile.PVPInfo.Zombie zombie = Info.GetZombie(config.Name);
-			if (zombie != null && zombie.UpgradeTime != null && zombie.UpgradeTime.Value <= now)
+			int levelFrom;
+			if (Info.EndedUpgrades.TryGetValue(config.Name, out levelFrom))
 			{
-				Info.Zombies[config.Name] = new PlayerProfile.PVPInfo.Zombie(zombie.IDType, zombie.Level + 1);
-				AddEndUpgrade(config.LocName, config.Icon, zombie.Level);
+				AddEndUpgrade(config.LocName, config.Icon, levelFrom);
 				ended = true;
 			}
 		}
-		if (Info.BaseUpgradeTime != null && Info.BaseUpgradeTime.Value <= now)
+		Info.EndedUpgrades.Clear();
+		if (Info.BaseUpgradeEnded)
 		{
-			Info.BaseUpgradeTime = null;
-			Info.BaseLevel++;
+			Info.BaseUpgradeEnded = false;
 			m_internalUI.BaseLevel = Info.BaseLevel;
 			PVPBaseEndUpgradeNotification notice = m_internalUI.BaseEndUpgradeNotification;
 			notice.Reset();
@@ -512,29 +565,21 @@ public class PVPModeMenu : MenuPage
 
 	#region payment
 	/// <summary>
-	/// Pays money, coins replacing what is missing; shows the not-enough notice when the coins
-	/// do not reach.
+	/// Whether the player can pay the money, coins replacing what is missing; shows the not-enough
+	/// notice when the coins do not reach.
 	/// </summary>
-	private bool PayMoney(int money)
+	private bool CanPayMoney(int money)
 	{
-		if (!Profile.CanPay(money, 0))
-		{
-			GameUIAPI.ShowWindow("Panel-NotEnoughCoin", null, true);
-			return false;
-		}
-		Profile.Coins -= Profile.GetReplacePayCoin(money);
-		Profile.Money = Profile.GetReMainMoney(money);
-		return true;
+		return CanPayCoins(Profile.GetReplacePayCoin(money));
 	}
 
-	private bool PayCoins(int coins)
+	private bool CanPayCoins(int coins)
 	{
 		if (!Profile.CanPay(0, coins))
 		{
 			GameUIAPI.ShowWindow("Panel-NotEnoughCoin", null, true);
 			return false;
 		}
-		Profile.Coins -= coins;
 		return true;
 	}
 

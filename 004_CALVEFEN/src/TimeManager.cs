@@ -1,11 +1,17 @@
 using System;
 
 /// <summary>
-/// The clock the upgrade cool-downs count against.
+/// The server's clock, which the upgrade cool-downs count against. The server sends its time with
+/// the role record; the times in its records are seconds on that clock (Unix time).
 /// </summary>
 public class TimeManager
 {
 	private static TimeManager s_instance = new TimeManager();
+
+	/// <summary>
+	/// How far the server's clock runs ahead of the local one.
+	/// </summary>
+	private TimeSpan m_offset = TimeSpan.Zero;
 
 	public static TimeManager Instance
 	{
@@ -13,10 +19,28 @@ public class TimeManager
 	}
 
 	/// <summary>
-	/// The server stand-in keeps no clock of its own, so the server's now is the local time.
+	/// The local time until the server has sent its own.
 	/// </summary>
 	public DateTime GetServerNow()
 	{
-		return DateTime.Now;
+		return DateTime.Now + m_offset;
+	}
+
+	public void SetServerNow(int serverSeconds)
+	{
+		m_offset = ToDateTime(serverSeconds) - DateTime.Now;
+	}
+
+	/// <summary>
+	/// A time of the server's records; 0 stands for none.
+	/// </summary>
+	public DateTime? ToServerTime(int serverSeconds)
+	{
+		return serverSeconds == 0 ? (DateTime?)null : ToDateTime(serverSeconds);
+	}
+
+	private static DateTime ToDateTime(int serverSeconds)
+	{
+		return DateTimeOffset.FromUnixTimeSeconds(serverSeconds).LocalDateTime;
 	}
 }

@@ -241,6 +241,12 @@ namespace CALVEFEN
 			/// When the running base upgrade ends; null while none runs.
 			/// </summary>
 			public DateTime? BaseUpgradeTime;
+			/// <summary>
+			/// Upgrades the server has ended and the PVP page has not yet announced: the towers and
+			/// zombies by name, each with the level it left, and whether the base rose.
+			/// </summary>
+			public Dictionary<string, int> EndedUpgrades = new Dictionary<string, int>();
+			public bool BaseUpgradeEnded;
 
 			/// <summary>
 			/// A slot is locked until it is bought, and while the base level is below the level
@@ -284,6 +290,32 @@ namespace CALVEFEN
 		{
 			public int level;
 			public string name;
+		}
+
+		/// <summary>
+		/// One row of the PVP rank list.
+		/// </summary>
+		public class RankRecord
+		{
+			public int Rank;
+			public int Score;
+			public string Name;
+		}
+
+		/// <summary>
+		/// A fight against the player's base, with the message the attacker left and the reward
+		/// it brings.
+		/// </summary>
+		public class PVPRecord
+		{
+			public int ID;
+			public string Name;
+			public bool Win;
+			public int Level;
+			public DateTime? Time;
+			public int Reward;
+			public bool Taken;
+			public string Message;
 		}
 
 		/// <summary>
@@ -357,6 +389,14 @@ namespace CALVEFEN
 				return m_items.Find(i => i.Name == name);
 			}
 
+			/// <summary>
+			/// The held item with this server id, or null.
+			/// </summary>
+			public ItemBase FindItemByID(int id)
+			{
+				return m_items.Find(i => i.ID == id);
+			}
+
 			public ItemBase FindItemByTypeID(int typeId)
 			{
 				return m_items.Find(i => i.TypeID == typeId);
@@ -379,7 +419,9 @@ namespace CALVEFEN
 		private HashSet<string> m_monsterLds = new HashSet<string>();
 
 		public int ID;
+		public string Name;
 		public int Level;
+		public int Exp;
 		public int Money;
 		public int Coins;
 		public GameMode gameMode;
@@ -418,6 +460,19 @@ namespace CALVEFEN
 		public AchievementList Achievement;
 		public Dictionary<int, WaveReward> WaveRewards = new Dictionary<int, WaveReward>();
 		public PVPInfo pvpInfo = new PVPInfo();
+		/// <summary>
+		/// The player's PVP rank and score, the tickets a fight takes and how many more times they
+		/// can be recovered.
+		/// </summary>
+		public int PVPRank;
+		public int PVPScore;
+		public int PVPTicket;
+		public int PVPTicketRecoverTimes;
+		/// <summary>
+		/// The rank list, in rank order.
+		/// </summary>
+		public List<RankRecord> RankList = new List<RankRecord>();
+		public List<PVPRecord> PVPRecords = new List<PVPRecord>();
 		public PVPInfo pvpDefanderInfo = new PVPInfo();
 		public MatchRoleInfo MatchRole = new MatchRoleInfo();
 		public EndUpgradeRecord endUpgradeRecord = new EndUpgradeRecord();
@@ -451,6 +506,15 @@ namespace CALVEFEN
 				LevelList.Level level = CurrentLevelConfig;
 				return m_chapters.Find(c => c.Config.Levels.Contains(level));
 			}
+		}
+
+		/// <summary>
+		/// The record of a level of any chapter, or null for a level no chapter holds.
+		/// </summary>
+		public LevelRecord GetLevelRecord(int levelId)
+		{
+			ChapterRecord chapter = m_chapters.Find(c => c.Config.Levels.Exists(l => l.ID == levelId));
+			return chapter != null ? chapter.GetRecord(levelId) : null;
 		}
 
 		public WaveLevelList.WaveLevel CurrentWaveInfo

@@ -52,10 +52,10 @@ internal static class LevelScene
 
 	/// <summary>The menu's start button for level 101 (a defense level), then what its scene holds: a born point, the
 	/// level object, a target to protect (at target) and a spawner of one enemy (the enemy prefab); the dialogue is
-	/// tapped through. setUp runs once the scene is built, before the level starts.</summary>
-	internal static Level_Defense PlayLevel(System.Action setUp = null, Vector3 target = default, string enemy = "Zombie")
+	/// tapped through. setUp runs once the scene is built, before the level starts; ready is what the first scene waits for.</summary>
+	internal static Level_Defense PlayLevel(System.Action setUp = null, Vector3 target = default, string enemy = "Zombie", System.Func<bool> ready = null)
 	{
-		StartLevel(101);
+		StartLevel(101, ready);
 		Level_Defense level = LevelObject<Level_Defense>(l => l.m_refFinishTime = 300);
 		SceneObject<Target>("Target", t => { t.m_maxHp = 100; t.transform.position = target; });
 		SceneObject<Spawner>("Spawner", s =>
@@ -77,14 +77,15 @@ internal static class LevelScene
 		return level;
 	}
 
-	/// <summary>The server stand-in on a background thread, once it listens on port 17800; afterPrevious first waits for the previous test's server to exit.</summary>
-	internal static Thread StartServer(bool afterPrevious = false)
+	/// <summary>The server stand-in on a background thread, once it listens on port 17800; afterPrevious first waits for the previous test's server to exit.
+	/// It closes its client after the seconds given.</summary>
+	internal static Thread StartServer(bool afterPrevious = false, int seconds = 30)
 	{
 		while (afterPrevious && Listening())
 		{
 			Thread.Sleep(10);
 		}
-		Thread server = new Thread(() => GameServer.Main(new[] { "17800", "30" }));
+		Thread server = new Thread(() => GameServer.Main(new[] { "17800", seconds.ToString() }));
 		server.IsBackground = true;
 		server.Start();
 		while (!Listening())
@@ -92,6 +93,14 @@ internal static class LevelScene
 			Thread.Sleep(10);
 		}
 		return server;
+	}
+
+	/// <summary>The first scene with the server stand-in started first, once the guest has signed in.</summary>
+	internal static GameApp StartSignedIn(int seconds = 30)
+	{
+		EngineHost.Reset();
+		StartServer(afterPrevious: true, seconds: seconds);
+		return StartGame(() => GameApp.Instance.UserLogin);
 	}
 
 	/// <summary>Whether something listens on the server's port, 17800.</summary>

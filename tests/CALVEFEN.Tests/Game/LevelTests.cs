@@ -25,7 +25,7 @@ public class LevelTests
 	}
 
 	/// <summary>As the tactics view places a landmine from the prop bar, at the zombie once it has come up.</summary>
-	static Enemy LandmineOnTheZombie(Level level)
+	internal static Enemy LandmineOnTheZombie(Level level)
 	{
 		Tap();
 		Enemy zombie = level.Enemies.Single();

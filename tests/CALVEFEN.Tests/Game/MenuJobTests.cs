@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
@@ -27,12 +26,11 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void TheAchievementPageListsTheGroupsAndAGrantedRewardMovesTheRowOn()
+	public void TheAchievementPageListsTheGroupsAndAClaimedRewardIsCreditedAndMovesTheRowOn()
 	{
-		Thread server = StartServer();
-		GameApp app = StartGame();
-		RunFramesUntil(() => DataNetworkManager.Instance.bHandShake);
-		app.Profile.GetAchievementInfoByGourpIndex(1).CurrentValue = 2;
+		GameApp app = StartSignedIn();
+		// Two zombies with one shot, as the game reports the group's progress.
+		app.Profile.GetAchievementInfoByGourpIndex(1).SendValue(2);
 
 		// As MainMenu opens its other pages.
 		ViewModel viewModel = app.GetViewModel();
@@ -51,52 +49,66 @@ public class MenuJobTests
 		Assert.False(rows.GetItem(1).GetBtnShow);
 
 		viewModel.GetMenu<AchievementMenu>().SendGetReward(row.GroupIndex, row.CurrentIndex);
-		// The server's update for the group comes with the reward taken.
-		new MsgAchievement().Process(new MessageData { usMsgAction = 2, bytes = new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 2, 0, 0, 0, 1, 0, 0, 0 } });
-		Assert.Equal(1, rows.GetItem(0).GroupIndex);
 		RunFramesUntil(() => rows.GetItem(0).GroupIndex == 0);
 
+		Assert.Equal(700, app.Profile.Money);
 		AchievementInfo advanced = rows.GetItem(1);
 		Assert.Equal("Kill 4 zombies with one shot", advanced.Desctipt);
 		Assert.Equal(1, advanced.CurrentIndex);
 		Assert.False(advanced.GetBtnShow);
-		DataNetworkManager.Instance.Disconnect();
-		Assert.True(server.Join(5000));
+
+		// Claimed again, the reward the row has moved past is refused.
+		bool? granted = null;
+		new MsgAchievement().SendGetReward(1, 0, result => granted = result);
+		RunFramesUntil(() => granted != null);
+		Assert.False(granted);
+		Assert.Equal(700, app.Profile.Money);
 	}
 
 	[Fact]
-	public void ThePVPPageShowsTheBaseAndATowerUpgradeIsPaidTimedAndSpedUp()
+	public void ThePVPPageListsTheServersRanksAndRecordsAndABaseTowerUpgradeIsPaidTimedAndSpedUp()
 	{
-		PlayerProfile profile = Start().Profile;
-		profile.pvpInfo.BaseLevel = 1;
-		profile.pvpInfo.Towers["CannonTower"] = new PlayerProfile.PVPInfo.Tower(2001, 1);
-		profile.Money = 150;
-		profile.Coins = 5;
+		PlayerProfile profile = StartSignedIn().Profile;
 		ViewModel viewModel = ViewModel.Instance;
 		viewModel.GetMenu<PVPModeMenu>().Show(null);
 		PVPModeContext ui = viewModel.Context.pvpModeMenu;
 
 		Assert.True(Shown("Panel-PVPMode"));
 		Assert.Equal(1, ui.BaseLevel);
+		Assert.Equal(3, ui.Rank);
+		Assert.Equal("5", ui.Ticket);
+		ui.OnBtnCheckRank();
+		PVPRankInfo first = ui.RankPanel.RankList.GetItem(0);
+		Assert.Equal(("Hunter", 1, 980), (first.Name, first.Rank, first.Score));
+		Assert.Equal(3, ui.RankPanel.Rank);
+		Assert.True(ui.RankPanel.RankList.GetItem(2).Visible);
+		Assert.False(ui.RankPanel.RankList.GetItem(3).Visible);
+		ui.OnBtnCheckRecord();
+		PVPRecordInfo record = ui.RecordPanel.RecordList.GetItem(0);
+		Assert.Equal(("Hunter", 80, "Your walls held."), (record.Name, record.Reward, record.Message));
+		Assert.False(record.Gated);
+		Assert.False(ui.RecordPanel.RecordList.GetItem(1).Visible);
+
+		// The base's level unlocks the Cannon Tower, at level 1.
 		ui.OnBtnCheckTower();
 		PVPTowerItem tower = ui.TowerPanel.TowerList.GetItem(0);
 		Assert.Equal("Cannon Tower", tower.Name);
 		Assert.Equal(1, tower.Level);
-
 		tower.Detail();
 		TowerDetail detail = ui.TowerPanel.TowerDetail;
 		detail.Upgrade();
 		Assert.True(Shown("Panel-PVPTowerUpgrade"));
 		ui.OnBtnConfirmUpgradeTower();
-		Assert.Equal(50, profile.Money);
+		RunFramesUntil(() => detail.SpeedUpVisible);
+		Assert.Equal(500, profile.Money);
 		Assert.NotNull(profile.pvpInfo.GetTower("CannonTower").UpgradeTime);
 		Assert.True(detail.SpeedUpVisible);
 
 		// Ten minutes left cost one coin.
 		detail.SpeedUp();
-		Assert.Equal(4, profile.Coins);
+		RunFramesUntil(() => tower.Level == 2);
+		Assert.Equal(11, profile.Coins);
 		Assert.Equal(2, profile.pvpInfo.GetTower("CannonTower").Level);
-		Assert.Equal(2, tower.Level);
 		Assert.True(detail.UpgradeVisible);
 		Assert.True(Shown("Panel-PVPEndUpgrade"));
 	}

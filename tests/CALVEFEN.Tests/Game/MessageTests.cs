@@ -118,6 +118,16 @@ public class MessageTests : IDisposable
 	}
 
 	[Fact]
+	public void TheGamesOwnSamplePacketDecodesToASuccessfulSignIn()
+	{
+		// TestData's packet under its key: size 12, body 2, type 2001 (the login), action 1, body 00 00
+		// and its CRC; read any other way it would be dropped.
+		m_network.TestData();
+		RunFramesUntil(() => GameApp.Instance.UserLogin);
+		Assert.True(GameApp.Instance.UserLogin);
+	}
+
+	[Fact]
 	public void APacketFailingItsCrcOrOfAnUnknownTypeIsDroppedAndTheNextIsStillApplied()
 	{
 		HandShake();

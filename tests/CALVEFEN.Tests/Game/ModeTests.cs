@@ -25,11 +25,9 @@ public class ModeTests
 	public void WaveMode_ARoundStartsAfterItsCountdownAndKillingItsZombiesEndsItWithItsReward()
 	{
 		Thread server = StartServer();
-		StartLevel(103, () => DataNetworkManager.Instance.bHandShake);
+		StartLevel(103, () => GameApp.Instance.UserLogin);
 		PlayerProfile profile = GameApp.Instance.Profile;
 		profile.CurrentWaveID = 1;
-		// The second round's reward, as the profile holds it from the server.
-		profile.WaveRewards[2] = new PlayerProfile.WaveReward { money = 50 };
 		Level_Round level = LevelObject<Level_Round>(l => l.m_refFinishTime = 300);
 		GameObject spawners = new GameObject("Spawners");
 		new GameObject("Spawner1").transform.parent = spawners.transform;
@@ -60,7 +58,7 @@ public class ModeTests
 		Assert.Equal(RoundSpawnerManager.RoundProcess.PreStart, rounds.PorcessType);
 		Assert.Equal(0, level.ViewModelEx.Context.waveGiftMenu.WaveGift.Count);
 
-		// The second round's reward, granted by the server; its money icon shows.
+		// The second round's reward (WaveLevelList's 50 money), granted by the server; its money icon shows.
 		KillTheRound(level, rounds);
 		Assert.Equal(2, profile.CurrentWaveProcess);
 		WaveGiftInGameUi gift = level.ViewModelEx.Context.waveGiftMenu;
@@ -69,6 +67,7 @@ public class ModeTests
 		Assert.Equal(50, gift.WaveGift.GetItem(0).GiftCount);
 		Assert.Equal("Reward for wave 2", gift.GiftText);
 		Assert.True(GameUIAPI.GetRootPanel("Panel-WaveGiftinGame").activeSelf);
+		Assert.Equal(650, profile.Money);
 		DataNetworkManager.Instance.Disconnect();
 		Assert.True(server.Join(5000));
 	}

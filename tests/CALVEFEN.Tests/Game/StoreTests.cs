@@ -6,22 +6,10 @@ using static LevelScene;
 
 public class StoreTests
 {
-	// The first scene; with the server stand-in running first when the test talks to it.
+	// The first scene; with the server stand-in running first and the guest signed in when the test talks to it.
 	static GameApp Start(bool server)
 	{
-		if (server)
-		{
-			// The previous test's server exits once its client is reset away: the stand-in serves one client.
-			EngineHost.Reset();
-			StartServer(afterPrevious: true);
-		}
-		StartGame();
-		if (server)
-		{
-			RunFramesUntil(() => DataNetworkManager.Instance.bHandShake);
-			Assert.True(DataNetworkManager.Instance.bHandShake);
-		}
-		return GameApp.Instance;
+		return server ? StartSignedIn() : StartGame();
 	}
 
 	static bool Shown(string panel)
@@ -37,28 +25,56 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void TheStoreListsItsGoodsAndBuysTheSelectedOneThroughTheServer()
+	public void TheServerChargesTheBuysThatCanBePaidWithCoinsCoveringShortMoneyAndRefusesTheRest()
 	{
 		GameApp app = Start(true);
+		PlayerProfile profile = app.Profile;
 		StoreMenu store = OpenStore(app);
 		StoreContext context = app.GetViewModel().Context.storeMenu;
 
 		Assert.True(Shown("Panel-Store"));
 		Assert.Equal(new[] { "Pistol", "M4" }, Enumerable.Range(0, 2).Select(i => context.Inventory.GetItem(i).Name));
+		Assert.True(context.Inventory.GetItem(1).OwnedFlag);
 
+		// The Pistol's 500 of the 600 money.
 		context.Inventory.SelectItem(0);
 		Assert.Equal("Pistol", context.ItemDetail.locName);
-
-		app.Profile.Money = 500;
 		store.OnBtnBuy();
 		Assert.True(Shown("Panel-StoreBuyCheck"));
 		Assert.False(context.ReplacePayVisible);
-
 		store.SendBuyItem();
 		string success = app.LocalizationEx["Confirm.SuccessBuy"];
 		RunFramesUntil(() => MessageMenu.Instance.m_label.text == success);
-		Assert.True(MessageMenu.Instance.gameObject.activeSelf);
 		Assert.Equal(success, MessageMenu.Instance.m_label.text);
+		Assert.Equal(100, profile.Money);
+		Assert.True(profile.Items.Has("Pistol"));
+		Assert.True(context.Inventory.GetItem(0).OwnedFlag);
+
+		// The Cannon Tower's 1000: the 100 left and 9 coins for the 900 short.
+		store.OnBtnTurrets();
+		store.OnBtnBuy();
+		Assert.True(context.ReplacePayVisible);
+		Assert.Equal(9, context.ReplacePayCoin);
+		MessageMenu.Instance.OnConfirm();
+		store.SendBuyItem();
+		RunFramesUntil(() => MessageMenu.Instance.gameObject.activeSelf);
+		Assert.True(profile.Items.Has("CannonTower"));
+		Assert.Equal(0, profile.Money);
+		Assert.Equal(3, profile.Coins);
+		Assert.Equal(1, context.BuyState);
+		store.OnBtnWeapons();
+		Assert.True(context.Inventory.GetItem(0).OwnedFlag);
+
+		// The Starter Pack's 15 coins: the store shows the shortfall, and the server refuses it too.
+		store.OnBtnPackages();
+		store.OnBtnBuy();
+		Assert.True(Shown("Panel-NotEnoughCoin"));
+		bool? bought = null;
+		new MsgItemInfo().SendBuyItem(5001, 1, result => bought = result);
+		RunFramesUntil(() => bought != null);
+		Assert.False(bought);
+		Assert.Equal(3, profile.Coins);
+		Assert.False(profile.Items.Has("StarterPack"));
 	}
 
 	[Fact]
@@ -84,37 +100,42 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void TheWarehouseListsOwnedItemsAndUpgradesAPropertyThroughTheServer()
+	public void AWarehouseUpgradeIsChargedAndTimedAndASpeedUpTakesCoinsRaisesTheLevelAndIsAnnounced()
 	{
 		GameApp app = Start(true);
-		// As the server's item list gives a held item: its type's item with the server's id.
-		ItemBase pistol = app.ItemTypeManager.GetItemType(1002).CreateItem(1);
-		pistol.ID = 7;
-		app.Profile.Items.Add(pistol);
+		PlayerProfile profile = app.Profile;
+		ItemBase m4 = profile.Items.Find("M4");
 		app.GetViewModel().GetMenu<MainMenu>().OnBtnWarehouse();
 		EngineHost.RunFrames(2);
 		WarehouseMenu warehouse = app.GetViewModel().GetMenu<WarehouseMenu>();
 		WarehouseContext context = app.GetViewModel().Context.warehouseMenu;
 
 		Assert.True(Shown("Panel-Warehouse"));
-		Assert.Equal("Pistol", context.Inventory.GetItem(0).Name);
-		Assert.Equal(0, context.Inventory.SelectedIndex);
+		Assert.Equal("M4", context.Inventory.GetItem(0).Name);
+		Assert.Equal("30", context.UpgradeDataInfoAll.PropertyData.GetItem(0).CurrentValue);
 
-		Assert.Equal("12", context.UpgradeDataInfoAll.PropertyData.GetItem(0).CurrentValue);
-
-		// 50 money short and no coins: refused.
-		warehouse.OnBtnPropertyHandlerNew(0, false);
-		warehouse.OnCurrentPropertyOK();
-		Assert.True(Shown("Panel-NotEnoughCoin"));
-
-		app.Profile.Money = 50;
+		// The magazine's first level: 100 money and 10 minutes.
 		warehouse.OnBtnPropertyHandlerNew(0, false);
 		Assert.True(Shown("Panel-UpgradeTip"));
-		Assert.Equal("14", context.CurrentPropertyInfo.willValue);
+		Assert.Equal("32", context.CurrentPropertyInfo.willValue);
 		warehouse.OnCurrentPropertyOK();
-		Assert.False(Shown("Panel-UpgradeTip"));
-		RunFramesUntil(() => pistol.OnEndUpgrade != null);
+		RunFramesUntil(() => m4.OnEndUpgrade != null);
+		Assert.Equal(500, profile.Money);
+		Assert.NotNull(m4.GetProperty(0).upgradeTime);
+		Assert.True(context.UpgradeDataInfoAll.PropertyData.GetItem(0).bSpeedUp);
 
-		Assert.NotNull(pistol.OnEndUpgrade);
+		// Ten minutes left take one coin.
+		warehouse.OnBtnPropertyHandlerNew(0, true);
+		Assert.Equal("1", context.CurrentPropertyInfo.speedTip);
+		warehouse.OnCurrentPropertyOK();
+		RunFramesUntil(() => Shown("Panel-UpgradeNotify"));
+		Assert.True(Shown("Panel-UpgradeNotify"));
+		Assert.Equal(11, profile.Coins);
+		Assert.Equal(1, m4.GetProperty(0).level);
+		Assert.Null(m4.GetProperty(0).upgradeTime);
+		Assert.Equal("M4", context.EndUpgradeNotification.GetItem(0).Name);
+		// The page's once-a-second refresh shows the new value.
+		EngineHost.RunFrames(31);
+		Assert.Equal("32", context.UpgradeDataInfoAll.PropertyData.GetItem(0).CurrentValue);
 	}
 }
