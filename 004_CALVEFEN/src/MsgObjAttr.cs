@@ -1,5 +1,5 @@
 /// <summary>
-/// Registered for its type only: the game sends none and reads none of these packets, so they are logged.
+/// Object attributes. No page sends or reads these packets; NetMsg.Process logs each one that comes.
 /// </summary>
 public class MsgObjAttr : NetMsg
 {

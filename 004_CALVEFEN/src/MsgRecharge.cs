@@ -1,5 +1,5 @@
 /// <summary>
-/// Registered for its type only: the game sends none and reads none of these packets, so they are logged.
+/// Recharges (coins bought). No page sends or reads these packets; NetMsg.Process logs each one that comes.
 /// </summary>
 public class MsgRecharge : NetMsg
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// Registered for its type only: the game sends none and reads none of these packets, so they are logged.
+/// Registering the player's name. No page sends or reads these packets; NetMsg.Process logs each one that comes.
 /// </summary>
 public class MsgRename : NetMsg
 {
