@@ -164,8 +164,8 @@ namespace CALVEFEN
 		public class PVPInfo
 		{
 			/// <summary>
-			/// A base tower at its level. Money and Time (seconds) are the price and duration of
-			/// the upgrade to the next level.
+			/// A base tower at its level; IDType is its place in the PVP config's towers. Money and
+			/// Time (seconds) are the price and duration of the upgrade to the next level.
 			/// </summary>
 			public class Tower
 			{
@@ -194,7 +194,8 @@ namespace CALVEFEN
 			}
 
 			/// <summary>
-			/// A zombie the base sends, at its level; priced like a tower.
+			/// A zombie the base sends, at its level; IDType is its place in the PVP config's zombies.
+			/// Priced like a tower.
 			/// </summary>
 			public class Zombie
 			{

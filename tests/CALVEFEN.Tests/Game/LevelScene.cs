@@ -96,10 +96,10 @@ internal static class LevelScene
 	}
 
 	/// <summary>The first scene with the server stand-in started first, once the guest has signed in.</summary>
-	internal static GameApp StartSignedIn(int seconds = 30)
+	internal static GameApp StartSignedIn()
 	{
 		EngineHost.Reset();
-		StartServer(afterPrevious: true, seconds: seconds);
+		StartServer(afterPrevious: true);
 		return StartGame(() => GameApp.Instance.UserLogin);
 	}
 

@@ -118,7 +118,7 @@ public class MenuJobTests
 	{
 		PlayerProfile profile = Start().Profile;
 		profile.pvpInfo.BaseLevel = 1;
-		profile.pvpInfo.Towers["CannonTower"] = new PlayerProfile.PVPInfo.Tower(2001, 1);
+		profile.pvpInfo.Towers["CannonTower"] = new PlayerProfile.PVPInfo.Tower(0, 1);
 		profile.Money = 50;
 		profile.Coins = 0;
 		PVPModeContext ui = ViewModel.Instance.Context.pvpModeMenu;

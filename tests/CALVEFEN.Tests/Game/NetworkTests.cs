@@ -12,8 +12,9 @@ public class NetworkTests
 	[Fact]
 	public void SigningInFillsTheProfileAndADroppedLinkShowsReconnectUntilTheServerIsBack()
 	{
-		// The server drops its client after two seconds.
-		GameApp app = StartSignedIn(seconds: 2);
+		EngineHost.Reset();
+		Thread server = StartServer(afterPrevious: true, seconds: 3);
+		GameApp app = StartGame(() => GameApp.Instance.UserLogin);
 
 		Assert.True(app.UserLogin);
 		PlayerProfile profile = app.Profile;
@@ -24,12 +25,14 @@ public class NetworkTests
 		Assert.True(profile.Items.Has("M4"));
 		Assert.Equal(2, profile.Items.Find("Landmine").Count);
 
+		// Its three seconds run out, the server drops the link.
+		Assert.True(server.Join(5000));
 		ReconnectMenu reconnect = ReconnectMenu.Instance;
 		RunFramesUntil(() => reconnect.gameObject.activeSelf);
 		Assert.True(reconnect.gameObject.activeSelf);
 		Assert.False(Singleton<DataNetwork>.Instance.IsConnected);
 
-		Thread server = StartServer();
+		server = StartServer();
 		RunFramesUntil(() => !reconnect.gameObject.activeSelf && DataNetworkManager.Instance.bHandShake);
 		Assert.False(reconnect.gameObject.activeSelf);
 		Assert.True(DataNetworkManager.Instance.bHandShake);
