@@ -7,6 +7,11 @@ using CALVEFEN;
 /// </summary>
 public class MsgRoleInfo : NetMsg
 {
+	/// <summary>
+	/// Static and overwritten on each send, as in MsgAchievement.
+	/// </summary>
+	public static CallBack m_callback = null;
+
 	public override ushort GetMsgType()
 	{
 		return MessageManager._MSG_ROLEINFO;
@@ -23,6 +28,18 @@ public class MsgRoleInfo : NetMsg
 		c2sGuide.nType = type;
 		c2sGuide.nStep = step;
 		this.SendMessage<MSG_C2S_GUIDE>(ref c2sGuide);
+	}
+
+	/// <summary>
+	/// Asks to open the next slot of the turret bar; the server answers with its role record, then a
+	/// Result.
+	/// </summary>
+	public void SendUnlockTurretSlot(CallBack callback)
+	{
+		m_uAction = (int)MSG_ROLEINFO_ACTION.MSG_ROLEINFO_ACTION_UNLOCK_SLOT;
+		int slot = GameApp.Instance.Profile.TurretSlotCount;
+		this.SendMessage<int>(ref slot);
+		m_callback = callback;
 	}
 
 	public override void Process(MessageData data)
@@ -43,6 +60,15 @@ public class MsgRoleInfo : NetMsg
 			profile.FuncGuideData1 = role.nFuncGuideData1;
 			profile.FuncGuideData2 = role.nFuncGuideData2;
 			profile.FuncGuideData3 = role.nFuncGuideData3;
+			profile.TurretSlotCount = role.nTurretSlotCount;
+		}
+		else if (data.usMsgAction == (int)MSG_ROLEINFO_ACTION.MSG_ROLEINFO_ACTION_UNLOCK_SLOT)
+		{
+			Result result = GetMessage<Result>(data);
+			if (null != m_callback)
+			{
+				m_callback(result.result == 0);
+			}
 		}
 		else
 		{
@@ -55,6 +81,7 @@ public class MsgRoleInfo : NetMsg
 		MSG_ROLEINFO_ACTION_QUERY = 0,      // 查询(登录时)
 		MSG_ROLEINFO_ACTION_GUIDE = 1,  // 新手引导进度
 		MSG_ROLEINFO_ACTION_UPDATE_SRV = 2, // 服务器修改
+		MSG_ROLEINFO_ACTION_UNLOCK_SLOT = 3, // 开启炮塔栏位
 	};
 
 	[StructLayoutAttribute(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
@@ -79,5 +106,6 @@ public class MsgRoleInfo : NetMsg
 		public int nFuncGuideData2;
 		public int nFuncGuideData3;
 		public int nServerTime;         // 服务器时间(秒)
+		public int nTurretSlotCount;    // 炮塔栏开启的栏位数
 	}
 }

@@ -127,21 +127,25 @@ public class TurretsSelMenu : MenuPage
     }
 
     /// <summary>
-    /// The unlock check's confirm: pays, coins replacing missing money, and opens the next slot.
-    /// No server request exists for it, so the profile is changed here.
+    /// The unlock check's confirm: the server takes the price, coins replacing missing money, and
+    /// opens the next slot; its role record brings the new slot count.
     /// </summary>
     public void SendUnlockSlot()
     {
         GameUIAPI.ShowWindow("Panel-UnlockSlotCheck", null, false);
-        if (!Profile.CanPay(CALVEFENConfig.TurretSlotMoney, 0))
+        new MsgRoleInfo().SendUnlockTurretSlot(OnUnlockSlot);
+    }
+
+    private void OnUnlockSlot(bool success)
+    {
+        if (success)
+        {
+            FillSlots();
+        }
+        else
         {
             GameUIAPI.ShowWindow("Panel-NotEnoughCoin", null, true);
-            return;
         }
-        Profile.Coins -= Profile.GetReplacePayCoin(CALVEFENConfig.TurretSlotMoney);
-        Profile.Money = Profile.GetReMainMoney(CALVEFENConfig.TurretSlotMoney);
-        Profile.TurretSlotCount++;
-        FillSlots();
     }
 
     public void OnBtnStart()

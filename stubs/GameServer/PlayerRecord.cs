@@ -43,7 +43,7 @@ public class PlayerRecord
 		public string Name, Message;
 	}
 
-	public int ID, Level, Exp, Money, Coins, ForceGuideStep;
+	public int ID, Level, Exp, Money, Coins, ForceGuideStep, TurretSlotCount;
 	public int[] FuncGuideData = new int[3];
 	public string Name;
 	public int BaseLevel, BaseEnd, OpenAreaNum, Ticket, TicketRecoverTimes, Rank, Score;
@@ -68,6 +68,7 @@ public class PlayerRecord
 		Money = Int(player, "Money");
 		Coins = Int(player, "Coins");
 		ForceGuideStep = Int(player, "ForceGuideStep");
+		TurretSlotCount = Int(player, "TurretSlotCount");
 		BaseLevel = Int(player, "BaseLevel");
 		OpenAreaNum = Int(player, "OpenAreaNum");
 		Ticket = Int(player, "Ticket");
@@ -415,6 +416,19 @@ public class PlayerRecord
 		unit.Level++;
 		unit.End = 0;
 		return unit;
+	}
+
+	/// <summary>
+	/// Opens the next of the turret bar's five slots for the game's CALVEFENConfig.TurretSlotMoney.
+	/// </summary>
+	public bool UnlockTurretSlot()
+	{
+		if (TurretSlotCount >= 5 || !Pay(500, 0))
+		{
+			return false;
+		}
+		TurretSlotCount++;
+		return true;
 	}
 
 	/// <summary>

@@ -112,7 +112,7 @@ public class MoreMenuTests
 	[Fact]
 	public void AStageIsPickedTwoTurretsGoOnTheBarAfterASlotIsBoughtAndStartPlaysTheLevel()
 	{
-		GameApp app = Start();
+		GameApp app = StartSignedIn();
 		PlayerProfile profile = app.Profile;
 		profile.Items.Add(app.ItemTypeManager.GetItemType(2001).CreateItem(1));
 		profile.Items.Add(app.ItemTypeManager.GetItemType(2002).CreateItem(1));
@@ -139,16 +139,20 @@ public class MoreMenuTests
 		Assert.Equal(new[] { 2001, 0, 0, 0, 0 }, profile.TurretSelect);
 		Assert.True(turrets.Inventory.GetItem(0).Checked);
 
-		// A locked slot without the money is refused.
+		// A locked slot without the money is refused before anything is sent.
+		profile.Money = profile.Coins = 0;
 		turrets.TurretUIList.SelectItem(1);
 		Assert.True(Shown("Panel-NotEnoughCoin"));
 		Assert.False(Shown("Panel-UnlockSlotCheck"));
-		profile.Money = CALVEFENConfig.TurretSlotMoney;
+		// With the server's 600 money and 12 coins, the server takes the slot's 500.
+		profile.Money = 600;
+		profile.Coins = 12;
 		turrets.TurretUIList.SelectItem(1);
 		Assert.True(Shown("Panel-UnlockSlotCheck"));
 		turrets.OnBtnConfirmUnlock();
-		Assert.Equal(0, profile.Money);
-		Assert.True(turrets.TurretUIList.GetItem(1).Enabled);
+		RunFramesUntil(() => turrets.TurretUIList.GetItem(1).Enabled);
+		Assert.Equal(2, profile.TurretSlotCount);
+		Assert.Equal(100, profile.Money);
 		turrets.Inventory.SelectItem(1);
 		Assert.Equal("IceRingTower", turrets.TurretUIList.GetItem(1).Name);
 
