@@ -457,6 +457,17 @@ public abstract class Level : MonoBehaviour
         return ret;
     }
 
+    /// <summary>
+    /// Draws the player's screen layers, paused or not, as Update runs them.
+    /// </summary>
+    void OnGUI()
+    {
+        if (m_player)
+        {
+            m_player.OnGui();
+        }
+    }
+
     public virtual void Update()
     {
         // Results are only evaluated while pending, so OnGameEnd runs once, on the frame the

@@ -6,8 +6,8 @@ using CALVEFEN.Gui;
 
 /// <summary>
 /// The player: a pawn seen in the first person, and its screen layers. The level calls OnUpdate
-/// every frame, paused or not, and that runs the layers, so the menus work while the game is
-/// paused.
+/// and OnGui every frame, paused or not, and they run and draw the layers, so the menus work while
+/// the game is paused.
 /// </summary>
 public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 {
@@ -113,7 +113,10 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 		m_layers.Update();
 	}
 
-	private void OnGUI()
+	/// <summary>
+	/// Draws the layers; the level calls it from its OnGUI, as pausing disables the player.
+	/// </summary>
+	public void OnGui()
 	{
 		m_layers.OnGUI();
 	}

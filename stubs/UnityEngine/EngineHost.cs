@@ -9,7 +9,7 @@ namespace UnityEngine
 		/// <summary>Folder Resources.Load reads; null means the Resources folder next to the program.</summary>
 		public static string ResourcesRoot { get; set; }
 
-		/// <summary>One frame: Start for new behaviours, Update, coroutines, timed Destroy, LateUpdate, then the frame's destroys.</summary>
+		/// <summary>One frame: Start for new behaviours, Update, coroutines, timed Destroy, LateUpdate, OnGUI, then the frame's destroys.</summary>
 		public static void RunFrame()
 		{
 			// Destroys the host asked for between frames belong to the frame before.
@@ -20,6 +20,7 @@ namespace UnityEngine
 			Scene.RunCoroutines();
 			Scene.RunTimedDestroys();
 			Scene.ForEachBehaviour(mb => Scene.Call(mb, "LateUpdate"));
+			Scene.ForEachBehaviour(mb => Scene.Call(mb, "OnGUI"));
 			Scene.ProcessDestroys();
 			Input.EndFrame();
 		}
@@ -45,6 +46,9 @@ namespace UnityEngine
 
 		/// <summary>Holds a mouse button down or lets it go; GetMouseButtonDown is true in the first frame it is down.</summary>
 		public static void SetMouseButton(int button, bool down) { Input.s_mouse[button] = down; }
+
+		/// <summary>Moves the mouse to a screen point (pixels, y up).</summary>
+		public static void SetMousePosition(Vector2 position) { Input.s_mousePosition = position; }
 
 		public static void SetScreenSize(int width, int height)
 		{

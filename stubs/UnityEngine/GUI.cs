@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: immediate-mode GUI and Gizmos; they keep the state the code sets, draw nothing, and no button is ever pressed.
+// Stands in for the Unity engine: immediate-mode GUI and Gizmos; they keep the state the code sets and draw nothing; a button reads the pointer Input holds.
 using System;
 
 namespace UnityEngine
@@ -19,15 +19,31 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
-		public static bool Button(Rect position, string text) => false;
-		public static bool Button(Rect position, Texture image) => false;
-		public static bool Button(Rect position, string text, GUIStyle style) => false;
-		public static bool Button(Rect position, Texture image, GUIStyle style) => false;
-		public static bool RepeatButton(Rect position, string text) => false;
-		public static bool RepeatButton(Rect position, Texture image) => false;
-		public static bool RepeatButton(Rect position, string text, GUIStyle style) => false;
-		public static bool RepeatButton(Rect position, Texture image, GUIStyle style) => false;
+		public static bool Button(Rect position, string text) => Released(position);
+		public static bool Button(Rect position, Texture image) => Released(position);
+		public static bool Button(Rect position, string text, GUIStyle style) => Released(position);
+		public static bool Button(Rect position, Texture image, GUIStyle style) => Released(position);
+		public static bool RepeatButton(Rect position, string text) => Held(position);
+		public static bool RepeatButton(Rect position, Texture image) => Held(position);
+		public static bool RepeatButton(Rect position, string text, GUIStyle style) => Held(position);
+		public static bool RepeatButton(Rect position, Texture image, GUIStyle style) => Held(position);
 		public static void DrawTexture(Rect position, Texture image) { }
+
+		/// <summary>In GUI coordinates (y down): the mouse let go, or a touch ended, inside position this frame.</summary>
+		static bool Released(Rect position)
+		{
+			if (!Input.s_mouse[0] && Input.s_mousePrev[0] && position.Contains(GuiPoint(Input.s_mousePosition))) return true;
+			return System.Array.Exists(Input.s_touches, t => t.phase == TouchPhase.Ended && position.Contains(GuiPoint(t.position)));
+		}
+
+		/// <summary>The mouse, or a touch that has not ended, held down inside position.</summary>
+		static bool Held(Rect position)
+		{
+			if (Input.s_mouse[0] && position.Contains(GuiPoint(Input.s_mousePosition))) return true;
+			return System.Array.Exists(Input.s_touches, t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled && position.Contains(GuiPoint(t.position)));
+		}
+
+		static Vector2 GuiPoint(Vector2 screen) => new Vector2(screen.x, Screen.height - screen.y);
 	}
 
 	public static class GUILayout

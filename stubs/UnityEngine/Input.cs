@@ -24,6 +24,8 @@ namespace UnityEngine
 		internal static Touch[] s_touches = new Touch[0];
 		internal static readonly bool[] s_mouse = new bool[3], s_mousePrev = new bool[3];
 
+		/// <summary>The mouse in screen pixels, y up (Unity's mousePosition, which the game itself does not read).</summary>
+		internal static Vector2 s_mousePosition;
 		public static Touch[] touches => (Touch[])s_touches.Clone();
 		public static int touchCount => s_touches.Length;
 		public static Touch GetTouch(int index) => s_touches[index];
@@ -35,6 +37,7 @@ namespace UnityEngine
 		{
 			s_touches = new Touch[0];
 			System.Array.Clear(s_mouse, 0, 3);
+			s_mousePosition = Vector2.zero;
 			EndFrame();
 		}
 	}

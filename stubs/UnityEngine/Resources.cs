@@ -29,7 +29,7 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 		/// <summary>A prefab description (path.xml whose root is a GameObject) for GameObject and component types, a text file for TextAsset,
-		/// a blank named placeholder for other asset types; untyped, a prefab or else a text file. Each asset is loaded once.</summary>
+		/// a blank named placeholder for other asset types; untyped, a prefab, else a text file, else a blank texture (art). Each asset is loaded once.</summary>
 		public static Object Load(string path, Type type)
 		{
 			string key = type.FullName + ":" + path;
@@ -46,7 +46,7 @@ namespace UnityEngine
 			else if (wantsText || type == typeof(Object))
 			{
 				string file = Array.Find(s_textExtensions, ext => File.Exists(Path.Combine(Root, path + ext)));
-				result = file == null ? null : TextAsset.FromFile(Path.Combine(Root, path + file));
+				result = file != null ? TextAsset.FromFile(Path.Combine(Root, path + file)) : wantsText ? null : new Texture2D { name = Path.GetFileName(path) };
 			}
 			else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
 			{
