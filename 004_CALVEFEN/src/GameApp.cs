@@ -50,6 +50,7 @@ public class GameApp : MonoBehaviour
 	public PromotionTable Promotion;
 	public LuckySystem LuckySystem;
 	public ItemTypeManager ItemTypeManager;
+	public XML_HintLoader HintLoader;
 	public TouchInputData TouchInputData = new TouchInputData();
 	public TouchInputData TouchInputData_Scaled = new TouchInputData();
 	public LevelLoader Loader;
@@ -89,6 +90,7 @@ public class GameApp : MonoBehaviour
 		ItemTypeManager = new ItemTypeManager(LoadText("ItemTypes"), Promotion);
 		StoreData = new StoreData(LoadText("StoreData"), ItemTypeManager);
 		LuckySystem = new LuckySystem(LoadText("LuckySystem"));
+		HintLoader = new XML_HintLoader(LoadText("HintData"), LocalizationEx);
 		Profile = new PlayerProfile(LevelList, AchievementData, WaveLevelList);
 		InitAchievement();
 	}

@@ -216,8 +216,8 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 	}
 
 	/// <summary>
-	/// Counts a prop the server let the player use. An item with ID 0 is counted down by the
-	/// tactics view already.
+	/// Counts a prop the server let the player use, in its bar too. An item with ID 0 is counted
+	/// down by the tactics view already.
 	/// </summary>
 	public void OnUsedPropItem(PropItem prop)
 	{
@@ -226,6 +226,7 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 			prop.Count--;
 		}
 		m_layerProfile.Score.UseItemCount++;
+		m_layerProps.UpdatePropsSet();
 	}
 
 	#endregion

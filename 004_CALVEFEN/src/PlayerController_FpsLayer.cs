@@ -130,10 +130,9 @@ public partial class PlayerController
 					}
 					break;
 				case FpsPressedButton.eWeapon:
-					if (m_weapons.Count > 1 && view.Operable)
+					if (m_weapons.Count > 1)
 					{
-						m_weaponIndex = (m_weaponIndex + 1) % m_weapons.Count;
-						view.SwitchWeapon(m_weapons[m_weaponIndex], null);
+						ChangeWeapon((m_weaponIndex + 1) % m_weapons.Count);
 					}
 					break;
 				case FpsPressedButton.ePause:
@@ -230,6 +229,18 @@ public partial class PlayerController
 		public RaycastHit[] TestHit()
 		{
 			return HitTest.Test(Camera.ScreenPointToRay(m_player.m_gunView.ShootPoint), StaticLayer.EnemyMask | StaticLayer.TurretMask | StaticLayer.SceneMask);
+		}
+
+		/// <summary>
+		/// Draws the weapon of this index among the fight slots' weapons, unless it is drawn.
+		/// </summary>
+		public void ChangeWeapon(int index)
+		{
+			if (index != m_weaponIndex && index < m_weapons.Count && m_player.m_gunView.Operable)
+			{
+				m_weaponIndex = index;
+				m_player.m_gunView.SwitchWeapon(m_weapons[index], null);
+			}
 		}
 
 		public void ThrowGrenade(Grenade grenade)

@@ -12,8 +12,6 @@ public partial class PlayerController
 	[Serializable]
 	public class HintLayer : GuiLayer
 	{
-		private const float HintShowTime = 2f;
-
 		private Queue<HintDataBase> m_hints = new Queue<HintDataBase>();
 		private HintDataBase m_current;
 
@@ -23,18 +21,25 @@ public partial class PlayerController
 		}
 
 		/// <summary>
-		/// Queues the localized text of key, formatted with the two numbers, with icon as its icon
-		/// (empty for none).
+		/// Queues the hint of this id in the game's hint data: its localized text, formatted with
+		/// the two numbers, its show time and colour, and icon or else its own icon. An id the hint
+		/// data lacks shows nothing.
 		/// </summary>
 		public void AddHintText(string key, HintType type, int param1 = 0, int param2 = 0, string icon = "")
 		{
+			HintDataBase data;
+			GameApp.Instance.HintLoader.GetData(key, out data);
+			if (data == null)
+			{
+				return;
+			}
 			HintDataBase hint = HintDataCreate.Instance.Create(type);
 			hint.ID = key;
 			hint.eType = type;
-			hint.Info = string.Format(GameApp.Instance.LocalizationEx[key], param1, param2);
-			hint.Icon = icon;
-			hint.OutTime = HintShowTime;
-			hint.color = Color.white;
+			hint.Info = string.Format(GameApp.Instance.LocalizationEx[data.Info], param1, param2);
+			hint.Icon = string.IsNullOrEmpty(icon) ? data.Icon : icon;
+			hint.OutTime = data.OutTime;
+			hint.color = data.color;
 			m_hints.Enqueue(hint);
 		}
 

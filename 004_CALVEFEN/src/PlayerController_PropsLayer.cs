@@ -8,7 +8,8 @@ public partial class PlayerController
 {
 	/// <summary>
 	/// The prop and turret bars of the FPS menu. A tapped prop opens the tactics view to use it; a
-	/// tapped turret opens it to place one, paid with the energy the kills bring.
+	/// tapped turret opens it to place one, paid with the energy the kills bring, after which its
+	/// slot cools down.
 	/// </summary>
 	[Serializable]
 	public class PropsLayer : GuiLayer
@@ -17,10 +18,6 @@ public partial class PlayerController
 		private const string TurretPanel = "Panel-TurretItems";
 
 		public int m_maxEnergy = 100;
-		/// <summary>
-		/// The energy one turret costs.
-		/// </summary>
-		public int m_turretEnergy = 20;
 		public int m_maxTurrets = 5;
 
 		private PlayerController m_player;
@@ -33,8 +30,80 @@ public partial class PlayerController
 		public void Initialize(PlayerController player)
 		{
 			m_player = player;
-			Initialize(null, null);
+			Initialize(OnHandle, null);
+			GameApp.Instance.UsingProps = Enumerable.Range(0, m_player.Profile.FightSelect.Length).Select(i => m_player.Profile.GetSelectFightItem(i) as PropItem).ToArray();
+			UpdatePropsSet();
+			LoadTurrets();
 			AddEnergy(0);
+		}
+
+		/// <summary>
+		/// The prop bar: each used prop's icon and count, in the order of the fight slots; the slots
+		/// past them are hidden.
+		/// </summary>
+		public void UpdatePropsSet()
+		{
+			FpsMenuUi menu = Level.Instance.GetFpsMenu();
+			if (menu == null)
+			{
+				return;
+			}
+			PropItem[] props = GameApp.Instance.UsingProps.Where(p => p != null).ToArray();
+			for (int i = 0; i < menu.PropsSet.Count; i++)
+			{
+				PropInGame slot = menu.PropsSet.GetItem(i);
+				PropItem prop = i < props.Length ? props[i] : null;
+				slot.Visible = prop != null;
+				slot.PropIcon = prop != null ? prop.Image : string.Empty;
+				slot.PropCount = prop != null ? prop.Count.ToString() : string.Empty;
+			}
+		}
+
+		/// <summary>
+		/// The turret bar: one entry a turret slot of the profile, empty where the slot holds none.
+		/// </summary>
+		private void LoadTurrets()
+		{
+			FpsMenuUi menu = Level.Instance.GetFpsMenu();
+			if (menu == null)
+			{
+				return;
+			}
+			for (int i = 0; i < (int)EQUIPMENT_BAR.ICON_MAX; i++)
+			{
+				TurretInGame slot = new TurretInGame();
+				slot.Reset();
+				TurretItem turret = m_player.Profile.Items.FindItemByTypeID(m_player.Profile.GetTurretSelect(i)) as TurretItem;
+				if (turret != null)
+				{
+					slot.TypeId = turret.TypeID;
+					slot.PropIcon = turret.Image;
+					slot.CostEnegry = turret.TypeInfo.Energy.ToString();
+					slot.cdMax = turret.TypeInfo.CoolDown;
+				}
+				menu.TurretsSet.Add(slot);
+			}
+		}
+
+		/// <summary>
+		/// Counts the turret slots' cool-down down while the game runs.
+		/// </summary>
+		private void OnHandle()
+		{
+			FpsMenuUi menu = Level.Instance.GetFpsMenu();
+			if (menu == null || Level.Instance.PAUSE)
+			{
+				return;
+			}
+			for (int i = 0; i < menu.TurretsSet.Count; i++)
+			{
+				TurretInGame slot = menu.TurretsSet.GetItem(i);
+				if (slot.cd > 0f)
+				{
+					slot.cd = Mathf.Max(0f, slot.cd - Time.deltaTime);
+					slot.cdPercent = slot.cd / slot.cdMax;
+				}
+			}
 		}
 
 		/// <summary>
@@ -121,16 +190,27 @@ public partial class PlayerController
 		}
 
 		/// <summary>
-		/// Pays for the selected turret; false when none is selected, the turrets are full or the
-		/// energy is short.
+		/// Pays for the selected turret with its energy and starts its slot's cool-down; false when
+		/// none is selected, the turrets are full, the energy is short or the slot is cooling down.
 		/// </summary>
 		public bool PlaceSelectTurret()
 		{
-			if (m_selectedTurret == null || IsFullTurrets() || m_energy < m_turretEnergy)
+			if (m_selectedTurret == null || IsFullTurrets() || m_energy < m_selectedTurret.TypeInfo.Energy)
 			{
 				return false;
 			}
-			AddEnergy(-m_turretEnergy);
+			FpsMenuUi menu = Level.Instance.GetFpsMenu();
+			TurretInGame slot = menu != null ? menu.TurretsSet.GetItem(m_selectedTurretSlot) : null;
+			if (slot != null && slot.cd > 0f)
+			{
+				return false;
+			}
+			AddEnergy(-m_selectedTurret.TypeInfo.Energy);
+			if (slot != null)
+			{
+				slot.cd = slot.cdMax;
+				slot.cdPercent = 1f;
+			}
 			return true;
 		}
 
@@ -164,10 +244,12 @@ public partial class PlayerController
 		}
 
 		/// <summary>
-		/// Takes down the tactics view's buttons, which only its normal state keeps up to date.
+		/// Takes down the tactics view's buttons, which only its normal state keeps up to date, and
+		/// resumes play, also when the prop or turret was not placed.
 		/// </summary>
 		public void BackToFpsView()
 		{
+			m_player.PauseGame(false);
 			FpsMenuUi menu = Level.Instance.GetFpsMenu();
 			if (menu != null)
 			{

@@ -615,6 +615,7 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget {
         void OnSelectSlideCallBack(bool result) {
             if (!result)
                 return;
+            m_player.OnUsedPropItem(m_prop);
         }
 
         void State_SelectSlide() {

@@ -1,7 +1,9 @@
 using EZData;
+using CALVEFEN;
 
 /// <summary>
-/// Wave mode's weapon-swap panel. ChangeItemInfo.OnChange copies the chosen row here.
+/// Wave mode's weapon-swap panel, opened between rounds. ChangeItemInfo.OnChange copies the chosen
+/// row here.
 /// </summary>
 public class WaveChangeWeaponUi : Context
 {
@@ -82,15 +84,50 @@ public class WaveChangeWeaponUi : Context
         get { return this.SelectItemOwnedFlagProperty.GetValue(); }
     }
 
+    /// <summary>
+    /// The rows: the weapons of the profile's fight slots, in the order the FPS layer holds them.
+    /// </summary>
+    private readonly Collection<ChangeItemInfo> _itemList = new Collection<ChangeItemInfo>();
+    public Collection<ChangeItemInfo> ItemList
+    {
+        get { return _itemList; }
+    }
+
+    /// <summary>
+    /// Showing the panel lists the rows again.
+    /// </summary>
     public void OnShow(bool bShow)
     {
         if (bShow)
         {
+            ItemList.Clear();
+            PlayerProfile profile = GameApp.Instance.Profile;
+            for (int i = 0; i < profile.FightSelect.Length; i++)
+            {
+                WeaponItem item = profile.GetSelectFightItem(i) as WeaponItem;
+                if (item != null)
+                {
+                    ItemList.Add(new ChangeItemInfo { Name = item.Name, FactName = item.LocName, Icon = item.Image, Rank = item.Rank, OwnedFlag = true, WeaponIndex = ItemList.Count });
+                }
+            }
             GameUIAPI.ShowWindow("Panel-ChangeWeapon", null, false, true);
         }
         else
         {
             GameUIAPI.ShowWindow("Panel-ChangeWeapon", null, false, false);
         }
+    }
+
+    /// <summary>
+    /// The panel's button, pressed with the row ChangeItemInfo.OnChange chose: the player draws that
+    /// weapon, and the panel closes.
+    /// </summary>
+    public void OnBtnChange()
+    {
+        if (SelectItemOwnedFlag)
+        {
+            Level.Instance.Player.FPSLayer.ChangeWeapon(SelectItemIndex);
+        }
+        OnShow(false);
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 
 namespace CALVEFEN
@@ -24,6 +25,12 @@ namespace CALVEFEN
 		/// The item's upgrade table, or null when it does not upgrade.
 		/// </summary>
 		public PromotionTable.ItemConfig Config;
+		/// <summary>
+		/// A turret's cost in the level's energy, and the seconds its slot cools down after one is
+		/// placed.
+		/// </summary>
+		public int Energy;
+		public float CoolDown;
 
 		public ItemType(XmlElement element, PromotionTable promotion)
 		{
@@ -34,6 +41,8 @@ namespace CALVEFEN
 			Description = element.GetAttribute("Description");
 			ResName = element.GetAttribute("ResName");
 			Config = promotion[Name];
+			int.TryParse(element.GetAttribute("Energy"), out Energy);
+			float.TryParse(element.GetAttribute("CoolDown"), NumberStyles.Float, CultureInfo.InvariantCulture, out CoolDown);
 		}
 
 		public virtual ItemBase CreateItem(int count)

@@ -52,10 +52,10 @@ internal static class LevelScene
 
 	/// <summary>The menu's start button for level 101 (a defense level), then what its scene holds: a born point, the
 	/// level object, a target to protect (at target) and a spawner of one enemy (the enemy prefab); the dialogue is
-	/// tapped through. setUp runs once the scene is built, before the level starts.</summary>
-	internal static Level_Defense PlayLevel(System.Action setUp = null, Vector3 target = default, string enemy = "Zombie")
+	/// tapped through. setUp runs once the scene is built, before the level starts; ready is as StartGame's.</summary>
+	internal static Level_Defense PlayLevel(System.Action setUp = null, Vector3 target = default, string enemy = "Zombie", System.Func<bool> ready = null)
 	{
-		StartLevel(101);
+		StartLevel(101, ready);
 		Level_Defense level = LevelObject<Level_Defense>(l => l.m_refFinishTime = 300);
 		SceneObject<Target>("Target", t => { t.m_maxHp = 100; t.transform.position = target; });
 		SceneObject<Spawner>("Spawner", s =>
@@ -124,6 +124,17 @@ internal static class LevelScene
 		EngineHost.RunFrame();
 		EngineHost.SetMouseButton(0, false);
 		EngineHost.RunFrame();
+	}
+
+	/// <summary>A mouse click at the centre of a GUI rect (y down), taken by its layer the frame after.</summary>
+	internal static void Click(Rect rect)
+	{
+		EngineHost.SetMousePosition(new Vector2(rect.x + rect.width / 2f, Screen.height - rect.y - rect.height / 2f));
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.RunFrame();
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.RunFrames(2);
+		EngineHost.SetMousePosition(Vector2.zero);
 	}
 
 	/// <summary>An object of the scene: its component's fields are set before it wakes.</summary>

@@ -19,9 +19,31 @@ public class LevelTests
 		Assert.True(level.PAUSE);
 		Assert.Equal(new[] { "Panel-TurretItems", "Panel-tutorial" }, ShownPanels());
 		Tap();
-		Assert.Equal(new[] { "Panel-FPS", "Panel-PropItems", "Panel-TurretItems" }, ShownPanels());
+		Assert.Equal(new[] { "Panel-FPS", "Panel-Hint", "Panel-PropItems", "Panel-TurretItems" }, ShownPanels());
 		Assert.False(level.PAUSE);
 		Assert.Equal(Level.GameResult.Pending, level.Result);
+	}
+
+	[Fact]
+	public void TheZombiesHintShowsItsTextAndColourForItsTimeAndTheMissionWindowOpens()
+	{
+		Level_Defense level = PlayLevel();
+		Tap();
+
+		// The hint data's TextHint.Zombie: its text, red, for 3 s.
+		HintMenuUi hint = level.ViewModelEx.Context.hintMenu;
+		Assert.True(GameUIAPI.GetRootPanel("Panel-Hint").activeSelf);
+		Assert.Equal("Zombies! Shoot them before they reach you.", hint.HintInfo);
+		Assert.Equal(new Color(1f, 0x40 / 255f, 0x40 / 255f, 1f), hint.HintColor);
+		Assert.Equal("Zombie", hint.HintIcon);
+		EngineHost.RunFrames(60);
+		Assert.True(GameUIAPI.GetRootPanel("Panel-Hint").activeSelf);
+		EngineHost.RunFrames(35);
+		Assert.False(GameUIAPI.GetRootPanel("Panel-Hint").activeSelf);
+
+		level.ViewModelEx.Context.fpsMenu.OnBtnMission();
+		Assert.True(GameUIAPI.GetRootPanel("Panel-Mission").activeSelf);
+		Assert.True(level.ViewModelEx.Context.missionMenu.StarShow1);
 	}
 
 	/// <summary>As the tactics view places a landmine from the prop bar, at the zombie once it has come up.</summary>
@@ -82,8 +104,8 @@ public class LevelTests
 		Assert.Equal(Level.GameResult.Lose, level.Result);
 		Assert.True(level.Player.ContinueLayerEx.Enabled);
 		Assert.True(level.PAUSE);
-		level.Player.ContinueLayerEx.OnBtnNo();
-		EngineHost.RunFrames(3);
+		Click(level.Player.ContinueLayerEx.No.Rect);
+		EngineHost.RunFrames(2);
 		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
 
 		// Played again, the level starts with its target standing.
@@ -97,8 +119,9 @@ public class LevelTests
 		Level_Defense level = PlayLevel();
 		Target target = LoseTheTarget(level);
 
-		level.Player.ContinueLayerEx.OnBtnYes();
-		EngineHost.RunFrames(2);
+		Click(level.Player.ContinueLayerEx.Yes.Rect);
+		Assert.False(level.PAUSE);
+		EngineHost.RunFrames(1);
 
 		Assert.True(target.gameObject.activeSelf);
 		Assert.Equal(target.MaxHp, (int)target.Hp);
@@ -107,5 +130,31 @@ public class LevelTests
 		EngineHost.RunFrames(160);
 		target.TakeDamage(level.Enemies.Single(), 10f, null, Vector3.zero);
 		Assert.Equal(target.MaxHp - 10, (int)target.Hp);
+	}
+
+	[Fact]
+	public void ThePauseMenusResumeAndQuitButtonsArePressedWithTheMouse()
+	{
+		Level_Defense level = PlayLevel();
+		Tap();
+		PlayerController.MenuLayer menu = level.Player.MenuLayerEx;
+
+		level.ViewModelEx.Context.fpsMenu.OnBtnPause();
+		EngineHost.RunFrame();
+		Assert.True(menu.Enabled);
+		Assert.True(level.PAUSE);
+		// A click beside the buttons does nothing.
+		Click(new Rect(0f, 0f, 10f, 10f));
+		Assert.True(level.PAUSE);
+		Click(menu.Resume.Rect);
+		Assert.False(menu.Enabled);
+		Assert.False(level.PAUSE);
+
+		level.ViewModelEx.Context.fpsMenu.OnBtnPause();
+		EngineHost.RunFrame();
+		Click(menu.Quit.Rect);
+		EngineHost.RunFrames(2);
+		Assert.False(level);
+		Assert.True(GameApp.Instance.GetViewModel().GetMenu<MissionMenu_Level>().IsShow);
 	}
 }

@@ -79,7 +79,8 @@ namespace CALVEFEN.Gui
         }
 
         /// <summary>
-        /// True when the visible button was pressed; reading clears a kept press.
+        /// True when the visible button was pressed; reading clears the press, so a layer hidden
+        /// since (and no longer drawn) does not read it again when shown.
         /// </summary>
         public static implicit operator bool(GuiButtonBase button)
         {
@@ -88,10 +89,7 @@ namespace CALVEFEN.Gui
                 return false;
             }
             bool pressed = button.m_pressed;
-            if (button.m_withState)
-            {
-                button.m_pressed = false;
-            }
+            button.m_pressed = false;
             return pressed;
         }
     }
