@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
@@ -6,23 +7,27 @@ using static LevelScene;
 
 public class PlayerTests
 {
-	/// <summary>Level 101 with an M4 and a pistol in the first two fight slots, a cannon tower in the turret bar's first slot, the
-	/// fire button shown (auto-aim on), the zombie coming straight at the player and a tactics view over the ground.</summary>
-	static Level_Defense PlayArmed()
+	/// <summary>Level 101 with an M4, a pistol, two landmines and two airstrikes in the first four fight slots (the props with
+	/// the ids the server gives), a cannon tower in the turret bar's first slot, the fire button shown (auto-aim on), three
+	/// zombies one after another coming straight at the player and a tactics view over the ground; ready is as StartGame's.</summary>
+	static Level_Defense PlayArmed(System.Func<bool> ready = null)
 	{
 		Level_Defense level = PlayLevel(() =>
 		{
 			PlayerProfile profile = GameApp.Instance.Profile;
-			foreach (int id in new[] { 1001, 1002, 2001 })
+			foreach (int id in new[] { 1001, 1002, 2001, 3001, 3002 })
 			{
-				profile.Items.Add(GameApp.Instance.ItemTypeManager.GetItemType(id).CreateItem(1));
+				ItemBase item = GameApp.Instance.ItemTypeManager.GetItemType(id).CreateItem(id > 3000 ? 2 : 1);
+				item.ID = id;
+				profile.Items.Add(item);
 			}
-			profile.FightSelect[0] = 1001;
-			profile.FightSelect[1] = 1002;
+			profile.FightSelect = new[] { 1001, 1002, 3001, 3002, 0, 0, 0, 0 };
 			profile.TurretSelect[0] = 2001;
 			GameApp.Instance.AutoAim = true;
-			// The zombie comes straight at the player.
-			Object.FindObjectsOfType<Spawner>()[0].m_spawnRadio = 0f;
+			// The zombies come straight at the player, one after another.
+			Spawner spawner = Object.FindObjectsOfType<Spawner>()[0];
+			spawner.m_spawnRadio = 0f;
+			spawner.m_totality = 3;
 			SceneObject<TacticsView>("TacticsView", v =>
 			{
 				Child(v, "Camera", new Vector3(0f, 20f, 0f)).AddComponent<Camera>().transform.localEulerAngles = new Vector3(90f, 0f, 0f);
@@ -32,8 +37,12 @@ public class PlayerTests
 				map.layer = StaticLayer.TurretMap;
 				map.transform.localScale = new Vector3(40f, 0.2f, 40f);
 				map.AddComponent<BoxCollider>();
+				GameObject ground = Child(v, "Ground", new Vector3(0f, -1f, 0f));
+				ground.layer = StaticLayer.Scene;
+				ground.transform.localScale = new Vector3(40f, 1f, 40f);
+				ground.AddComponent<BoxCollider>();
 			});
-		});
+		}, ready: ready);
 		Tap();
 		// The first weapon is drawn (its Active clip, 1 s).
 		EngineHost.RunFrames(30);
@@ -91,33 +100,104 @@ public class PlayerTests
 		return go;
 	}
 
-	/// <summary>The turret bar's first slot, tapped (NGUI's hovered object), then a tap on the ground in the tactics view.</summary>
-	static void PlaceTurret(Level level)
+	/// <summary>Where the tactics camera (20 above the player, looking down, +z up the screen) shows a point of the ground.</summary>
+	static Vector2 OnScreen(Vector3 ground)
 	{
-		UICamera.hoveredObject = GameUIAPI.GetWidget("Panel-TurretItems", "0");
-		level.ViewModelEx.Context.fpsMenu.OnPropItemClick();
-		EngineHost.RunFrames(2);
-		EngineHost.SetTouches(new Touch(0, new Vector2(Screen.width / 2, Screen.height / 3), Vector2.zero, TouchPhase.Began));
+		float pixels = Screen.height / 2f / (20f * Mathf.Tan(30f * Mathf.Deg2Rad));
+		return new Vector2(Screen.width / 2f + ground.x * pixels, Screen.height / 2f + ground.z * pixels);
+	}
+
+	/// <summary>A finger put down at the path's first point, moved through the others and lifted.</summary>
+	static void Drag(params Vector2[] path)
+	{
+		EngineHost.SetTouches(new Touch(0, path[0], Vector2.zero, TouchPhase.Began));
 		EngineHost.RunFrame();
+		for (int i = 1; i < path.Length; i++)
+		{
+			EngineHost.SetTouches(new Touch(0, path[i], path[i] - path[i - 1], TouchPhase.Moved));
+			EngineHost.RunFrame();
+		}
 		EngineHost.SetTouches();
 		EngineHost.RunFrames(2);
 	}
 
+	/// <summary>A slot of the prop or turret bar, tapped (NGUI's hovered object).</summary>
+	static void TapSlot(Level level, string bar, int index)
+	{
+		UICamera.hoveredObject = GameUIAPI.GetWidget(bar, index.ToString());
+		level.ViewModelEx.Context.fpsMenu.OnPropItemClick();
+		EngineHost.RunFrames(2);
+	}
+
 	[Fact]
-	public void ATurretFromTheTurretBarTakesItsEnergyAndIsRefusedWhenShort()
+	public void ATurretFromTheTurretBarCostsItsEnergyThenTurnsToTheZombieAndHurtsIt()
 	{
 		Level_Defense level = PlayArmed();
+		FpsMenuUi menu = level.ViewModelEx.Context.fpsMenu;
 		PlayerController.TacticsViewLayer tactics = level.Player.m_layerTacticsView;
+		TurretInGame slot = menu.TurretsSet.GetItem(0);
+		Assert.Equal(new object[] { 2001, "CannonTower", "20", 5f }, new object[] { slot.TypeId, slot.PropIcon, slot.CostEnegry, slot.cdMax });
+		Assert.Equal(0, menu.TurretsSet.GetItem(1).TypeId);
 
-		PlaceTurret(level);
+		// Backing out of the placement without placing resumes play.
+		TapSlot(level, "Panel-TurretItems", 0);
+		Assert.True(level.PAUSE);
+		menu.OnBack();
+		EngineHost.RunFrames(2);
+		Assert.False(level.PAUSE);
+		Assert.True(level.Player.FPSLayer.Enabled);
+
+		// Short of the cannon tower's 20 energy, the placement is refused.
+		Vector2 ahead = OnScreen(new Vector3(0f, 0f, 4f));
+		TapSlot(level, "Panel-TurretItems", 0);
+		Drag(ahead);
 		Assert.Empty(tactics.Turrets);
 		Assert.False(level.PAUSE);
 
 		level.Player.m_layerProps.EnemyDeathAddEnergy(25);
-		PlaceTurret(level);
-		Turret turret = tactics.Turrets.Single();
-		Assert.IsType<CannonTower>(turret);
-		Assert.Equal("5", level.ViewModelEx.Context.fpsMenu.EnergyCurrent);
+		TapSlot(level, "Panel-TurretItems", 0);
+		Drag(ahead);
+		CannonTower cannon = Assert.IsType<CannonTower>(tactics.Turrets.Single());
+		Assert.Equal("5", menu.EnergyCurrent);
+		Assert.Equal(5f, slot.cd);
 		Assert.False(level.PAUSE);
+
+		Enemy zombie = level.Enemies.Single();
+		Quaternion aim = cannon.m_gun.rotation;
+		RunFramesUntil(() => zombie.Hp < zombie.MaxHp);
+		Assert.True(zombie.Hp < zombie.MaxHp);
+		Assert.NotEqual(aim, cannon.m_gun.rotation);
+		Assert.InRange(slot.cd, 0.1f, 5f);
+	}
+
+	[Fact]
+	public void AnAirstrikeAndALandmineFromThePropBarKillZombiesAndTheirCountsDrop()
+	{
+		Thread server = StartServer();
+		Level_Defense level = PlayArmed(() => DataNetworkManager.Instance.bHandShake);
+		FpsMenuUi menu = level.ViewModelEx.Context.fpsMenu;
+		PlayerScore score = level.Player.m_layerProfile.Score;
+		Assert.Equal(new object[] { "Landmine", "2", true }, new object[] { menu.PropsSet.GetItem(0).PropIcon, menu.PropsSet.GetItem(0).PropCount, menu.PropsSet.GetItem(0).Visible });
+		Assert.Equal("Airstrike", menu.PropsSet.GetItem(1).PropIcon);
+		Assert.False(menu.PropsSet.GetItem(2).Visible);
+
+		// The airstrike, swiped along the first zombie's way.
+		TapSlot(level, "Panel-PropItems", 1);
+		Assert.True(level.PAUSE);
+		Drag(OnScreen(new Vector3(0f, 0f, 10f)), OnScreen(new Vector3(0f, 0f, 5f)), OnScreen(new Vector3(0f, 0f, 1f)));
+		Assert.False(level.PAUSE);
+		RunFramesUntil(() => score.AirstrikeKill == 1 && menu.PropsSet.GetItem(1).PropCount == "1");
+		Assert.Equal(1, score.AirstrikeKill);
+		Assert.Equal("1", menu.PropsSet.GetItem(1).PropCount);
+
+		// The landmine, put on the next zombie's way.
+		TapSlot(level, "Panel-PropItems", 0);
+		Drag(OnScreen(new Vector3(0f, 0f, 3f)));
+		RunFramesUntil(() => score.LandMineKill == 1);
+		Assert.Equal(1, score.LandMineKill);
+		Assert.Equal("1", menu.PropsSet.GetItem(0).PropCount);
+		Assert.Equal(2, score.UseItemCount);
+		DataNetworkManager.Instance.Disconnect();
+		Assert.True(server.Join(5000));
 	}
 }
