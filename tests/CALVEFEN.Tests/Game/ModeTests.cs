@@ -30,6 +30,9 @@ public class ModeTests
 		profile.CurrentWaveID = 1;
 		// The second round's reward, as the profile holds it from the server.
 		profile.WaveRewards[2] = new PlayerProfile.WaveReward { money = 50 };
+		profile.Items.Add(GameApp.Instance.ItemTypeManager.GetItemType(1001).CreateItem(1));
+		profile.Items.Add(GameApp.Instance.ItemTypeManager.GetItemType(1002).CreateItem(1));
+		profile.FightSelect = new[] { 1001, 1002, 0, 0, 0, 0, 0, 0 };
 		Level_Round level = LevelObject<Level_Round>(l => l.m_refFinishTime = 300);
 		GameObject spawners = new GameObject("Spawners");
 		new GameObject("Spawner1").transform.parent = spawners.transform;
@@ -43,7 +46,18 @@ public class ModeTests
 		Assert.Equal(1, ui.CurRound);
 		Assert.InRange(ui.WaitTime, 3, 4);
 		Assert.Empty(level.Enemies);
-		EngineHost.RunFrames(150);
+		// The weapon menu comes with the first countdown (the list changes weapons before round 1): a row
+		// chosen and the menu's button draw that weapon and close it.
+		WaveChangeWeaponUi change = level.ViewModelEx.Context.wavechangeweaponMenu;
+		Assert.True(GameUIAPI.GetRootPanel("Panel-ChangeWeapon").activeSelf);
+		Assert.Equal(new[] { "M4", "Pistol" }, new[] { change.ItemList.GetItem(0).Name, change.ItemList.GetItem(1).Name });
+		change.ItemList.GetItem(1).OnChange();
+		// Once the M4 is drawn (1 s).
+		EngineHost.RunFrames(30);
+		change.OnBtnChange();
+		Assert.False(GameUIAPI.GetRootPanel("Panel-ChangeWeapon").activeSelf);
+		EngineHost.RunFrames(120);
+		Assert.Equal("Pistol", level.Player.m_gunView.CurrentWeapon.WeaponName);
 		Assert.Equal(RoundSpawnerManager.RoundProcess.Doing, rounds.PorcessType);
 		Assert.Equal(5, level.RemainderEnemies);
 		Assert.NotEmpty(level.Enemies);

@@ -69,6 +69,24 @@ public class PVPAndEnemyTests
 		Assert.Equal(speed, brute.GetSpeed());
 	}
 
+	[Fact]
+	public void TheGorillasClawReachesThePlayerThroughHisColliderAndBlursHisSight()
+	{
+		Level_Defense level = PlayLevel(new Vector3(0f, 0f, 3f), "Gorilla");
+		Enemy gorilla = level.Enemies.Single();
+		for (int i = 0; i < 500 && !gorilla.AnimController.IsPlaying("Skill"); i++)
+		{
+			EngineHost.RunFrame();
+		}
+		Assert.True(gorilla.AnimController.IsPlaying("Skill"));
+
+		// The claw clip's "LeftAttack" event: a sphere cast down from the claw meets the player's collider.
+		gorilla.transform.Find("Mesh").SendMessage("OnAnimationSkill", "LeftAttack", SendMessageOptions.RequireReceiver);
+		EngineHost.RunFrame();
+		Assert.Equal(100f - 20f * level.EnemyAttackPowerFactor, level.Player.Hp);
+		Assert.True(level.ViewModelEx.Context.fpsMenu.EyeVisible);
+	}
+
 	/// <summary>The PVP page's challenge of the player's own base, then what the PVP map holds: the level, an area
 	/// spawner of a zombie for each of two areas, the door of the second area and the defender.</summary>
 	static Level_PVP ChallengeOwnBase(int openAreas, int timeLimit)
