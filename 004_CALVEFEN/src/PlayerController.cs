@@ -6,8 +6,8 @@ using CALVEFEN.Gui;
 
 /// <summary>
 /// The player: a pawn seen in the first person, and its screen layers. The level calls OnUpdate
-/// every frame, paused or not, and that runs the layers, so the menus work while the game is
-/// paused.
+/// and OnGui every frame, paused or not, and they run and draw the layers, so the menus work while
+/// the game is paused.
 /// </summary>
 public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 {
@@ -113,7 +113,10 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 		m_layers.Update();
 	}
 
-	private void OnGUI()
+	/// <summary>
+	/// Draws the layers; the level calls it from its OnGUI, as pausing disables the player.
+	/// </summary>
+	public void OnGui()
 	{
 		m_layers.OnGUI();
 	}
@@ -213,16 +216,13 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 	}
 
 	/// <summary>
-	/// Counts a prop the server let the player use. An item with ID 0 is counted down by the
-	/// tactics view already.
+	/// Counts a prop the server let the player use, and shows its count in the bar: the server's item
+	/// record has brought the new count (an item with ID 0 is counted down by the tactics view).
 	/// </summary>
 	public void OnUsedPropItem(PropItem prop)
 	{
-		if (prop.ID != 0)
-		{
-			prop.Count--;
-		}
 		m_layerProfile.Score.UseItemCount++;
+		m_layerProps.UpdatePropsSet();
 	}
 
 	#endregion

@@ -135,6 +135,17 @@ internal static class LevelScene
 		EngineHost.RunFrame();
 	}
 
+	/// <summary>A mouse click at the centre of a GUI rect (y down), taken by its layer the frame after.</summary>
+	internal static void Click(Rect rect)
+	{
+		EngineHost.SetMousePosition(new Vector2(rect.x + rect.width / 2f, Screen.height - rect.y - rect.height / 2f));
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.RunFrame();
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.RunFrames(2);
+		EngineHost.SetMousePosition(Vector2.zero);
+	}
+
 	/// <summary>An object of the scene: its component's fields are set before it wakes.</summary>
 	internal static T SceneObject<T>(string name, System.Action<T> set) where T : Component
 	{
