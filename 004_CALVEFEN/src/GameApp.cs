@@ -44,6 +44,11 @@ public class GameApp : MonoBehaviour
 	public PVPConfig PVPConfig;
 	public CondData CondData;
 	public NewUserGuideLevel GuideLevel;
+	/// <summary>
+	/// The pages' first-open tutorials and the game modes' tips.
+	/// </summary>
+	public TutorialData TutorialData;
+	public ModeTutorialConfig ModeTutorialConfig;
 	public AchievementData AchievementData;
 	public WaveLevelList WaveLevelList;
 	public WaveSpawnerInfo WaveSpawnerInfo;
@@ -86,6 +91,8 @@ public class GameApp : MonoBehaviour
 		LdData = new LdData(LoadText("LdData"));
 		CondData = new CondData(LoadText("CondData"));
 		GuideLevel = new NewUserGuideLevel(LoadText("NewUserGuideLevel"));
+		TutorialData = new TutorialData(LoadText("TutorialData"));
+		ModeTutorialConfig = new ModeTutorialConfig(LoadText("ModeTutorialConfig"));
 		AchievementData = new AchievementData(LoadText("AchievementData"));
 		PVPConfig = new PVPConfig(LoadText("PVPConfig"));
 		WaveLevelList = new WaveLevelList(LoadText("WaveLevelList"));

@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections.Generic;
+using CALVEFEN;
 
 /// <summary>
 /// Reaches the UI's windows (root panels) and widgets by name.
@@ -36,6 +38,31 @@ public static class GameUIAPI
 		if (window != null)
 		{
 			window.SetActive(bShow);
+			if (bShow)
+			{
+				OnOpen(windowName);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The first opening of a menu window records it in the profile and shows the window's
+	/// first-open tutorial pages, if it has any; later openings show none.
+	/// </summary>
+	private static void OnOpen(string windowName)
+	{
+		if (ViewModel.Instance == null || GameApp.Instance.Profile.OpenPanels.Contains(windowName))
+		{
+			return;
+		}
+		GameApp.Instance.Profile.OpenPanels.Add(windowName);
+		List<TutorialData.FirstOpenTutorial.TutorialStep> steps = GameApp.Instance.TutorialData.GetFistOpenTutorialSteps(windowName);
+		if (steps.Count > 0)
+		{
+			TutorialContext tutorial = ViewModel.Instance.Context.tutorialMenu;
+			tutorial.StrPnl = windowName;
+			tutorial.Steps = steps;
+			tutorial.OnShow(true);
 		}
 	}
 
@@ -99,6 +126,10 @@ public static class GameUIAPI
 			{
 				ShowPanel(t, panelNames);
 			}
+		}
+		foreach (string panelName in panelNames)
+		{
+			OnOpen(panelName);
 		}
 	}
 

@@ -406,6 +406,7 @@ public abstract class Level : MonoBehaviour
         Instance.ViewModelEx.Context.fpsMenu.ShowTurretsMenu(true);
 
         m_viewModel.ShowUI();
+        m_viewModel.Context.ModeTutorialUI.ShowTip(m_mode);
         if (m_player != null)
         {
             m_player.UpdateJoyStick(m_player.PlayerPositionType == PlayerController.PLAYER_POSITION.POSITION_FREE, true);

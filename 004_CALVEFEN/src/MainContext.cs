@@ -1,8 +1,9 @@
 using EZData;
 
 /// <summary>
-/// Main menu context: which entry buttons show, and their commands, which go to the main menu
-/// page. Each entry starts hidden; NewGuideLevelFlash shows it once its guide allows.
+/// Main menu context: which entries flash as new, and their commands, which go to the main menu
+/// page. Each flash starts off; NewGuideLevelFlash sets it once its guide allows, until the entry's
+/// panel is first opened.
 /// </summary>
 public class MainContext : Context
 {

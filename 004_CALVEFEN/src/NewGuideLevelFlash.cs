@@ -20,8 +20,8 @@ public class NewGuideLevelFlash : MonoBehaviour {
         {
             return;
         }
-        // While an entry's own panel is open, its button is hidden. Otherwise the button is shown
-        // only once NeedTip reports no tip pending for that key.
+        // Once the player has opened an entry's panel, the entry's flag is cleared. Before that it
+        // is set once NeedTip reports no tip pending for that key.
         if (GameApp.Instance.Profile.OpenPanels.Contains("Panel-CASINO"))
         {
             viewModel.Context.mainMenu.LotteryVisible = false;

@@ -27,10 +27,10 @@ public class UIHelper : MonoBehaviour {
             Level.Instance.GetFpsMenu().ScreenVisible = false;
         }
 
-        // Starts a new coroutine every frame while the flag stays set, so the tip is activated
-        // repeatedly after two seconds.
+        // The flag asks for the tip once: it is taken here and the tip comes up two seconds later.
         if (Level.Instance.ViewModelEx.Context.ModeTutorialUI.bShowTipdelay)
         {
+            Level.Instance.ViewModelEx.Context.ModeTutorialUI.bShowTipdelay = false;
             StartCoroutine(TutorialProcess());
         }
 

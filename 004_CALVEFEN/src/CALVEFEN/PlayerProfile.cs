@@ -407,6 +407,10 @@ namespace CALVEFEN
 		/// </summary>
 		public List<string> OpenPanels = new List<string>();
 		/// <summary>
+		/// The game modes whose tip the player has been shown.
+		/// </summary>
+		public ModeTutorialSaveData ModeTutorials = new ModeTutorialSaveData();
+		/// <summary>
 		/// The turret type id in each turret bar slot, 0 for an empty slot.
 		/// </summary>
 		public int[] TurretSelect = new int[5];

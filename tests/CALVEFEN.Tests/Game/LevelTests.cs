@@ -98,6 +98,28 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void TheFirstPlayOfAModeShowsItsTipOnce()
+	{
+		Level_Defense level = PlayLevel();
+		ModeTutorialContext tip = level.ViewModelEx.Context.ModeTutorialUI;
+		GameObject tipView = level.ViewModelEx.View.GetComponent<UIHelper>().TutorialTip;
+
+		Assert.Equal("Keep the zombies away from the target until none is left.", tip.Tip);
+		Assert.Contains("Defense", GameApp.Instance.Profile.ModeTutorials.Modes);
+		Assert.False(tipView.activeSelf);
+		// It comes up two seconds into the play, and once closed it stays closed.
+		EngineHost.RunFrames(62);
+		Assert.True(tipView.activeSelf);
+		tip.OnBtnClose();
+		EngineHost.RunFrames(62);
+		Assert.False(tipView.activeSelf);
+
+		// A later play of the mode, as the level asks when its play begins: no tip.
+		tip.ShowTip(LevelMode.Defense);
+		Assert.False(tip.bShowTipdelay);
+	}
+
+	[Fact]
 	public void ContinuingRebuildsTheTargetUnderAShieldThatRunsOut()
 	{
 		Level_Defense level = PlayLevel();

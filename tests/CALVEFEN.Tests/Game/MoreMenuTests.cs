@@ -107,6 +107,38 @@ public class MoreMenuTests
 			Assert.False(Shown(entry.panel));
 			Assert.True(Shown("Panel-Mainmenu"));
 		}
+		// An entry whose panel has been opened flashes no more.
+		EngineHost.RunFrame();
+		Assert.False(main.MissionVisible || main.XMODEVisible || main.PVPVisible);
+	}
+
+	[Fact]
+	public void APageOpenedTheFirstTimeShowsItsTutorialPagesAndTheSecondTimeNone()
+	{
+		GameApp app = Start();
+		GameUIRoot ui = app.GetViewModel().Context;
+		TutorialContext tutorial = ui.tutorialMenu;
+
+		ui.mainMenu.OnBtnStore();
+		Assert.True(Shown("Panel-tutorial"));
+		Assert.True(app.InTutorial);
+		Assert.Equal("Weapons, turrets and props are bought here with money or coins.", tutorial.Desctipt);
+		// A tap within a second of the last is not taken; the next page follows, and the last closes the panel.
+		tutorial.NextStep();
+		Assert.Equal("Weapons, turrets and props are bought here with money or coins.", tutorial.Desctipt);
+		System.Threading.Thread.Sleep(1100);
+		tutorial.NextStep();
+		Assert.Equal("Pick the number of props before buying them.", tutorial.Desctipt);
+		System.Threading.Thread.Sleep(1100);
+		tutorial.NextStep();
+		Assert.False(Shown("Panel-tutorial"));
+		Assert.False(app.InTutorial);
+		Assert.Contains("Panel-Store", app.Profile.OpenPanels);
+
+		ui.storeMenu.OnBtnBack();
+		ui.mainMenu.OnBtnStore();
+		Assert.True(Shown("Panel-Store"));
+		Assert.False(Shown("Panel-tutorial"));
 	}
 
 	[Fact]
@@ -193,7 +225,13 @@ public class MoreMenuTests
 		mainMenu.Show(null);
 
 		mainMenu.OnBtnWarehouse();
+		// The warehouse's first-open tutorial comes first; its last page hands on to the guide.
+		Assert.True(app.InTutorial);
+		Assert.Equal((int)GUIDE_FORCE_STEP.UPGRADE_WEAPON_BEGIN, guide.ForStep);
+		System.Threading.Thread.Sleep(1100);
+		app.GetViewModel().Context.tutorialMenu.NextStep();
 
+		Assert.False(app.InTutorial);
 		Assert.True(Shown("Panel-Warehouse"));
 		Assert.Equal((int)GUIDE_FORCE_STEP.UPGRADE_WEAPON, guide.ForStep);
 		Assert.False(mainMenu.BForceGuideProcess);
