@@ -796,6 +796,8 @@ public abstract class Level : MonoBehaviour
         CALVEFEN.LevelList.Level mlevel = GameApp.Instance.Profile.CurrentLevelConfig;
         // Reports the aborted fight with zero results and no win.
         new MsgChapter().SendEndFight(mlevel.ID, 0, 0, false, null);
+        Singleton<UmengEventStatistics>.Instance.EndLevel(mlevel.ID, false);
+        Singleton<UmengEventStatistics>.Instance.EventCountInBattle(UmengEventStatistics.EVENT_COUNT.E_EXITLEVEL, GameApp.Instance.Profile.gameMode, mlevel.ID);
  
     }
 

@@ -3,8 +3,8 @@ using CALVEFEN;
 
 /// <summary>
 /// The main menu page: opens the store, the warehouse, the stages, the PVP base, the achievements
-/// and the wave mode, pops the pending notices when shown, and starts the forced guide's first
-/// child step here.
+/// and the wave mode (each opening counted by analytics), pops the pending notices when shown, and
+/// starts the forced guide's first child step here.
 /// </summary>
 public class MainMenu : MenuPage
 {
@@ -46,30 +46,35 @@ public class MainMenu : MenuPage
 	{
 		Hide();
 		m_storeMenu.Show(this);
+		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_MALL, Profile.Level);
 	}
 
 	public void OnBtnWarehouse()
 	{
 		Hide();
 		m_warehouseMenu.Show(this);
+		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_WAREHOUSE, Profile.Level);
 	}
 
 	public void OnBtnMission()
 	{
 		Hide();
 		m_stageMenu.Show(this);
+		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_STAGE, Profile.Level);
 	}
 
 	public void OnBtnPVP()
 	{
 		Hide();
 		m_pvpMenu.Show(this);
+		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_PVP, Profile.Level);
 	}
 
 	public void OnBtnAward()
 	{
 		Hide();
 		m_achievementMenu.Show(this);
+		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_ACHIEVEMENT, Profile.Level);
 	}
 
 	/// <summary>
@@ -79,6 +84,7 @@ public class MainMenu : MenuPage
 	{
 		Hide();
 		m_viewModel.Context.wavemodeMenu.OnShow(true);
+		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_XMODE, Profile.Level);
 	}
 
 	/// <summary>

@@ -135,6 +135,7 @@ public class PVPModeMenu : MenuPage
 		if (Info.BaseUpgradeTime == null && PayMoney(BaseUpgradeMoney))
 		{
 			Info.BaseUpgradeTime = TimeManager.Instance.GetServerNow().AddSeconds(BaseUpgradeSeconds);
+			Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_PVP_UPGRADE_BASE, Info.BaseLevel, m_internalUI.Rank);
 		}
 		GameUIAPI.ShowWindow("Panel-PVPBaseLevelUp", null, false);
 	}
@@ -284,6 +285,7 @@ public class PVPModeMenu : MenuPage
 		if (info != null && info.UpgradeTime == null && PayMoney(info.Money))
 		{
 			info.UpgradeTime = TimeManager.Instance.GetServerNow().AddSeconds(info.Time);
+			Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_PVP_UPGRADE_TOWER, info.IDType, info.Level);
 			LoadTowerDetail(m_currentTower);
 		}
 	}
@@ -295,6 +297,7 @@ public class PVPModeMenu : MenuPage
 		if (info != null && info.UpgradeTime == null && PayMoney(info.Money))
 		{
 			info.UpgradeTime = TimeManager.Instance.GetServerNow().AddSeconds(info.Time);
+			Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_PVP_UPGRADE_ZOMBIE, info.IDType, info.Level);
 			LoadZombieDetail(m_currentZombie);
 		}
 	}

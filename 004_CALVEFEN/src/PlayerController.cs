@@ -279,8 +279,8 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 	}
 
 	/// <summary>
-	/// Reports the fight (a level of the normal mode with its stars), adds the run to the
-	/// achievements and goes to the score page.
+	/// Reports the fight (a level of the normal mode with its stars, to the server and to
+	/// analytics), adds the run to the achievements and goes to the score page.
 	/// </summary>
 	public void EndFight(bool win)
 	{
@@ -302,6 +302,7 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 			level.EvaluateGameStar(win, true);
 			GameApp.Instance.LastStarFlag = level.FromStarFlag();
 			new MsgChapter().SendEndFight(Profile.CurrentLevelConfig.ID, m_layerProfile.Money, GameApp.Instance.LastStarFlag, win, null);
+			Singleton<UmengEventStatistics>.Instance.EndLevel(Profile.CurrentLevelConfig.ID, win);
 		}
 		score.CaculateAchievement();
 		GameApp.Instance.LoadMainMenu<LevelScoreMenu>();

@@ -14,7 +14,8 @@ public class PrepareMenu : MenuPage
 
 	/// <summary>
 	/// Plays the level picked on the stage screen (Profile.currentLevelId) in the normal mode,
-	/// with the turrets set on the turret bar. A wave level plays the wave list of its own ID.
+	/// with the turrets set on the turret bar. A wave level plays the wave list of its own ID. The
+	/// level's start is reported to analytics.
 	/// </summary>
 	public void OnBtnStart()
 	{
@@ -23,6 +24,7 @@ public class PrepareMenu : MenuPage
 		{
 			Profile.CurrentWaveID = Profile.currentLevelId;
 		}
+		Singleton<UmengEventStatistics>.Instance.StartLevel(Profile.currentLevelId);
 		GameApp.Instance.LoadLevel();
 	}
 }

@@ -189,12 +189,13 @@ public class StoreMenu : MenuPage {
             return;
         }
 
+        Singleton<UmengEventStatistics>.Instance.BuyItem(m_currentItem, m_buyingCount);
+
         bool disableBuy = m_currentItem is WeaponItem || m_currentItem is CardItem;
         EnableBuy(!disableBuy);
 
         SelectItem(m_currentItem);
 
-        Singleton<UmengEventStatistics>.Instance.BuyItem(m_currentItem, m_buyingCount);
         MessageMenu.Show(GameApp.Instance.LocalizationEx["Confirm.SuccessBuy"],null,"MESSAGE");
     }
 

@@ -126,6 +126,23 @@ internal static class LevelScene
 		EngineHost.RunFrame();
 	}
 
+	/// <summary>What is printed to standard output while act runs: the analytics stand-in prints each event it is given.</summary>
+	internal static string Printed(System.Action act)
+	{
+		System.IO.TextWriter stdout = System.Console.Out;
+		System.IO.StringWriter printed = new System.IO.StringWriter();
+		System.Console.SetOut(printed);
+		try
+		{
+			act();
+		}
+		finally
+		{
+			System.Console.SetOut(stdout);
+		}
+		return printed.ToString();
+	}
+
 	/// <summary>An object of the scene: its component's fields are set before it wakes.</summary>
 	internal static T SceneObject<T>(string name, System.Action<T> set) where T : Component
 	{

@@ -53,12 +53,18 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void KillingEveryZombieWinsAndShowsTheScores()
+	public void KillingEveryZombieWinsAndShowsTheScoresAndAnalyticsHasTheLevelStartAndFinish()
 	{
-		Level_Defense level = PlayLevel();
-		LandmineOnTheZombie(level);
-		EngineHost.RunFrames(3);
+		Level_Defense level = null;
+		string printed = Printed(() =>
+		{
+			level = PlayLevel();
+			LandmineOnTheZombie(level);
+			EngineHost.RunFrames(3);
+		});
 
+		Assert.Contains("Umeng StartLevel(101)", printed);
+		Assert.Contains("Umeng FinishLevel(101)", printed);
 		Assert.Equal(Level.GameResult.Win, level.Result);
 		Assert.False(level);
 		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
@@ -78,7 +84,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void LosingTheTargetOffersToContinueAndGivingUpEndsTheLevel()
+	public void LosingTheTargetOffersToContinueAndGivingUpEndsTheLevelAsFailedInAnalytics()
 	{
 		Level_Defense level = PlayLevel();
 		LoseTheTarget(level);
@@ -86,8 +92,13 @@ public class LevelTests
 		Assert.Equal(Level.GameResult.Lose, level.Result);
 		Assert.True(level.Player.ContinueLayerEx.Enabled);
 		Assert.True(level.PAUSE);
-		level.Player.ContinueLayerEx.OnBtnNo();
-		EngineHost.RunFrames(3);
+		string printed = Printed(() =>
+		{
+			level.Player.ContinueLayerEx.OnBtnNo();
+			EngineHost.RunFrames(3);
+		});
+		Assert.Contains("Umeng FailLevel(101)", printed);
+		Assert.DoesNotContain("Umeng FinishLevel", printed);
 		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
 		Assert.DoesNotContain("Panel-Win", ShownPanels());
 		Assert.Equal("StageSartBG", GameApp.Instance.GetViewModel().Context.scoreMenu.StarSprite1);

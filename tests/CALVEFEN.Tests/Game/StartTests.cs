@@ -24,6 +24,16 @@ public class StartTests
 	}
 
 	[Fact]
+	public void AnErrorTheGameLogsReportsTheCrashEvent()
+	{
+		StartGame();
+
+		string printed = Printed(() => Debuger.LogError("The level list has no level 999"));
+
+		Assert.Contains("Umeng Event(E_GAMEAPP_EXCEPTION, Tag=unity global catch, Error=The level list has no level 999", printed);
+	}
+
+	[Fact]
 	public void RestartingALevelReturnsToTheMenuWithThePreparePanels()
 	{
 		GameApp app = StartGame();
