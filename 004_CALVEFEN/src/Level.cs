@@ -406,6 +406,7 @@ public abstract class Level : MonoBehaviour
         Instance.ViewModelEx.Context.fpsMenu.ShowTurretsMenu(true);
 
         m_viewModel.ShowUI();
+        m_viewModel.Context.ModeTutorialUI.ShowTip(m_mode);
         if (m_player != null)
         {
             m_player.UpdateJoyStick(m_player.PlayerPositionType == PlayerController.PLAYER_POSITION.POSITION_FREE, true);
@@ -806,6 +807,8 @@ public abstract class Level : MonoBehaviour
         CALVEFEN.LevelList.Level mlevel = GameApp.Instance.Profile.CurrentLevelConfig;
         // Reports the aborted fight with zero results and no win.
         new MsgChapter().SendEndFight(mlevel.ID, 0, 0, false, null);
+        Singleton<UmengEventStatistics>.Instance.EndLevel(mlevel.ID, false);
+        Singleton<UmengEventStatistics>.Instance.EventCountInBattle(UmengEventStatistics.EVENT_COUNT.E_EXITLEVEL, GameApp.Instance.Profile.gameMode, mlevel.ID);
  
     }
 

@@ -147,6 +147,7 @@ public class PVPModeMenu : MenuPage
 		if (Info.BaseUpgradeTime == null && CanPayMoney(BaseUpgradeMoney))
 		{
 			new MsgPVPData().SendBaseUpgrade(null);
+			Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_PVP_UPGRADE_BASE, Info.BaseLevel, m_internalUI.Rank);
 		}
 		GameUIAPI.ShowWindow("Panel-PVPBaseLevelUp", null, false);
 	}
@@ -324,6 +325,7 @@ public class PVPModeMenu : MenuPage
 		if (info != null && info.UpgradeTime == null && CanPayMoney(info.Money))
 		{
 			new MsgTowerInfo().SendUpgrade(Config.TowersConfig.IndexOf(m_currentTower.config), OnTowerUpgrade);
+			Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_PVP_UPGRADE_TOWER, info.IDType, info.Level);
 		}
 	}
 
@@ -334,6 +336,7 @@ public class PVPModeMenu : MenuPage
 		if (info != null && info.UpgradeTime == null && CanPayMoney(info.Money))
 		{
 			new MsgCorpseInfo().SendUpgrade(Config.ZombiesConfig.IndexOf(m_currentZombie.config), OnZombieUpgrade);
+			Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_PVP_UPGRADE_ZOMBIE, info.IDType, info.Level);
 		}
 	}
 

@@ -75,12 +75,18 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void KillingEveryZombieWinsAndShowsTheScores()
+	public void KillingEveryZombieWinsAndShowsTheScoresAndAnalyticsHasTheLevelStartAndFinish()
 	{
-		Level_Defense level = PlayLevel();
-		LandmineOnTheZombie(level);
-		EngineHost.RunFrames(3);
+		Level_Defense level = null;
+		string printed = Printed(() =>
+		{
+			level = PlayLevel();
+			LandmineOnTheZombie(level);
+			EngineHost.RunFrames(3);
+		});
 
+		Assert.Contains("Umeng StartLevel(101)", printed);
+		Assert.Contains("Umeng FinishLevel(101)", printed);
 		Assert.Equal(Level.GameResult.Win, level.Result);
 		Assert.False(level);
 		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
@@ -100,7 +106,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void LosingTheTargetOffersToContinueAndGivingUpEndsTheLevel()
+	public void LosingTheTargetOffersToContinueAndGivingUpEndsTheLevelAsFailedInAnalytics()
 	{
 		Level_Defense level = PlayLevel();
 		LoseTheTarget(level);
@@ -108,8 +114,13 @@ public class LevelTests
 		Assert.Equal(Level.GameResult.Lose, level.Result);
 		Assert.True(level.Player.ContinueLayerEx.Enabled);
 		Assert.True(level.PAUSE);
-		Click(level.Player.ContinueLayerEx.No.Rect);
-		EngineHost.RunFrames(2);
+		string printed = Printed(() =>
+		{
+			Click(level.Player.ContinueLayerEx.No.Rect);
+			EngineHost.RunFrames(2);
+		});
+		Assert.Contains("Umeng FailLevel(101)", printed);
+		Assert.DoesNotContain("Umeng FinishLevel", printed);
 		Assert.True(GameApp.Instance.GetViewModel().GetMenu<LevelScoreMenu>().IsShow);
 		Assert.DoesNotContain("Panel-Win", ShownPanels());
 		Assert.Equal("StageSartBG", GameApp.Instance.GetViewModel().Context.scoreMenu.StarSprite1);
@@ -117,6 +128,28 @@ public class LevelTests
 		// Played again, the level starts with its target standing.
 		level = PlayLevel();
 		Assert.Equal(Level.GameResult.Pending, level.Result);
+	}
+
+	[Fact]
+	public void TheFirstPlayOfAModeShowsItsTipOnce()
+	{
+		Level_Defense level = PlayLevel();
+		ModeTutorialContext tip = level.ViewModelEx.Context.ModeTutorialUI;
+		GameObject tipView = level.ViewModelEx.View.GetComponent<UIHelper>().TutorialTip;
+
+		Assert.Equal("Keep the zombies away from the target until none is left.", tip.Tip);
+		Assert.Contains("Defense", GameApp.Instance.Profile.ModeTutorials.Modes);
+		Assert.False(tipView.activeSelf);
+		// It comes up two seconds into the play, and once closed it stays closed.
+		EngineHost.RunFrames(62);
+		Assert.True(tipView.activeSelf);
+		tip.OnBtnClose();
+		EngineHost.RunFrames(62);
+		Assert.False(tipView.activeSelf);
+
+		// A later play of the mode, as the level asks when its play begins: no tip.
+		tip.ShowTip(LevelMode.Defense);
+		Assert.False(tip.bShowTipdelay);
 	}
 
 	[Fact]
