@@ -11,7 +11,12 @@ static class Program
 		EngineHost.LoadedLevelName = "MainMenu";
 		UnityEngine.Object.Instantiate(Resources.Load("GameApp"));
 		UnityEngine.Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(frames);
+		// As the player does, one frame each frame time, so the network keeps pace with the game.
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.RunFrame();
+			System.Threading.Thread.Sleep((int)(EngineHost.FrameTime * 1000));
+		}
 
 		Console.WriteLine("Panels shown after " + frames + " frames:");
 		foreach (UIPanel panel in UnityEngine.Object.FindObjectsOfType<UIPanel>())

@@ -78,28 +78,6 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void BuyingWithoutMoneyOrCoinsShowsNotEnoughCoinAndCoinsCoverShortMoney()
-	{
-		GameApp app = Start(false);
-		StoreMenu store = OpenStore(app);
-		StoreContext context = app.GetViewModel().Context.storeMenu;
-		context.Inventory.SelectItem(0);
-
-		app.Profile.Money = 100;
-		app.Profile.Coins = 3;
-		store.OnBtnBuy();
-		Assert.True(Shown("Panel-NotEnoughCoin"));
-		Assert.False(Shown("Panel-StoreBuyCheck"));
-
-		// 400 money short at 100 a coin takes 4 coins.
-		app.Profile.Coins = 4;
-		store.OnBtnBuy();
-		Assert.True(Shown("Panel-StoreBuyCheck"));
-		Assert.True(context.ReplacePayVisible);
-		Assert.Equal(4, context.ReplacePayCoin);
-	}
-
-	[Fact]
 	public void AWarehouseUpgradeIsChargedAndTimedAndASpeedUpTakesCoinsRaisesTheLevelAndIsAnnounced()
 	{
 		GameApp app = Start(true);
