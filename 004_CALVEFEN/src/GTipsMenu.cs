@@ -1,4 +1,5 @@
 using Aperture;
+using CALVEFEN;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -99,6 +100,63 @@ public class GTipsMenu : MenuPage
 
     private void LevelUpTisShow()
     {
+    }
+
+    /// <summary>
+    /// The tips of a rise to nLevel that the server's role record brings, read against the profile it
+    /// replaces: the level-up window counts the level, exp, money and coins up to the record's; the
+    /// goods the new level unlocks in the store, and the function it opens with the next one to come,
+    /// follow as the item-unlock and function notices. The level-up window opens.
+    /// </summary>
+    public void InitTips(int nLevel, int nExp, int nMoney, int nCoins)
+    {
+        int nOldLevel = this.Profile.Level;
+        int[] pre = { nOldLevel, this.Profile.Exp, this.Profile.Money, this.Profile.Coins };
+        int[] next = { nLevel, nExp, nMoney, nCoins };
+        this.m_nTips = (int)DLG_TYPE.LEVEL_UP;
+        this.lstLevChgPreItem.Clear();
+        this.lstLevChgNextItem.Clear();
+        for (int i = 0; i < this.LEV_ATTR_COUNT; i++)
+        {
+            this.lstLevChgPreItem.Add(new GTipsMenu.LevUpItem(pre[i]));
+            this.lstLevChgNextItem.Add(new GTipsMenu.LevUpItem(next[i]));
+            // The new-value rows are revealed again one by one.
+            this.m_internalUI.LevUpTipList.SetVisible(this.LEV_ATTR_COUNT + i, false);
+        }
+        this.lstUNItem.Clear();
+        foreach (IStoreGoods goods in GameApp.Instance.StoreData.All)
+        {
+            if (goods.BuyLevel > nOldLevel && goods.BuyLevel <= nLevel)
+            {
+                this.lstUNItem.Add(new GTipsMenu.ItemTipInfo(goods.Image, goods.LocName));
+            }
+        }
+        if (this.lstUNItem.Count > 0)
+        {
+            this.m_nTips |= (int)DLG_TYPE.ITEM_UNLOCK;
+        }
+        this.m_openItem = new GTipsMenu.ItemTipInfo();
+        int nNextLev = int.MaxValue;
+        foreach (KeyValuePair<string, NewUserGuideLevelConfig> guide in GameApp.Instance.GuideLevel.AllDic)
+        {
+            int nLev = guide.Value.Lev;
+            if (nLev > nOldLevel && nLev <= nLevel)
+            {
+                this.m_openItem = new GTipsMenu.ItemTipInfo(guide.Key, guide.Key, 1, this.m_openItem.Count2, this.m_openItem.Name1);
+            }
+            else if (nLev > nLevel && nLev < nNextLev)
+            {
+                nNextLev = nLev;
+                this.m_openItem.Count2 = 1;
+                this.m_openItem.Name1 = guide.Key;
+            }
+        }
+        if (this.m_openItem.Count != 0 || this.m_openItem.Count2 != 0)
+        {
+            this.m_nTips |= (int)DLG_TYPE.FUNC_OPEN;
+        }
+        Debuger.Log("InitTips 1: m_nTips = " + this.m_nTips);
+        this.OpenTips();
     }
 
     public override void Initialize(ViewModel viewModel)

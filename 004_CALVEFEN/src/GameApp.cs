@@ -24,10 +24,12 @@ public class GameApp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The menu scene, the PVP map's scene, and the prefab of its UI root (ViewModel, MenuController and the pages).
+	/// The menu scene, the PVP map's scene, the tutorial level's scene, and the prefab of its UI root (ViewModel,
+	/// MenuController and the pages).
 	/// </summary>
 	public string m_mainMenuScene = "MainMenu";
 	public string m_pvpScene = "PVP";
+	public string m_tutorialScene = "Tutorial";
 	public string m_menuUIRoot = "MenuUIRoot";
 	/// <summary>
 	/// Factor of the tactics view's pan and zoom input.
@@ -170,11 +172,12 @@ public class GameApp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaves the menu for the scene of the level the profile has chosen, or for the PVP map in PVP mode.
+	/// Leaves the menu for the scene of the level the profile has chosen, for the PVP map in PVP mode, or for the
+	/// tutorial level while the player has not played it.
 	/// </summary>
 	public void LoadLevel()
 	{
-		Application.LoadLevel(Profile.gameMode == PlayerProfile.GameMode.PVPMode ? m_pvpScene : Profile.CurrentLevelConfig.Name);
+		Application.LoadLevel(Profile.NewGuide ? m_tutorialScene : Profile.gameMode == PlayerProfile.GameMode.PVPMode ? m_pvpScene : Profile.CurrentLevelConfig.Name);
 	}
 
 	/// <summary>

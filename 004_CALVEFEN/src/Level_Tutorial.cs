@@ -104,6 +104,8 @@ public class Level_Tutorial : Level_Protection
     public void Complete()
     {
         m_complete = true;
+        // The forced guide jumps on to its first step, which the server is told.
+        GuideComm.Instance.ForceStepNext(GUIDE_FORCE_STEP.DOCK1_OUT);
     }
 
     /// <summary>

@@ -26,6 +26,11 @@ public class MsgLogin : NetMsg
 			{
 				GameApp.Instance.UserLogin = true;
 				Singleton<UmengEventStatistics>.Instance.Login(GameApp.Instance.Profile.ID);
+				// A new player goes to the tutorial level first.
+				if (GameApp.Instance.Profile.NewGuide)
+				{
+					GameApp.Instance.LoadLevel();
+				}
 			}
 		}
 		else

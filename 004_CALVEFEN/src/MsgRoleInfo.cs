@@ -52,11 +52,19 @@ public class MsgRoleInfo : NetMsg
 			TimeManager.Instance.SetServerNow(role.nServerTime);
 			profile.ID = role.nID;
 			profile.Name = role.szName;
+			// A rise of the signed-in player's level (the login's own record doesn't count) opens the tips
+			// page, which compares the record with the profile it is about to replace.
+			if (GameApp.Instance.UserLogin && role.nLevel > profile.Level && ViewModel.Instance != null)
+			{
+				ViewModel.Instance.GetMenu<GTipsMenu>().InitTips(role.nLevel, role.nExp, role.nMoney, role.nCoins);
+			}
 			profile.Level = role.nLevel;
 			profile.Exp = role.nExp;
 			profile.Money = role.nMoney;
 			profile.Coins = role.nCoins;
 			profile.ForceGuideStep = role.nForceGuideStep;
+			// A player whose forced guide has not left its first step has not played the tutorial.
+			profile.NewGuide = role.nForceGuideStep == (int)GUIDE_FORCE_STEP.NONE;
 			profile.FuncGuideData1 = role.nFuncGuideData1;
 			profile.FuncGuideData2 = role.nFuncGuideData2;
 			profile.FuncGuideData3 = role.nFuncGuideData3;

@@ -86,17 +86,28 @@ namespace CALVEFEN
 		}
 
 		/// <summary>
+		/// The goods of every category.
+		/// </summary>
+		public List<IStoreGoods> All
+		{
+			get
+			{
+				List<IStoreGoods> all = new List<IStoreGoods>();
+				all.AddRange(m_weapons);
+				all.AddRange(m_turrets);
+				all.AddRange(m_props);
+				all.AddRange(m_cards);
+				all.AddRange(m_packages);
+				return all;
+			}
+		}
+
+		/// <summary>
 		/// The goods of this item name in any category, or null.
 		/// </summary>
 		public IStoreGoods FindItemInAll(string name)
 		{
-			List<IStoreGoods> all = new List<IStoreGoods>();
-			all.AddRange(m_weapons);
-			all.AddRange(m_turrets);
-			all.AddRange(m_props);
-			all.AddRange(m_cards);
-			all.AddRange(m_packages);
-			return all.Find(g => g.Name == name);
+			return All.Find(g => g.Name == name);
 		}
 	}
 }
