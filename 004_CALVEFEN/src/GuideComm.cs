@@ -70,8 +70,8 @@ public class GuideComm : MonoBehaviour
     {
         if (GameApp.Instance.Profile == null) return;
 
-        // A different logged-in user resets all cached progress to -1, so the next block reloads
-        // it from the new profile.
+        // A different logged-in user resets all cached progress (the steps to -1, the child step
+        // to 0), so the next block reloads it from the new profile.
         if (m_nUserId != GameApp.Instance.Profile.ID)
         {
             m_nUserId = GameApp.Instance.Profile.ID;
@@ -79,6 +79,7 @@ public class GuideComm : MonoBehaviour
             m_nFuncData1 = -1;
             m_nFuncData2 = -1;
             m_nFuncData3 = -1;
+            m_nForceChildStep = 0;
         }
         // -1 means "not loaded yet". Each value is copied from the profile only once, and only
         // when the profile holds a non-negative value, so later local changes are never

@@ -100,6 +100,132 @@ public class MessageTests : IDisposable
 		return packets;
 	}
 
+	/// <summary>A role record of player 2 (the login's, action 0, or an update, action 2): no name, no exp or coins.</summary>
+	static byte[] Role(ushort action, int level, int money, int guideStep)
+	{
+		int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		return Encrypted(Packet(MessageManager._MSG_ROLEINFO, action, 2, 0, 0, 0, 0, 0, 0, 0, 0, level, 0, money, 0, guideStep, 0, 0, 0, now, 1));
+	}
+
+	[Fact]
+	public void ANewPlayerPlaysTheTutorialFirstAndItsStepsAndClosingCutsceneCompleteItThenTheLevelRiseShowsTheTips()
+	{
+		HandShake();
+		// A new player's record, its forced guide at the first step, and the login's result.
+		Push(Role(0, 1, 0, 0), Encrypted(Packet(MessageManager._MSG_FENRANIX_CONN, 1, 0)));
+		RunFramesUntil(() => EngineHost.LoadedLevelName == "Tutorial");
+		CALVEFEN.PlayerProfile profile = GameApp.Instance.Profile;
+		Assert.Equal("Tutorial", EngineHost.LoadedLevelName);
+		Assert.True(profile.NewGuide);
+
+		// What the tutorial's scene holds: its own tower prop (no server id), the opening story, the guide and its
+		// talks, the walk's four checkpoints, the tactics view, the recruit and the closing cutscene.
+		profile.Items.Add(GameApp.Instance.ItemTypeManager.GetItemType(3001).CreateItem(1));
+		profile.FightSelect = new[] { 3001, 0, 0, 0, 0, 0, 0, 0 };
+		GameObject story = new GameObject("FirstStory");
+		story.transform.parent = new GameObject("ApertureManager").AddComponent<ApertureManager>().transform;
+		story.SetActive(false);
+		new GameObject("NewGuideHelper").AddComponent<NewGuideHelper>();
+		NewGuideTalkManager talks = new GameObject("Talks").AddComponent<NewGuideTalkManager>();
+		foreach (string step in Enum.GetNames(typeof(NewGuideHelper.Step)).Append("Thanks"))
+		{
+			GameObject talk = new GameObject(step);
+			talk.transform.parent = talks.transform;
+			talk.SetActive(false);
+		}
+		Func<string, bool> talked = step => talks.transform.Find(step).gameObject.activeSelf;
+		RookieFirstPoint[] checkpoints = Enumerable.Range(0, 4).Select(i => new GameObject("Checkpoint").AddComponent<RookieFirstPoint>()).ToArray();
+		TacticsViewOverTheGround();
+		Level_Tutorial level = LevelObject<Level_Tutorial>(l => l.m_refFinishTime = 300);
+		Npc recruit = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Npc"), new Vector3(6f, 0f, 0f), Quaternion.identity)).GetComponent<Npc>();
+		ThirdStoryCutsceneEvent cutscene = new GameObject("ThirdStory").AddComponent<ThirdStoryCutsceneEvent>();
+		EngineHost.RunFrames(2);
+		Assert.True(story.activeSelf);
+		Assert.Same(recruit, level.Npc);
+
+		// The story over, the paused level teaches firing, then reloading, and play goes on.
+		story.SetActive(false);
+		EngineHost.RunFrames(1);
+		Assert.True(level.PAUSE);
+		Assert.True(talked("Fire"));
+		FpsMenuUi fps = level.FpsUI;
+		fps.OnBtnFire(true);
+		fps.OnBtnFire(false);
+		Assert.True(talked("Reload"));
+		fps.OnBtnReload();
+		EngineHost.RunFrames(2);
+		Assert.False(level.PAUSE);
+		Assert.True(talked("StageOne"));
+
+		// A second on, the level's first picture marks stage one; the prop bar stays hidden after it.
+		RunFramesUntil(() => level.PAUSE);
+		Tap();
+		Assert.True(fps.Step1);
+		Assert.False(level.PAUSE);
+		Assert.False(GameUIAPI.GetRootPanel("Panel-PropItems").activeSelf);
+
+		// The four checkpoints, walked into one after another, lead to the towers.
+		foreach (RookieFirstPoint checkpoint in checkpoints)
+		{
+			checkpoint.SendMessage("OnTriggerEnter", level.Player.collider, SendMessageOptions.RequireReceiver);
+		}
+		Assert.True(talked("UseOutTower"));
+		// The first zombie's picture marks stage two, which keeps the prop bar up.
+		SceneObject<Spawner>("Spawner", s =>
+		{
+			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = "Zombie" } };
+			s.m_totality = s.m_maxAlive = 1;
+			s.transform.position = new Vector3(0f, 0f, 15f);
+		});
+		RunFramesUntil(() => level.PAUSE);
+		Tap();
+		Assert.True(GameUIAPI.GetRootPanel("Panel-PropItems").activeSelf);
+
+		// The last tower of the scene's prop, put down from the prop bar, ends the out-tower step; the server
+		// refuses the use of a prop it doesn't hold. Back from the tactics view the guide is over.
+		TapSlot(level, "Panel-PropItems", 0);
+		Drag(OnScreen(new Vector3(0f, 0f, 5f)));
+		Assert.True(talked("TurretBack"));
+		Push(Encrypted(Packet(MessageManager._MSG_ITEMINFO, 1, 1)));
+		RunFramesUntil(() => !MsgItemInfo.IsSendingUseItem);
+		fps.OnBack();
+		EngineHost.RunFrames(2);
+		Assert.True(talked("End"));
+
+		// The closing cutscene: the player, in third person, and the recruit walk together; their meeting wins
+		// the level, and the forced guide's next step goes to the server.
+		cutscene.WalkTogether();
+		RunFramesUntil(() => talked("Thanks"));
+		Assert.True(talked("Thanks"));
+		RunFramesUntil(() => level.Result != Level.GameResult.Pending);
+		Assert.Equal(Level.GameResult.Win, level.Result);
+		Assert.Equal((int)GUIDE_FORCE_STEP.DOCK1_OUT, GuideComm.Instance.ForStep);
+		Assert.Contains((MessageManager._MSG_ROLEINFO, 1), Received());
+
+		// On the score page, the server's answer brings level 2: the level-up tips, then the Airstrike the
+		// level unlocks, then the achievements to come; the page's buttons move on and close them.
+		RunFramesUntil(() => ViewModel.Instance != null && ViewModel.Instance.GetMenu<LevelScoreMenu>().IsShow);
+		Push(Role(2, 2, 50, 1));
+		GTipsContext tips = ViewModel.Instance.Context.tipsUI;
+		RunFramesUntil(() => GameUIAPI.GetRootPanel("Panel-LevelUpTips").activeSelf);
+		Assert.True(GameUIAPI.GetRootPanel("Panel-LevelUpTips").activeSelf);
+		Assert.False(profile.NewGuide);
+		Assert.Equal("1", tips.LevUpTipList.Rows.GetItem(0).Text);
+		EngineHost.RunFrames(20);
+		Assert.Equal(new[] { "2", "50" }, new[] { tips.LevUpTipList.Rows.GetItem(4).Text, tips.LevUpTipList.Rows.GetItem(6).Text });
+		GTipsMenu menu = ViewModel.Instance.GetMenu<GTipsMenu>();
+		menu.OnBtnFunc();
+		Assert.True(GameUIAPI.GetRootPanel("Panel-ItemUnLock").activeSelf);
+		Assert.Equal("Airstrike", tips.TipsInventory.GetItem(0).Name);
+		// Back on the main menu the forced guide begins.
+		Assert.True(GameApp.Instance.transform.Find("Guide/DOCK1_OUT/1").gameObject.activeSelf);
+		menu.OnBtnFunc();
+		Assert.True(GameUIAPI.GetRootPanel("Panel-FuncUnLock").activeSelf);
+		Assert.Equal("Next: AWARD", tips.Tips2);
+		menu.OnBtnFunc();
+		Assert.Equal(new[] { "Panel-Background", "Panel-Mainmenu", "Panel-playerinfo" }, ShownPanels());
+	}
+
 	[Fact]
 	public void TheHandshakeKeyIsAcknowledgedPlainAndLaterPacketsMustBeEncrypted()
 	{

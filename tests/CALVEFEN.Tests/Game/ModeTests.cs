@@ -88,50 +88,6 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void Tutorial_TheGuideAdvancesAsThePlayerFiresThenReloads()
-	{
-		EngineHost.Reset();
-		Object.Instantiate(Resources.Load("GameApp"));
-		EngineHost.RunFrames(1);
-		Application.LoadLevel("Tutorial");
-		GameObject story = new GameObject("FirstStory");
-		story.transform.parent = new GameObject("ApertureManager").AddComponent<ApertureManager>().transform;
-		story.SetActive(false);
-		NewGuideHelper guide = new GameObject("NewGuideHelper").AddComponent<NewGuideHelper>();
-		NewGuideTalkManager talks = new GameObject("Talks").AddComponent<NewGuideTalkManager>();
-		foreach (string step in new[] { "Fire", "Reload", "StageOne" })
-		{
-			GameObject talk = new GameObject(step);
-			talk.transform.parent = talks.transform;
-			talk.SetActive(false);
-		}
-		Level_Tutorial level = LevelObject<Level_Tutorial>(l => l.m_refFinishTime = 300);
-		EngineHost.RunFrames(2);
-		Assert.True(story.activeSelf);
-		Assert.False(talks.transform.Find("Fire").gameObject.activeSelf);
-		// Once the opening story is over, the guide starts with the level paused.
-		story.SetActive(false);
-		EngineHost.RunFrames(1);
-		Assert.True(level.PAUSE);
-		Assert.True(talks.transform.Find("Fire").gameObject.activeSelf);
-		FpsMenuUi fps = level.FpsUI;
-
-		// Reloading is not taught yet: the press is dropped.
-		fps.OnBtnReload();
-		Assert.False(talks.transform.Find("Reload").gameObject.activeSelf);
-		fps.OnBtnFire(true);
-		fps.OnBtnFire(false);
-		Assert.True(talks.transform.Find("Reload").gameObject.activeSelf);
-		fps.OnBtnReload();
-		EngineHost.RunFrames(2);
-
-		Assert.True(talks.transform.Find("StageOne").gameObject.activeSelf);
-		Assert.Equal(EventProcess.STAGE_TYPE.STAGE_ONE, RookieFirstPoint.m_eType);
-		Assert.False(level.PAUSE);
-		Assert.True(guide.CanChangeWeapon);
-	}
-
-	[Fact]
 	public void TimeLimitedDefense_HoldingOutUntilTheTimeRunsOutWins()
 	{
 		// Offline the button is pressed before any frame runs.

@@ -29,20 +29,7 @@ public class PlayerTests
 			Spawner spawner = Object.FindObjectsOfType<Spawner>()[0];
 			spawner.m_spawnRadio = 0f;
 			spawner.m_totality = 3;
-			SceneObject<TacticsView>("TacticsView", v =>
-			{
-				Child(v, "Camera", new Vector3(0f, 20f, 0f)).AddComponent<Camera>().transform.localEulerAngles = new Vector3(90f, 0f, 0f);
-				Child(v, "CameraLimiter_A", new Vector3(-20f, 0f, -20f));
-				Child(v, "CameraLimiter_B", new Vector3(20f, 30f, 20f));
-				GameObject map = Child(v, "TurretMap", Vector3.zero);
-				map.layer = StaticLayer.TurretMap;
-				map.transform.localScale = new Vector3(40f, 0.2f, 40f);
-				map.AddComponent<BoxCollider>();
-				GameObject ground = Child(v, "Ground", new Vector3(0f, -1f, 0f));
-				ground.layer = StaticLayer.Scene;
-				ground.transform.localScale = new Vector3(40f, 1f, 40f);
-				ground.AddComponent<BoxCollider>();
-			});
+			TacticsViewOverTheGround();
 		}, ready: ready);
 		Tap();
 		// The first weapon is drawn (its Active clip, 1 s).
@@ -91,43 +78,6 @@ public class PlayerTests
 		Assert.Equal("Pistol", view.CurrentWeapon.WeaponName);
 		Assert.False(view.InChangingWeapon);
 		Assert.False(m4.gameObject.activeSelf);
-	}
-
-	static GameObject Child(Component parent, string name, Vector3 position)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.position = position;
-		return go;
-	}
-
-	/// <summary>Where the tactics camera (20 above the player, looking down, +z up the screen) shows a point of the ground.</summary>
-	static Vector2 OnScreen(Vector3 ground)
-	{
-		float pixels = Screen.height / 2f / (20f * Mathf.Tan(30f * Mathf.Deg2Rad));
-		return new Vector2(Screen.width / 2f + ground.x * pixels, Screen.height / 2f + ground.z * pixels);
-	}
-
-	/// <summary>A finger put down at the path's first point, moved through the others and lifted.</summary>
-	static void Drag(params Vector2[] path)
-	{
-		EngineHost.SetTouches(new Touch(0, path[0], Vector2.zero, TouchPhase.Began));
-		EngineHost.RunFrame();
-		for (int i = 1; i < path.Length; i++)
-		{
-			EngineHost.SetTouches(new Touch(0, path[i], path[i] - path[i - 1], TouchPhase.Moved));
-			EngineHost.RunFrame();
-		}
-		EngineHost.SetTouches();
-		EngineHost.RunFrames(2);
-	}
-
-	/// <summary>A slot of the prop or turret bar, tapped (NGUI's hovered object).</summary>
-	static void TapSlot(Level level, string bar, int index)
-	{
-		UICamera.hoveredObject = GameUIAPI.GetWidget(bar, index.ToString());
-		level.ViewModelEx.Context.fpsMenu.OnPropItemClick();
-		EngineHost.RunFrames(2);
 	}
 
 	[Fact]

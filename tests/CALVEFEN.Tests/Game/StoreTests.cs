@@ -77,6 +77,65 @@ public class StoreTests
 		Assert.False(profile.Items.Has("StarterPack"));
 	}
 
+	/// <summary>The forced guide's tip of this step and child (1-based), on the start object.</summary>
+	static bool GuideTip(GameApp app, GUIDE_FORCE_STEP step, int child)
+	{
+		return app.transform.Find("Guide/" + step + "/" + child).gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void TheForcedGuideLeadsFromTheMainMenuToBuyingItsWeaponTellsTheServerAndResumesFromTheProfileAfterARestart()
+	{
+		GameApp app = Start(true);
+		PlayerProfile profile = app.Profile;
+		GuideComm guide = GuideComm.Instance;
+		MainMenu mainMenu = app.GetViewModel().GetMenu<MainMenu>();
+		// The server's record has the guide at buying a weapon; back on the main menu its first tip shows.
+		Assert.Equal((int)GUIDE_FORCE_STEP.BUY_WEAPON, guide.ForStep);
+		mainMenu.Hide();
+		mainMenu.Show(null);
+		Assert.True(GuideTip(app, GUIDE_FORCE_STEP.BUY_WEAPON, 1));
+		Assert.True(UIMask.Instance.gameObject.activeSelf);
+
+		// The store's first-open pages come first; the last hands on to the guide, whose Pistol the player lacks.
+		StoreMenu store = OpenStore(app);
+		for (int i = 0; i < 2; i++)
+		{
+			System.Threading.Thread.Sleep(1100);
+			app.GetViewModel().Context.tutorialMenu.NextStep();
+		}
+		Assert.False(app.InTutorial);
+		Assert.Equal(3, guide.ForceChildStep);
+		Assert.True(GuideTip(app, GUIDE_FORCE_STEP.BUY_WEAPON, 3));
+		Assert.False(GuideTip(app, GUIDE_FORCE_STEP.BUY_WEAPON, 1));
+		StoreContext context = app.GetViewModel().Context.storeMenu;
+		context.Inventory.SelectItem(0);
+		store.OnBtnBuy();
+		Assert.True(GuideTip(app, GUIDE_FORCE_STEP.BUY_WEAPON, 4));
+
+		// The purchase ends the step: the next goes to the server, whose role record brings it back.
+		store.SendBuyItem();
+		Assert.Equal((int)GUIDE_FORCE_STEP.UPGRADE_WEAPON_BEGIN, guide.ForStep);
+		Assert.False(GuideTip(app, GUIDE_FORCE_STEP.BUY_WEAPON, 4));
+		Assert.False(UIMask.Instance.gameObject.activeSelf);
+		RunFramesUntil(() => profile.ForceGuideStep == (int)GUIDE_FORCE_STEP.UPGRADE_WEAPON_BEGIN && profile.Items.Has("Pistol"));
+		Assert.Equal((int)GUIDE_FORCE_STEP.UPGRADE_WEAPON_BEGIN, profile.ForceGuideStep);
+		Assert.True(profile.Items.Has("Pistol"));
+		MessageMenu.Instance.OnConfirm();
+
+		// Restarted, the game takes the step up from the profile the login brings, not from what it held: the
+		// stand-in keeps nothing, so its record is at buying the weapon again, and the main menu leads there.
+		app = Start(true);
+		guide = GuideComm.Instance;
+		mainMenu = app.GetViewModel().GetMenu<MainMenu>();
+		Assert.Equal(app.Profile.ForceGuideStep, guide.ForStep);
+		Assert.Equal((int)GUIDE_FORCE_STEP.BUY_WEAPON, guide.ForStep);
+		mainMenu.Hide();
+		mainMenu.Show(null);
+		Assert.Equal(1, guide.ForceChildStep);
+		Assert.True(GuideTip(app, GUIDE_FORCE_STEP.BUY_WEAPON, 1));
+	}
+
 	[Fact]
 	public void BuyingWithoutMoneyOrCoinsShowsNotEnoughCoinAndCoinsCoverShortMoney()
 	{
