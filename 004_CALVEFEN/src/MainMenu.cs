@@ -58,6 +58,10 @@ public class MainMenu : MenuPage
 
 	public void OnBtnMission()
 	{
+		if (!IsOpen("MISSION"))
+		{
+			return;
+		}
 		Hide();
 		m_stageMenu.Show(this);
 		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_STAGE, Profile.Level);
@@ -65,6 +69,10 @@ public class MainMenu : MenuPage
 
 	public void OnBtnPVP()
 	{
+		if (!IsOpen("PVP"))
+		{
+			return;
+		}
 		Hide();
 		m_pvpMenu.Show(this);
 		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_PVP, Profile.Level);
@@ -72,6 +80,10 @@ public class MainMenu : MenuPage
 
 	public void OnBtnAward()
 	{
+		if (!IsOpen("AWARD"))
+		{
+			return;
+		}
 		Hide();
 		m_achievementMenu.Show(this);
 		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_ACHIEVEMENT, Profile.Level);
@@ -82,9 +94,28 @@ public class MainMenu : MenuPage
 	/// </summary>
 	public void OnBtnXMODE()
 	{
+		if (!IsOpen("X-MODE"))
+		{
+			return;
+		}
 		Hide();
 		m_viewModel.Context.wavemodeMenu.OnShow(true);
 		Singleton<UmengEventStatistics>.Instance.EventCountOutBattle(UmengEventStatistics.EVENT_COUNT.E_OPEN_XMODE, Profile.Level);
+	}
+
+	/// <summary>
+	/// Whether the player's level opens the entry (NewUserGuideLevel); below it the level it opens
+	/// at is told instead.
+	/// </summary>
+	private bool IsOpen(string name)
+	{
+		string tip = string.Empty;
+		if (NewUserGuideLevel.NeedTip(ref tip, name))
+		{
+			MessageMenu.Show(tip, null, "MESSAGE");
+			return false;
+		}
+		return true;
 	}
 
 	/// <summary>

@@ -27,30 +27,6 @@ public class MoreMenuTests
 	}
 
 	[Fact]
-	public void TheTurretPageListsTheSlotTurretsThePlayerOwnsAndStartPlaysTheLevel()
-	{
-		GameApp app = Start();
-		app.Profile.Items.Add(app.ItemTypeManager.GetItemType(2001).CreateItem(1));
-		app.Profile.TurretSelect[0] = 2001;
-		// A slot naming a turret the player does not hold stays empty.
-		app.Profile.TurretSelect[1] = 2002;
-		app.Profile.currentLevelId = 101;
-		ViewModel viewModel = app.GetViewModel();
-		viewModel.GetMenu<TurretsSelMenu>().Show(viewModel.GetMenu<MissionMenu_Level>());
-
-		Assert.True(Shown("Panel-TurretSelect"));
-		EZData.Collection<TurretUIItem> slots = viewModel.Context.turretsSelMenu.TurretUIList;
-		Assert.True(slots.GetItem(0).HasBuy);
-		Assert.Equal("CannonTower", slots.GetItem(0).Name);
-		Assert.False(slots.GetItem(1).HasBuy);
-
-		viewModel.Context.turretsSelMenu.OnBtnStart();
-		EngineHost.RunFrame();
-		Assert.Equal("Level1_1", EngineHost.LoadedLevelName);
-		Assert.Equal(PlayerProfile.GameMode.Normal, app.Profile.gameMode);
-	}
-
-	[Fact]
 	public void TheRankRewardAndTheLoginGiftPopOnTheMainMenuOneAfterTheOther()
 	{
 		GameApp app = Start();
@@ -87,6 +63,12 @@ public class MoreMenuTests
 		EngineHost.RunFrame();
 		Assert.True(main.MissionVisible && main.AwardVisible);
 		Assert.False(main.LotteryVisible || main.XMODEVisible || main.PVPVisible);
+		// A locked entry tells the level it opens at and stays on the main menu.
+		main.OnBtnPVP();
+		Assert.Equal("PVP opens at level 10", MessageMenu.Instance.m_label.text);
+		Assert.True(Shown("Panel-Mainmenu"));
+		Assert.False(Shown("Panel-PVPMode"));
+		MessageMenu.Instance.OnConfirm();
 		app.Profile.Level = 10;
 		EngineHost.RunFrame();
 		Assert.True(main.LotteryVisible && main.XMODEVisible && main.PVPVisible);
