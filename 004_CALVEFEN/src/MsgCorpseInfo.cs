@@ -4,7 +4,8 @@ using CALVEFEN;
 /// <summary>
 /// The zombies (corpses) of the player's PVP base, each named by its place in the PVP config: the
 /// server's records fill the profile's pvpInfo.Zombies; the upgrade and speed-up requests are
-/// answered by the changed records and then a Result for the same action.
+/// answered by the changed records and then a Result for the same action. The matched player's
+/// zombies, in the same layout, fill pvpDefanderInfo.Zombies.
 /// </summary>
 public class MsgCorpseInfo : NetMsg
 {
@@ -52,6 +53,12 @@ public class MsgCorpseInfo : NetMsg
 			}
 			zombie.UpgradeTime = TimeManager.Instance.ToServerTime(record.nUpgradeEnd);
 		}
+		else if (data.usMsgAction == (int)MSG_CORPSE_ACTION.MSG_CORPSE_ACTION_MATCH_SRV)
+		{
+			MSG_S2C_CORPSE record = GetMessage<MSG_S2C_CORPSE>(data);
+			string name = GameApp.Instance.PVPConfig.ZombiesConfig[record.nIndex].Name;
+			GameApp.Instance.Profile.pvpDefanderInfo.Zombies[name] = new PlayerProfile.PVPInfo.Zombie(record.nIndex, record.nLevel);
+		}
 		else if (data.usMsgAction == (int)MSG_CORPSE_ACTION.MSG_CORPSE_ACTION_UPGRADE_CLT || data.usMsgAction == (int)MSG_CORPSE_ACTION.MSG_CORPSE_ACTION_SPEEDUP_CLT)
 		{
 			Result result = GetMessage<Result>(data);
@@ -72,6 +79,7 @@ public class MsgCorpseInfo : NetMsg
 		MSG_CORPSE_ACTION_UPDATE_SRV = 1,    // 服务器修改
 		MSG_CORPSE_ACTION_UPGRADE_CLT = 2,   // 升级
 		MSG_CORPSE_ACTION_SPEEDUP_CLT = 3,   // 立即完成升级
+		MSG_CORPSE_ACTION_MATCH_SRV = 4,     // 对手的僵尸
 	};
 
 	// 僵尸: PVP 配置中的序号, 等级, 升级结束时间(服务器时间, 0 为没有升级)

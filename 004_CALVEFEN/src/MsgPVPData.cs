@@ -3,7 +3,9 @@ using CALVEFEN;
 
 /// <summary>
 /// The player's PVP base and tickets: the server's record fills the profile; the base's upgrade and
-/// speed-up requests are answered by the changed records and then a Result for the same action.
+/// speed-up requests are answered by the changed records and then a Result for the same action. The
+/// match request is answered by the matched player's record (MatchRole and the base pvpDefanderInfo),
+/// that base's zombies (MsgCorpseInfo) and then the Result.
 /// </summary>
 public class MsgPVPData : NetMsg
 {
@@ -22,6 +24,11 @@ public class MsgPVPData : NetMsg
 	public void SendBaseSpeedUp(CallBack callback)
 	{
 		Send(MSG_PVPDATA_ACTION.MSG_PVPDATA_ACTION_BASE_SPEEDUP_CLT, callback);
+	}
+
+	public void SendMatch(CallBack callback)
+	{
+		Send(MSG_PVPDATA_ACTION.MSG_PVPDATA_ACTION_MATCH_CLT, callback);
 	}
 
 	private void Send(MSG_PVPDATA_ACTION action, CallBack callback)
@@ -48,7 +55,15 @@ public class MsgPVPData : NetMsg
 			profile.PVPTicket = record.nTicket;
 			profile.PVPTicketRecoverTimes = record.nTicketRecoverTimes;
 		}
-		else if (data.usMsgAction == (int)MSG_PVPDATA_ACTION.MSG_PVPDATA_ACTION_BASE_UPGRADE_CLT || data.usMsgAction == (int)MSG_PVPDATA_ACTION.MSG_PVPDATA_ACTION_BASE_SPEEDUP_CLT)
+		else if (data.usMsgAction == (int)MSG_PVPDATA_ACTION.MSG_PVPDATA_ACTION_MATCH_SRV)
+		{
+			MSG_S2C_MATCH record = GetMessage<MSG_S2C_MATCH>(data);
+			PlayerProfile profile = GameApp.Instance.Profile;
+			profile.MatchRole.name = record.szName;
+			profile.MatchRole.level = record.nLevel;
+			profile.pvpDefanderInfo = new PlayerProfile.PVPInfo { BaseLevel = record.nBaseLevel, OpenAreaNum = record.nOpenAreaNum };
+		}
+		else if (data.usMsgAction == (int)MSG_PVPDATA_ACTION.MSG_PVPDATA_ACTION_BASE_UPGRADE_CLT || data.usMsgAction == (int)MSG_PVPDATA_ACTION.MSG_PVPDATA_ACTION_BASE_SPEEDUP_CLT || data.usMsgAction == (int)MSG_PVPDATA_ACTION.MSG_PVPDATA_ACTION_MATCH_CLT)
 		{
 			Result result = GetMessage<Result>(data);
 			if (null != m_callback)
@@ -68,6 +83,8 @@ public class MsgPVPData : NetMsg
 		MSG_PVPDATA_ACTION_UPDATE_SRV = 1,          // 服务器修改
 		MSG_PVPDATA_ACTION_BASE_UPGRADE_CLT = 2,    // 基地升级
 		MSG_PVPDATA_ACTION_BASE_SPEEDUP_CLT = 3,    // 基地立即完成升级
+		MSG_PVPDATA_ACTION_MATCH_CLT = 4,           // 匹配对手
+		MSG_PVPDATA_ACTION_MATCH_SRV = 5,           // 对手的基地
 	};
 
 	[StructLayoutAttribute(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
@@ -78,5 +95,16 @@ public class MsgPVPData : NetMsg
 		public int nOpenAreaNum;
 		public int nTicket;
 		public int nTicketRecoverTimes;
+	}
+
+	// 对手: 名字, 等级, 基地等级, 开放区域数
+	[StructLayoutAttribute(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+	public struct MSG_S2C_MATCH
+	{
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+		public string szName;
+		public int nLevel;
+		public int nBaseLevel;
+		public int nOpenAreaNum;
 	}
 }

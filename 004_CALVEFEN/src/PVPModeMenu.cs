@@ -81,10 +81,19 @@ public class PVPModeMenu : MenuPage
 	}
 
 	/// <summary>
-	/// The fight's prepare panel, with the player the server matched.
+	/// Asks the server for an opponent; the fight's prepare panel opens with the player it matched.
 	/// </summary>
 	public void OnBtnPrepareMenu()
 	{
+		new MsgPVPData().SendMatch(OnMatch);
+	}
+
+	private void OnMatch(bool result)
+	{
+		if (!result)
+		{
+			return;
+		}
 		Hide();
 		PVPPrepareContext prepare = m_viewModel.Context.pvpPrepareMenu;
 		prepare.Name = Profile.MatchRole.name;

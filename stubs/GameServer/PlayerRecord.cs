@@ -419,6 +419,14 @@ public class PlayerRecord
 	}
 
 	/// <summary>
+	/// The opponent of a PVP fight: the first rank row's name other than the player's, or null.
+	/// </summary>
+	public string Rival()
+	{
+		return RankList.Select(row => row.Key).FirstOrDefault(name => name != Name);
+	}
+
+	/// <summary>
 	/// Opens the next of the turret bar's five slots for the game's CALVEFENConfig.TurretSlotMoney.
 	/// </summary>
 	public bool UnlockTurretSlot()

@@ -197,20 +197,24 @@ public class MoreMenuTests
 	[Fact]
 	public void ThePVPPrepareShowsTheMatchedPlayerAndStartFightsTheirBase()
 	{
-		GameApp app = Start();
-		app.Profile.MatchRole.name = "Rival";
-		app.Profile.MatchRole.level = 7;
+		GameApp app = StartSignedIn();
 		GameUIRoot ui = app.GetViewModel().Context;
 		ui.mainMenu.OnBtnPVP();
 
+		// The server matches the first other player of its rank list and gives them a base.
 		ui.pvpModeMenu.OnBtnPrepareMenu();
-		Assert.True(Shown("Panel-PVPPrepare"));
-		Assert.Equal("Rival", ui.pvpPrepareMenu.Name);
-		Assert.Equal(7, ui.pvpPrepareMenu.Level);
+		Assert.False(Shown("Panel-PVPPrepare"));
+		RunFramesUntil(() => Shown("Panel-PVPPrepare"));
+		Assert.Equal("Hunter", ui.pvpPrepareMenu.Name);
+		Assert.Equal(3, ui.pvpPrepareMenu.Level);
 		ui.pvpPrepareMenu.OnBtnStart();
 		EngineHost.RunFrame();
 		Assert.Equal(app.m_pvpScene, EngineHost.LoadedLevelName);
 		Assert.Equal(PlayerProfile.GameMode.PVPMode, app.Profile.gameMode);
+		PlayerProfile.PVPInfo defender = app.Profile.pvpDefanderInfo;
+		Assert.NotSame(app.Profile.pvpInfo, defender);
+		Assert.Equal(2, defender.OpenAreaNum);
+		Assert.Equal(1, defender.GetZombie("Zombie").Level);
 	}
 
 	[Fact]
