@@ -69,6 +69,7 @@ public class MsgRoleInfo : NetMsg
 			profile.FuncGuideData2 = role.nFuncGuideData2;
 			profile.FuncGuideData3 = role.nFuncGuideData3;
 			profile.TurretSlotCount = role.nTurretSlotCount;
+			profile.FightSelect = role.nFightSelect;
 		}
 		else if (data.usMsgAction == (int)MSG_ROLEINFO_ACTION.MSG_ROLEINFO_ACTION_UNLOCK_SLOT)
 		{
@@ -115,5 +116,7 @@ public class MsgRoleInfo : NetMsg
 		public int nFuncGuideData3;
 		public int nServerTime;         // 服务器时间(秒)
 		public int nTurretSlotCount;    // 炮塔栏开启的栏位数
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+		public int[] nFightSelect;      // the item type id in each fight slot, 0 for an empty slot
 	}
 }

@@ -45,6 +45,10 @@ public class PlayerRecord
 
 	public int ID, Level, Exp, Money, Coins, ForceGuideStep, TurretSlotCount;
 	public int[] FuncGuideData = new int[3];
+	/// <summary>
+	/// The item type in each of the eight fight slots, 0 for an empty slot.
+	/// </summary>
+	public int[] FightSelect = new int[8];
 	public string Name;
 	public int BaseLevel, BaseEnd, OpenAreaNum, Ticket, TicketRecoverTimes, Rank, Score;
 	public List<Item> Items = new List<Item>();
@@ -75,6 +79,11 @@ public class PlayerRecord
 		TicketRecoverTimes = Int(player, "TicketRecoverTimes");
 		Rank = Int(player, "Rank");
 		Score = Int(player, "Score");
+		string[] fightSelect = player.GetAttribute("FightSelect").Split(',', StringSplitOptions.RemoveEmptyEntries);
+		for (int i = 0; i < fightSelect.Length; i++)
+		{
+			FightSelect[i] = int.Parse(fightSelect[i]);
+		}
 		foreach (XmlElement item in player.GetElementsByTagName("Item"))
 		{
 			AddItem(Int(item, "Type"), Int(item, "Count"));
@@ -167,6 +176,12 @@ public class PlayerRecord
 		if (goods == null || count <= 0 || !Pay(Int(goods, "Money") * count, Int(goods, "Coins") * count))
 		{
 			return null;
+		}
+		// A weapon or prop that no fight slot holds takes the first free one, if any.
+		int free = Array.IndexOf(FightSelect, 0);
+		if ((goods.Name == "Weapon" || goods.Name == "Prop") && free >= 0 && Array.IndexOf(FightSelect, type) < 0)
+		{
+			FightSelect[free] = type;
 		}
 		return AddItem(type, count);
 	}

@@ -25,12 +25,23 @@ internal static class LevelScene
 		return GameApp.Instance;
 	}
 
-	/// <summary>The menu's start button for a level (the first scene run as StartGame runs it); the test then builds the level's scene.</summary>
-	internal static void StartLevel(int id, System.Func<bool> ready = null)
+	/// <summary>A level of the first chapter started from the prepare page (the first scene run as StartGame runs it, then inMenu):
+	/// signed in, it is picked on the stage page; offline, whose player has no level to open that page, it is set as the page
+	/// sets it. The test then builds the level's scene.</summary>
+	internal static void StartLevel(int id, System.Func<bool> ready = null, System.Action inMenu = null)
 	{
-		StartGame(ready);
-		GameApp.Instance.Profile.currentLevelId = id;
-		GameApp.Instance.GetViewModel().GetMenu<PrepareMenu>().OnBtnStart();
+		GameUIRoot ui = StartGame(ready).GetViewModel().Context;
+		inMenu?.Invoke();
+		if (GameApp.Instance.UserLogin)
+		{
+			ui.mainMenu.OnBtnMission();
+			ui.stageMenu.Levels.SelectItem(id - 101);
+		}
+		else
+		{
+			GameApp.Instance.Profile.currentLevelId = id;
+		}
+		ui.prepareMenu.OnBtnStart();
 		EngineHost.RunFrames(1);
 	}
 
@@ -52,10 +63,11 @@ internal static class LevelScene
 
 	/// <summary>The menu's start button for level 101 (a defense level), then what its scene holds: a born point, the
 	/// level object, a target to protect (at target) and a spawner of one enemy (the enemy prefab); the dialogue is
-	/// tapped through. setUp runs once the scene is built, before the level starts; ready is what the first scene waits for.</summary>
-	internal static Level_Defense PlayLevel(System.Action setUp = null, Vector3 target = default, string enemy = "Zombie", System.Func<bool> ready = null)
+	/// tapped through. setUp runs once the scene is built, before the level starts; ready is what the first scene waits for, inMenu
+	/// what the player does on the menu before.</summary>
+	internal static Level_Defense PlayLevel(System.Action setUp = null, Vector3 target = default, string enemy = "Zombie", System.Func<bool> ready = null, System.Action inMenu = null)
 	{
-		StartLevel(101, ready);
+		StartLevel(101, ready, inMenu);
 		Level_Defense level = LevelObject<Level_Defense>(l => l.m_refFinishTime = 300);
 		SceneObject<Target>("Target", t => { t.m_maxHp = 100; t.transform.position = target; });
 		SceneObject<Spawner>("Spawner", s =>
@@ -101,6 +113,19 @@ internal static class LevelScene
 		EngineHost.Reset();
 		StartServer(afterPrevious: true);
 		return StartGame(() => GameApp.Instance.UserLogin);
+	}
+
+	/// <summary>The Pistol, the store's first weapon, bought from the main menu with the server stand-in; back on the main menu.</summary>
+	internal static void BuyThePistol()
+	{
+		ViewModel viewModel = GameApp.Instance.GetViewModel();
+		viewModel.GetMenu<MainMenu>().OnBtnStore();
+		viewModel.Context.storeMenu.Inventory.SelectItem(0);
+		viewModel.GetMenu<StoreMenu>().OnBtnBuy();
+		viewModel.GetMenu<StoreMenu>().SendBuyItem();
+		RunFramesUntil(() => GameApp.Instance.Profile.Items.Has("Pistol"));
+		MessageMenu.Instance.OnConfirm();
+		viewModel.Context.storeMenu.OnBtnBack();
 	}
 
 	/// <summary>Whether something listens on the server's port, 17800.</summary>

@@ -25,13 +25,11 @@ public class ModeTests
 	public void WaveMode_ARoundStartsAfterItsCountdownAndKillingItsZombiesEndsItWithItsReward()
 	{
 		Thread server = StartServer();
-		StartLevel(103, () => GameApp.Instance.UserLogin);
+		// The server's record holds the M4; a Pistol is bought first.
+		StartLevel(103, () => GameApp.Instance.UserLogin, BuyThePistol);
 		PlayerProfile profile = GameApp.Instance.Profile;
 		// The start of a wave level plays the wave list of its ID.
 		Assert.Equal(103, profile.CurrentWaveID);
-		// The server's M4, and a Pistol, in the first two fight slots.
-		profile.Items.Add(GameApp.Instance.ItemTypeManager.GetItemType(1002).CreateItem(1));
-		profile.FightSelect = new[] { 1001, 1002, 0, 0, 0, 0, 0, 0 };
 		Level_Round level = LevelObject<Level_Round>(l => l.m_refFinishTime = 300);
 		GameObject spawners = new GameObject("Spawners");
 		new GameObject("Spawner1").transform.parent = spawners.transform;
@@ -82,7 +80,8 @@ public class ModeTests
 		Assert.Equal(50, gift.WaveGift.GetItem(0).GiftCount);
 		Assert.Equal("Reward for wave 2", gift.GiftText);
 		Assert.True(GameUIAPI.GetRootPanel("Panel-WaveGiftinGame").activeSelf);
-		Assert.Equal(650, profile.Money);
+		// The 600 money less the Pistol's 500.
+		Assert.Equal(150, profile.Money);
 		DataNetworkManager.Instance.Disconnect();
 		Assert.True(server.Join(5000));
 	}

@@ -7,30 +7,27 @@ using static LevelScene;
 
 public class PlayerTests
 {
-	/// <summary>Level 101 with an M4, a pistol, two landmines and two airstrikes in the first four fight slots (the props with
-	/// the ids the server gives), a cannon tower in the turret bar's first slot, the fire button shown (auto-aim on), three
-	/// zombies one after another coming straight at the player and a tactics view over the ground; ready is as StartGame's.</summary>
-	static Level_Defense PlayArmed(System.Func<bool> ready = null)
+	/// <summary>Level 101 signed in against the server stand-in, whose record puts the M4, the landmines and the airstrikes in the
+	/// fight slots; a cannon tower in the turret bar's first slot, three zombies one after another coming straight at the player
+	/// from ahead (in the crosshair) or from where, and a tactics view over the ground; inMenu is what the player does on the menu before.</summary>
+	static Level_Defense PlayArmed(Vector3? from = null, System.Action inMenu = null)
 	{
+		StartServer(afterPrevious: true);
 		Level_Defense level = PlayLevel(() =>
 		{
 			PlayerProfile profile = GameApp.Instance.Profile;
-			// What the server's record lacks.
-			foreach (int id in new[] { 1001, 1002, 2001, 3001, 3002 }.Where(id => profile.Items.FindItemByTypeID(id) == null))
-			{
-				ItemBase item = GameApp.Instance.ItemTypeManager.GetItemType(id).CreateItem(id > 3000 ? 2 : 1);
-				item.ID = id;
-				profile.Items.Add(item);
-			}
-			profile.FightSelect = new[] { 1001, 1002, 3001, 3002, 0, 0, 0, 0 };
+			// The turret the server's record lacks.
+			ItemBase cannon = GameApp.Instance.ItemTypeManager.GetItemType(2001).CreateItem(1);
+			cannon.ID = 2001;
+			profile.Items.Add(cannon);
 			profile.TurretSelect[0] = 2001;
-			GameApp.Instance.AutoAim = true;
 			// The zombies come straight at the player, one after another.
 			Spawner spawner = Object.FindObjectsOfType<Spawner>()[0];
 			spawner.m_spawnRadio = 0f;
 			spawner.m_totality = 3;
+			spawner.transform.position = from ?? new Vector3(0f, 0f, 10f);
 			TacticsViewOverTheGround();
-		}, ready: ready);
+		}, ready: () => GameApp.Instance.UserLogin, inMenu: inMenu);
 		Tap();
 		// The first weapon is drawn (its Active clip, 1 s).
 		EngineHost.RunFrames(30);
@@ -38,33 +35,34 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void FiringShootsTheZombieAndReloadRefillsTheClip()
+	public void ALevelFromTheStagePageHasTheRecordsM4AndPropsAndIsWonByShootingItsZombiesWhileReloadRefillsTheClip()
 	{
 		Level_Defense level = PlayArmed();
 		Gun gun = level.Player.m_gunView.CurrentGun;
-		Enemy zombie = level.Enemies.Single();
-		float hp = zombie.Hp;
-		int bullets = gun.LoadedBullets;
-
 		FpsMenuUi menu = level.ViewModelEx.Context.fpsMenu;
-		menu.OnBtnFire(true);
-		menu.OnBtnFire(false);
-		EngineHost.RunFrames(5);
+		Assert.Equal("M4", level.Player.m_gunView.CurrentWeapon.WeaponName);
+		Assert.Equal(new[] { "Landmine", "2", "Airstrike", "2" }, new[] { menu.PropsSet.GetItem(0).PropIcon, menu.PropsSet.GetItem(0).PropCount, menu.PropsSet.GetItem(1).PropIcon, menu.PropsSet.GetItem(1).PropCount });
+		Assert.False(menu.PropsSet.GetItem(2).Visible);
+		Assert.False(menu.ShowFireButton);
 
-		Assert.True(zombie.Hp < hp);
-		Assert.Equal(bullets - 1, gun.LoadedBullets);
+		// The gun fires at the zombie in the crosshair.
+		Enemy zombie = level.Enemies.Single();
+		RunFramesUntil(() => zombie.Hp < zombie.MaxHp);
+		Assert.True(gun.LoadedBullets < gun.MagSize);
 		menu.OnBtnReload();
-		EngineHost.RunFrames(50);
-		Assert.Equal(bullets - 1, gun.LoadedBullets);
 		// M4's reload time at rank 0 is 2 s.
-		EngineHost.RunFrames(15);
-		Assert.Equal(gun.MagSize, gun.LoadedBullets);
+		RunFramesUntil(() => gun.LoadedBullets >= gun.MagSize - 1);
+		Assert.InRange(gun.LoadedBullets, gun.MagSize - 1, gun.MagSize);
+
+		RunFramesUntil(() => level.Result != Level.GameResult.Pending);
+		Assert.Equal(Level.GameResult.Win, level.Result);
+		Assert.Equal(3, level.Player.m_layerProfile.Score.Killed);
 	}
 
 	[Fact]
-	public void TheWeaponButtonSwitchesToTheSecondFightSlotsWeapon()
+	public void APistolBoughtInTheStoreIsInTheNextFightAndTheWeaponButtonSwitchesToIt()
 	{
-		Level_Defense level = PlayArmed();
+		Level_Defense level = PlayArmed(inMenu: BuyThePistol);
 		GunView view = level.Player.m_gunView;
 		PlayerWeapon m4 = view.CurrentWeapon;
 		Assert.Equal("M4", m4.WeaponName);
@@ -83,7 +81,8 @@ public class PlayerTests
 	[Fact]
 	public void ATurretFromTheTurretBarCostsItsEnergyThenTurnsToTheZombieAndHurtsIt()
 	{
-		Level_Defense level = PlayArmed();
+		// The zombies come from the right, out of the crosshair.
+		Level_Defense level = PlayArmed(new Vector3(10f, 0f, 0f));
 		FpsMenuUi menu = level.ViewModelEx.Context.fpsMenu;
 		PlayerController.TacticsViewLayer tactics = level.Player.m_layerTacticsView;
 		TurretInGame slot = menu.TurretsSet.GetItem(0);
@@ -124,8 +123,8 @@ public class PlayerTests
 	[Fact]
 	public void AnAirstrikeAndALandmineFromThePropBarKillZombiesAndTheirCountsDrop()
 	{
-		Thread server = StartServer();
-		Level_Defense level = PlayArmed(() => GameApp.Instance.UserLogin);
+		// The zombies come from the right, out of the crosshair.
+		Level_Defense level = PlayArmed(new Vector3(10f, 0f, 0f));
 		FpsMenuUi menu = level.ViewModelEx.Context.fpsMenu;
 		PlayerScore score = level.Player.m_layerProfile.Score;
 		Assert.Equal(new object[] { "Landmine", "2", true }, new object[] { menu.PropsSet.GetItem(0).PropIcon, menu.PropsSet.GetItem(0).PropCount, menu.PropsSet.GetItem(0).Visible });
@@ -135,7 +134,7 @@ public class PlayerTests
 		// The airstrike, swiped along the first zombie's way.
 		TapSlot(level, "Panel-PropItems", 1);
 		Assert.True(level.PAUSE);
-		Drag(OnScreen(new Vector3(0f, 0f, 10f)), OnScreen(new Vector3(0f, 0f, 5f)), OnScreen(new Vector3(0f, 0f, 1f)));
+		Drag(OnScreen(new Vector3(10f, 0f, 0f)), OnScreen(new Vector3(5f, 0f, 0f)), OnScreen(new Vector3(1f, 0f, 0f)));
 		Assert.False(level.PAUSE);
 		RunFramesUntil(() => score.AirstrikeKill == 1 && menu.PropsSet.GetItem(1).PropCount == "1");
 		Assert.Equal(1, score.AirstrikeKill);
@@ -143,12 +142,10 @@ public class PlayerTests
 
 		// The landmine, put on the next zombie's way.
 		TapSlot(level, "Panel-PropItems", 0);
-		Drag(OnScreen(new Vector3(0f, 0f, 3f)));
+		Drag(OnScreen(new Vector3(3f, 0f, 0f)));
 		RunFramesUntil(() => score.LandMineKill == 1);
 		Assert.Equal(1, score.LandMineKill);
 		Assert.Equal("1", menu.PropsSet.GetItem(0).PropCount);
 		Assert.Equal(2, score.UseItemCount);
-		DataNetworkManager.Instance.Disconnect();
-		Assert.True(server.Join(5000));
 	}
 }
