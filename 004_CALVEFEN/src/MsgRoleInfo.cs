@@ -63,8 +63,12 @@ public class MsgRoleInfo : NetMsg
 			profile.Money = role.nMoney;
 			profile.Coins = role.nCoins;
 			profile.ForceGuideStep = role.nForceGuideStep;
-			// A player whose forced guide has not left its first step has not played the tutorial.
-			profile.NewGuide = role.nForceGuideStep == (int)GUIDE_FORCE_STEP.NONE;
+			// A player whose forced guide has not left its first step at login has not played the tutorial;
+			// the tutorial, once begun, ends with its own win.
+			if (data.usMsgAction == (int)MSG_ROLEINFO_ACTION.MSG_ROLEINFO_ACTION_QUERY)
+			{
+				profile.NewGuide = role.nForceGuideStep == (int)GUIDE_FORCE_STEP.NONE;
+			}
 			profile.FuncGuideData1 = role.nFuncGuideData1;
 			profile.FuncGuideData2 = role.nFuncGuideData2;
 			profile.FuncGuideData3 = role.nFuncGuideData3;

@@ -305,6 +305,11 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget
 			Singleton<UmengEventStatistics>.Instance.EndLevel(Profile.CurrentLevelConfig.ID, win);
 		}
 		score.CaculateAchievement();
+		// A won tutorial is the end of the new player's guide level.
+		if (win && Level_Tutorial.Instance != null)
+		{
+			Profile.NewGuide = false;
+		}
 		GameApp.Instance.LoadMainMenu<LevelScoreMenu>();
 	}
 

@@ -32,6 +32,13 @@ public partial class PlayerController
 			m_player = player;
 			Initialize(OnHandle, null);
 			GameApp.Instance.UsingProps = Enumerable.Range(0, m_player.Profile.FightSelect.Length).Select(i => m_player.Profile.GetSelectFightItem(i) as PropItem).ToArray();
+			// The tutorial's prop bar holds its own newbie towers, an item no server record holds.
+			if (Level_Tutorial.Instance != null)
+			{
+				PropItem towers = (PropItem)GameApp.Instance.ItemTypeManager.GetItemType(CommonDefine.USER_GUIDE_TOWER).CreateItem(CommonDefine.ID_NEWBIE_TOWER_NUM);
+				towers.ID = CommonDefine.ID_NEWBIE_TOWER;
+				GameApp.Instance.UsingProps = new[] { towers };
+			}
 			UpdatePropsSet();
 			LoadTurrets();
 			AddEnergy(0);

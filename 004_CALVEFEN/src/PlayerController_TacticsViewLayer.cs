@@ -757,13 +757,13 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget {
             PlayerProfile profile = GameApp.Instance.Profile;
             if (profile.gameMode == PlayerProfile.GameMode.X_Mode) {
                 // Level ids for analytics: X mode gives 30000 + wave, so wave 5 becomes 30005. PVP
-                // always gives 99999, Normal uses the level config ID, and any other mode gives 0.
+                // always gives 99999, Normal uses the level config ID, and any other mode or the tutorial gives 0.
                 levelId = 30000 + profile.CurrentWaveID;
             }
             else if (profile.gameMode == PlayerProfile.GameMode.PVPMode) {
                 levelId = 99999;
             }
-            else if (profile.gameMode == PlayerProfile.GameMode.Normal) {
+            else if (profile.gameMode == PlayerProfile.GameMode.Normal && !profile.NewGuide) {
                 levelId = GameApp.Instance.Profile.CurrentLevelConfig.ID;
             }
             Singleton<UmengEventStatistics>.Instance.EventCountInBattle(UmengEventStatistics.EVENT_COUNT.E_USE_ITEM, profile.gameMode, levelId, itemId);

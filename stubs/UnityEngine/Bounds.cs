@@ -23,6 +23,8 @@ namespace UnityEngine
 
 		public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
 
+		public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
+
 		public override string ToString() => string.Format("Center: {0}, Extents: {1}", center, extents);
 	}
 

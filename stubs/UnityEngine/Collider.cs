@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: colliders as spheres or boxes around their transforms, CharacterController, Rigidbody (state only).
+// Stands in for the Unity engine: colliders as spheres or boxes around their transforms (a trigger one raising OnTriggerEnter), CharacterController, Rigidbody (state only).
 using System;
 
 namespace UnityEngine
@@ -7,8 +7,10 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		bool m_Enabled = true;
+		bool m_IsTrigger;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
 		internal virtual bool IsSphere => false;
 		internal virtual Vector3 LocalCenter => Vector3.zero;

@@ -9,13 +9,14 @@ namespace UnityEngine
 		/// <summary>Folder Resources.Load reads; null means the Resources folder next to the program.</summary>
 		public static string ResourcesRoot { get; set; }
 
-		/// <summary>One frame: Start for new behaviours, Update, coroutines, timed Destroy, LateUpdate, OnGUI, then the frame's destroys.</summary>
+		/// <summary>One frame: Start for new behaviours, the triggers entered, Update, coroutines, timed Destroy, LateUpdate, OnGUI, then the frame's destroys.</summary>
 		public static void RunFrame()
 		{
 			// Destroys the host asked for between frames belong to the frame before.
 			Scene.ProcessDestroys();
 			Time.Advance();
 			Scene.RunStarts();
+			Physics.StepTriggers();
 			Scene.ForEachBehaviour(mb => Scene.Call(mb, "Update"));
 			Scene.RunCoroutines();
 			Scene.RunTimedDestroys();
@@ -34,6 +35,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Scene.Clear();
+			Physics.Reset();
 			Resources.ClearCache();
 			Input.Reset();
 			Time.Reset();

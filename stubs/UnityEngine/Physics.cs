@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: physics queries over the scene's colliders (no simulation), RaycastHit, LayerMask, Collision.
+// Stands in for the Unity engine: physics queries over the scene's colliders (no simulation; OnTriggerEnter on entering a trigger), RaycastHit, LayerMask, Collision.
 using System;
 using System.Collections.Generic;
 
@@ -30,6 +30,56 @@ namespace UnityEngine
 					yield return c;
 				}
 			}
+		}
+
+		// The trigger pairs that overlapped at the last step, and where each collider's bounds stood then.
+		static HashSet<(Collider, Collider)> s_TriggerPairs = new HashSet<(Collider, Collider)>();
+		static Dictionary<Collider, Vector3> s_Centers = new Dictionary<Collider, Vector3>();
+
+		/// <summary>
+		/// Once a frame: a collider that has moved into a trigger collider (or a trigger that has moved onto
+		/// it) raises OnTriggerEnter on both objects, once, until they part; a pair that overlaps without
+		/// either having moved, as objects made in place do, raises none.
+		/// </summary>
+		internal static void StepTriggers()
+		{
+			List<Collider> colliders = new List<Collider>(Colliders(~0));
+			HashSet<(Collider, Collider)> pairs = new HashSet<(Collider, Collider)>();
+			Dictionary<Collider, Vector3> centers = new Dictionary<Collider, Vector3>();
+			colliders.ForEach(c => centers[c] = c.bounds.center);
+			for (int i = 0; i < colliders.Count; i++)
+			{
+				Collider trigger = colliders[i];
+				for (int j = 0; j < colliders.Count && trigger.isTrigger; j++)
+				{
+					Collider other = colliders[j];
+					// Two triggers make one pair.
+					if ((other.isTrigger && j <= i) || other.gameObject == trigger.gameObject || !trigger.bounds.Intersects(other.bounds))
+					{
+						continue;
+					}
+					pairs.Add((trigger, other));
+					if (!s_TriggerPairs.Contains((trigger, other)) && (Moved(trigger, centers) || Moved(other, centers)))
+					{
+						Scene.Send(trigger.gameObject, "OnTriggerEnter", other);
+						Scene.Send(other.gameObject, "OnTriggerEnter", trigger);
+					}
+				}
+			}
+			s_TriggerPairs = pairs;
+			s_Centers = centers;
+		}
+
+		static bool Moved(Collider c, Dictionary<Collider, Vector3> centers)
+		{
+			Vector3 last;
+			return s_Centers.TryGetValue(c, out last) && last != centers[c];
+		}
+
+		internal static void Reset()
+		{
+			s_TriggerPairs.Clear();
+			s_Centers.Clear();
 		}
 
 		static RaycastHit[] Cast(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask)

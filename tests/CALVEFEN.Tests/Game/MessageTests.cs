@@ -108,20 +108,55 @@ public class MessageTests : IDisposable
 	}
 
 	[Fact]
-	public void ANewPlayerPlaysTheTutorialFirstAndItsStepsAndClosingCutsceneCompleteItThenTheLevelRiseShowsTheTips()
+	public void ANewPlayerPlaysTheTutorialThroughToItsWinAndTheLevelRiseOnTheScorePageShowsTheTips()
 	{
-		HandShake();
-		// A new player's record, its forced guide at the first step, and the login's result.
-		Push(Role(0, 1, 0, 0), Encrypted(Packet(MessageManager._MSG_FENRANIX_CONN, 1, 0)));
-		RunFramesUntil(() => EngineHost.LoadedLevelName == "Tutorial");
-		CALVEFEN.PlayerProfile profile = GameApp.Instance.Profile;
-		Assert.Equal("Tutorial", EngineHost.LoadedLevelName);
-		Assert.True(profile.NewGuide);
+		CALVEFEN.PlayerProfile profile = null;
+		Level_Tutorial level = null;
+		string printed = Printed(() =>
+		{
+			HandShake();
+			// A new player's record, its forced guide at the first step, and the login's result.
+			Push(Role(0, 1, 0, 0), Encrypted(Packet(MessageManager._MSG_FENRANIX_CONN, 1, 0)));
+			RunFramesUntil(() => EngineHost.LoadedLevelName == "Tutorial");
+			profile = GameApp.Instance.Profile;
+			Assert.Equal("Tutorial", EngineHost.LoadedLevelName);
+			Assert.True(profile.NewGuide);
+			level = PlayTheTutorial();
+		});
+		Assert.DoesNotContain("global catch", printed);
+		Assert.Equal(Level.GameResult.Win, level.Result);
+		Assert.False(profile.NewGuide);
 
-		// What the tutorial's scene holds: its own tower prop (no server id), the opening story, the guide and its
-		// talks, the walk's four checkpoints, the tactics view, the recruit and the closing cutscene.
-		profile.Items.Add(GameApp.Instance.ItemTypeManager.GetItemType(3001).CreateItem(1));
-		profile.FightSelect = new[] { 3001, 0, 0, 0, 0, 0, 0, 0 };
+		// On the score page, the server's answer brings level 2: the level-up tips, then the Airstrike the
+		// level unlocks, then the achievements to come; the page's buttons move on and close them.
+		RunFramesUntil(() => ViewModel.Instance != null && ViewModel.Instance.GetMenu<LevelScoreMenu>().IsShow);
+		Push(Role(2, 2, 50, 1));
+		GTipsContext tips = ViewModel.Instance.Context.tipsUI;
+		RunFramesUntil(() => GameUIAPI.GetRootPanel("Panel-LevelUpTips").activeSelf);
+		Assert.True(GameUIAPI.GetRootPanel("Panel-LevelUpTips").activeSelf);
+		Assert.Equal("1", tips.LevUpTipList.Rows.GetItem(0).Text);
+		EngineHost.RunFrames(20);
+		Assert.Equal(new[] { "2", "50" }, new[] { tips.LevUpTipList.Rows.GetItem(4).Text, tips.LevUpTipList.Rows.GetItem(6).Text });
+		GTipsMenu menu = ViewModel.Instance.GetMenu<GTipsMenu>();
+		menu.OnBtnFunc();
+		Assert.True(GameUIAPI.GetRootPanel("Panel-ItemUnLock").activeSelf);
+		Assert.Equal("Airstrike", tips.TipsInventory.GetItem(0).Name);
+		// Back on the main menu the forced guide begins.
+		Assert.True(GameApp.Instance.transform.Find("Guide/DOCK1_OUT/1").gameObject.activeSelf);
+		menu.OnBtnFunc();
+		Assert.True(GameUIAPI.GetRootPanel("Panel-FuncUnLock").activeSelf);
+		Assert.Equal("Next: AWARD", tips.Tips2);
+		menu.OnBtnFunc();
+		Assert.Equal(new[] { "Panel-Background", "Panel-Mainmenu", "Panel-playerinfo" }, ShownPanels());
+	}
+
+	/// <summary>
+	/// The tutorial's scene, played as a new player does, until its win: the test's socket answers as the server.
+	/// </summary>
+	Level_Tutorial PlayTheTutorial()
+	{
+		// What the tutorial's scene holds: the opening story, the guide and its talks, the walk's four checkpoints
+		// (trigger boxes), the tactics view, the recruit and the closing cutscene.
 		GameObject story = new GameObject("FirstStory");
 		story.transform.parent = new GameObject("ApertureManager").AddComponent<ApertureManager>().transform;
 		story.SetActive(false);
@@ -134,7 +169,15 @@ public class MessageTests : IDisposable
 			talk.SetActive(false);
 		}
 		Func<string, bool> talked = step => talks.transform.Find(step).gameObject.activeSelf;
-		RookieFirstPoint[] checkpoints = Enumerable.Range(0, 4).Select(i => new GameObject("Checkpoint").AddComponent<RookieFirstPoint>()).ToArray();
+		Vector3[] checkpoints = Enumerable.Range(1, 4).Select(i => new Vector3(-10f, 0f, 5f * i)).ToArray();
+		foreach (Vector3 point in checkpoints)
+		{
+			GameObject checkpoint = new GameObject("Checkpoint");
+			checkpoint.transform.position = point;
+			checkpoint.transform.localScale = new Vector3(2f, 2f, 2f);
+			checkpoint.AddComponent<BoxCollider>().isTrigger = true;
+			checkpoint.AddComponent<RookieFirstPoint>();
+		}
 		TacticsViewOverTheGround();
 		Level_Tutorial level = LevelObject<Level_Tutorial>(l => l.m_refFinishTime = 300);
 		Npc recruit = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Npc"), new Vector3(6f, 0f, 0f), Quaternion.identity)).GetComponent<Npc>();
@@ -165,12 +208,19 @@ public class MessageTests : IDisposable
 		Assert.False(GameUIAPI.GetRootPanel("Panel-PropItems").activeSelf);
 
 		// The four checkpoints, walked into one after another, lead to the towers.
-		foreach (RookieFirstPoint checkpoint in checkpoints)
+		Transform player = level.Player.transform;
+		foreach (Vector3 point in checkpoints)
 		{
-			checkpoint.SendMessage("OnTriggerEnter", level.Player.collider, SendMessageOptions.RequireReceiver);
+			Vector3 from = player.position;
+			for (int i = 1; i <= 10; i++)
+			{
+				player.position = Vector3.Lerp(from, point, i / 10f);
+				EngineHost.RunFrame();
+			}
 		}
 		Assert.True(talked("UseOutTower"));
-		// The first zombie's picture marks stage two, which keeps the prop bar up.
+		// The first zombie's picture marks stage two, which keeps the prop bar up: the tutorial's three towers.
+		player.position = Vector3.zero;
 		SceneObject<Spawner>("Spawner", s =>
 		{
 			s.m_propertyAdjust = new[] { new Spawner.PropertyAdjust { prefab = "Zombie" } };
@@ -180,50 +230,33 @@ public class MessageTests : IDisposable
 		RunFramesUntil(() => level.PAUSE);
 		Tap();
 		Assert.True(GameUIAPI.GetRootPanel("Panel-PropItems").activeSelf);
+		PropInGame towers = fps.PropsSet.GetItem(0);
+		Assert.Equal(new[] { "CannonTower", "3" }, new[] { towers.PropIcon, towers.PropCount });
 
-		// The last tower of the scene's prop, put down from the prop bar, ends the out-tower step; the server
-		// refuses the use of a prop it doesn't hold. Back from the tactics view the guide is over.
+		// The three towers, put down one after another, end the out-tower step; the server refuses the use of a
+		// prop it doesn't hold. Back from the tactics view the guide is over.
 		TapSlot(level, "Panel-PropItems", 0);
-		Drag(OnScreen(new Vector3(0f, 0f, 5f)));
+		for (int i = 0; i < 3; i++)
+		{
+			Drag(OnScreen(new Vector3(i * 2f, 0f, 5f)));
+			Push(Encrypted(Packet(MessageManager._MSG_ITEMINFO, 1, 1)));
+			RunFramesUntil(() => !MsgItemInfo.IsSendingUseItem);
+		}
+		Assert.Equal(3, level.Player.m_layerTacticsView.Turrets.Count());
 		Assert.True(talked("TurretBack"));
-		Push(Encrypted(Packet(MessageManager._MSG_ITEMINFO, 1, 1)));
-		RunFramesUntil(() => !MsgItemInfo.IsSendingUseItem);
 		fps.OnBack();
 		EngineHost.RunFrames(2);
 		Assert.True(talked("End"));
 
-		// The closing cutscene: the player, in third person, and the recruit walk together; their meeting wins
-		// the level, and the forced guide's next step goes to the server.
+		// The closing cutscene: the player, in third person, and the recruit walk together; their meeting completes
+		// the tutorial, whose next guide step goes to the server, which answers with the role record.
 		cutscene.WalkTogether();
-		RunFramesUntil(() => talked("Thanks"));
+		RunFramesUntil(() => GuideComm.Instance.ForStep == (int)GUIDE_FORCE_STEP.DOCK1_OUT);
 		Assert.True(talked("Thanks"));
-		RunFramesUntil(() => level.Result != Level.GameResult.Pending);
-		Assert.Equal(Level.GameResult.Win, level.Result);
-		Assert.Equal((int)GUIDE_FORCE_STEP.DOCK1_OUT, GuideComm.Instance.ForStep);
 		Assert.Contains((MessageManager._MSG_ROLEINFO, 1), Received());
-
-		// On the score page, the server's answer brings level 2: the level-up tips, then the Airstrike the
-		// level unlocks, then the achievements to come; the page's buttons move on and close them.
-		RunFramesUntil(() => ViewModel.Instance != null && ViewModel.Instance.GetMenu<LevelScoreMenu>().IsShow);
-		Push(Role(2, 2, 50, 1));
-		GTipsContext tips = ViewModel.Instance.Context.tipsUI;
-		RunFramesUntil(() => GameUIAPI.GetRootPanel("Panel-LevelUpTips").activeSelf);
-		Assert.True(GameUIAPI.GetRootPanel("Panel-LevelUpTips").activeSelf);
-		Assert.False(profile.NewGuide);
-		Assert.Equal("1", tips.LevUpTipList.Rows.GetItem(0).Text);
-		EngineHost.RunFrames(20);
-		Assert.Equal(new[] { "2", "50" }, new[] { tips.LevUpTipList.Rows.GetItem(4).Text, tips.LevUpTipList.Rows.GetItem(6).Text });
-		GTipsMenu menu = ViewModel.Instance.GetMenu<GTipsMenu>();
-		menu.OnBtnFunc();
-		Assert.True(GameUIAPI.GetRootPanel("Panel-ItemUnLock").activeSelf);
-		Assert.Equal("Airstrike", tips.TipsInventory.GetItem(0).Name);
-		// Back on the main menu the forced guide begins.
-		Assert.True(GameApp.Instance.transform.Find("Guide/DOCK1_OUT/1").gameObject.activeSelf);
-		menu.OnBtnFunc();
-		Assert.True(GameUIAPI.GetRootPanel("Panel-FuncUnLock").activeSelf);
-		Assert.Equal("Next: AWARD", tips.Tips2);
-		menu.OnBtnFunc();
-		Assert.Equal(new[] { "Panel-Background", "Panel-Mainmenu", "Panel-playerinfo" }, ShownPanels());
+		Push(Role(2, 1, 0, (int)GUIDE_FORCE_STEP.DOCK1_OUT));
+		RunFramesUntil(() => level.Result != Level.GameResult.Pending);
+		return level;
 	}
 
 	[Fact]
