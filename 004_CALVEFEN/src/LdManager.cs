@@ -256,8 +256,8 @@ public class LdManager
     public void OnElapseTime(float time)
     {
         // Can fire every entry whose time has passed, but the profile record stops each one from
-        // firing twice.
-        foreach (CALVEFEN.Ld ld in m_lldForTime)
+        // firing twice. A talk re-initializes the lists, so a copy is walked.
+        foreach (CALVEFEN.Ld ld in m_lldForTime.ToArray())
         {
 			if(ld.Time < time)
 			{

@@ -38,7 +38,7 @@ public class NewGuideLevelFlash : MonoBehaviour {
                 viewModel.Context.mainMenu.LotteryVisible = true;
             }
         }
-        if (GameApp.Instance.Profile.OpenPanels.Contains("Panel-Award"))
+        if (GameApp.Instance.Profile.OpenPanels.Contains("Panel-Achievement"))
         {
             viewModel.Context.mainMenu.AwardVisible = false;
         }

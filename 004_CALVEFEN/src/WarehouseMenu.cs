@@ -940,6 +940,7 @@ public class WarehouseMenu : MenuPage
 		else
 		{
 			m_bShowEndUpgradeNotification = false;
+			GameUIAPI.ShowWindow("Panel-UpgradeNotify", null, true, false);
 		}
 	}
 

@@ -47,7 +47,7 @@ public class ConfigTests
 		Assert.Equal(5, tower.MaxLevel);
 
 		LdData ld = new LdData(Text("LdData"));
-		Assert.Equal(-1, ld.FindLLdsIndexByLevel("Level1_2"));
+		Assert.Equal(-1, ld.FindLLdsIndexByLevel("Level1_3"));
 		Ld pictures = ld.LevelLds[ld.FindLLdsIndexByLevel("Level1_1")].Lds[0];
 		Assert.Equal(LdType.LdPic, (LdType)pictures.Type);
 		Assert.False(pictures.Kill);

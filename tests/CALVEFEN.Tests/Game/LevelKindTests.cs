@@ -31,9 +31,21 @@ public class LevelKindTests
 	}
 
 	[Fact]
-	public void Protection_TheNpcReachingTheEndWinsAndItsDeathLoses()
+	public void Protection_ATimedTalkPausesTheEscortAndTheNpcReachingTheEndWinsAndItsDeathLoses()
 	{
-		Level_Protection level = EscortLevel();
+		Level_Protection level = null;
+		// Level1_2's talk a second in: the level pauses under its dialogue until it is tapped through.
+		string printed = Printed(() =>
+		{
+			level = EscortLevel();
+			RunFramesUntil(() => level.PAUSE);
+		});
+		Assert.DoesNotContain("global catch", printed);
+		Assert.Contains("Panel-Talk", ShownPanels());
+		Assert.Equal("Keep the recruit alive until he reaches the end.", level.ViewModelEx.Context.talkUI.Content);
+		level.ViewModelEx.Context.talkUI.OnHandle();
+		EngineHost.RunFrames(2);
+		Assert.False(level.PAUSE);
 		Npc npc = Object.FindObjectsOfType<Npc>().Single();
 		EngineHost.RunFrames(60);
 		Assert.True(npc.Arrived);

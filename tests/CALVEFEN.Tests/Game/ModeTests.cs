@@ -90,7 +90,7 @@ public class ModeTests
 	public void TimeLimitedDefense_HoldingOutUntilTheTimeRunsOutWins()
 	{
 		// Offline the button is pressed before any frame runs.
-		StartLevel(102, () => true);
+		StartLevel(107, () => true);
 		Level_DefenseTimeLimited level = LevelObject<Level_DefenseTimeLimited>(l => l.m_timeLimit = 3);
 		SceneObject<Target>("Target", t => t.m_maxHp = 100);
 		SceneObject<Spawner>("Spawner", s =>

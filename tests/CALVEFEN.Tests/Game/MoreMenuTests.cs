@@ -91,7 +91,7 @@ public class MoreMenuTests
 		}
 		// An entry whose panel has been opened flashes no more.
 		EngineHost.RunFrame();
-		Assert.False(main.MissionVisible || main.XMODEVisible || main.PVPVisible);
+		Assert.False(main.MissionVisible || main.AwardVisible || main.XMODEVisible || main.PVPVisible);
 	}
 
 	[Fact]

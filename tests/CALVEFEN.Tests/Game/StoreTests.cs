@@ -175,6 +175,8 @@ public class StoreTests
 		// The page's once-a-second refresh shows the new value.
 		EngineHost.RunFrames(31);
 		Assert.Equal("32", context.UpgradeDataInfoAll.PropertyData.GetItem(0).CurrentValue);
+		context.OnBtnCloseEndUpgradeNotification();
+		Assert.False(Shown("Panel-UpgradeNotify"));
 	}
 
 	[Fact]
