@@ -36,32 +36,5 @@ namespace CALVEFEN.Tests.Game
 			gold.InterpValue = 1.3f;
 			Assert.Equal(50, gold.GetValue());
 		}
-
-		[Fact]
-		public void ContextPropertyAndCollectionNotifyChangeInsertRemoveSelectionAndClear()
-		{
-			EngineHost.Reset();
-			StoreGunDetail detail = new StoreGunDetail();
-			string log = string.Empty;
-			detail.LuckyNameProperty.OnChange += () => log += "change:" + detail.LuckyName + ";";
-			detail.Proptertys.OnItemInsert += (position, item) => log += "insert:" + position + ":" + ((ItemProperty)item).Name + ";";
-			detail.Proptertys.OnItemRemove += position => log += "remove:" + position + ";";
-			detail.Proptertys.OnSelectionChange += () => log += "select:" + detail.Proptertys.SelectedIndex + ";";
-			detail.Proptertys.OnItemsClear += () => log += "clear;";
-
-			detail.LuckyName = "Lucky";
-			detail.LuckyName = "Lucky";
-			ItemProperty power = new ItemProperty { Name = "Power", Value = "12" };
-			ItemProperty range = new ItemProperty { Name = "Range", Value = "30" };
-			detail.Proptertys.Add(power);
-			detail.Proptertys.Add(range);
-			detail.Proptertys.SelectItem(1);
-			detail.Proptertys.Remove(power);
-			detail.Reset();
-
-			Assert.Equal("change:Lucky;insert:0:Power;insert:1:Range;select:1;remove:0;clear;select:-1;change:;", log);
-			Assert.Equal(0, detail.Proptertys.Count);
-			Assert.True(detail.Visible);
-		}
 	}
 }

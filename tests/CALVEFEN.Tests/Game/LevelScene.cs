@@ -25,6 +25,14 @@ internal static class LevelScene
 		return GameApp.Instance;
 	}
 
+	/// <summary>The first scene with no server: the failed connection's notice, once up, is closed as the player closes it.</summary>
+	internal static GameApp StartOffline()
+	{
+		StartGame(() => MessageMenu.Instance != null && MessageMenu.Instance.gameObject.activeSelf);
+		MessageMenu.Instance.OnConfirm();
+		return GameApp.Instance;
+	}
+
 	/// <summary>A level of the first chapter started from the prepare page (the first scene run as StartGame runs it, then inMenu):
 	/// signed in, it is picked on the stage page; offline, whose player has no level to open that page, it is set as the page
 	/// sets it. The test then builds the level's scene.</summary>

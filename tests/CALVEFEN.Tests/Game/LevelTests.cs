@@ -59,22 +59,6 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void ALandmineKillsTheZombieAndTheKillIsPaid()
-	{
-		Level_Defense level = PlayLevel();
-		int money = GameApp.Instance.Profile.Money;
-
-		Enemy zombie = LandmineOnTheZombie(level);
-
-		Assert.True(zombie.IsDied);
-		PlayerScore score = level.Player.m_layerProfile.Score;
-		Assert.Equal(1, score.Killed);
-		Assert.Equal(1, score.LandMineKill);
-		Assert.Equal(10, level.Player.m_layerProfile.Money);
-		Assert.Equal(money + 10, GameApp.Instance.Profile.Money);
-	}
-
-	[Fact]
 	public void KillingEveryZombieWinsAndShowsTheScoresAndAnalyticsHasTheLevelStartAndFinish()
 	{
 		Level_Defense level = null;

@@ -6,20 +6,6 @@ using static LevelScene;
 
 public class MenuJobTests
 {
-	/// <summary>
-	/// The first scene without the network manager, so no connection is tried (StartGame has it).
-	/// </summary>
-	static GameApp Start()
-	{
-		EngineHost.Reset();
-		GameObject go = new GameObject("GameApp");
-		go.AddComponent<GameApp>();
-		go.AddComponent<GuideComm>();
-		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(3);
-		return GameApp.Instance;
-	}
-
 	static bool Shown(string panel)
 	{
 		return Object.FindObjectsOfType<UIPanel>().Any(p => p.name == panel);
@@ -117,7 +103,7 @@ public class MenuJobTests
 	[Fact]
 	public void ATowerUpgradeWithoutEnoughMoneyOrCoinsIsRefused()
 	{
-		PlayerProfile profile = Start().Profile;
+		PlayerProfile profile = StartOffline().Profile;
 		profile.pvpInfo.BaseLevel = 1;
 		profile.pvpInfo.Towers["CannonTower"] = new PlayerProfile.PVPInfo.Tower(0, 1);
 		profile.Money = 50;
@@ -137,7 +123,7 @@ public class MenuJobTests
 	[Fact]
 	public void TheMessageDialogShowsItsTextAndTitleAndOkClosesIt()
 	{
-		Start();
+		StartOffline();
 		bool confirmed = false;
 
 		MessageMenu.Show("Saved.", () => confirmed = true, "NOTICE");

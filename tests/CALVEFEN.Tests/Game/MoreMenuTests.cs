@@ -6,21 +6,6 @@ using static LevelScene;
 
 public class MoreMenuTests
 {
-	/// <summary>
-	/// The first scene; without the network manager no connection is tried.
-	/// </summary>
-	static GameApp Start()
-	{
-		EngineHost.Reset();
-		GameObject go = new GameObject("GameApp");
-		go.AddComponent<GameApp>();
-		// The guide lists as the prefab's serializer gives them.
-		go.AddComponent<GuideComm>().m_LstForceGuide = new System.Collections.Generic.List<ForceGuideGroup>();
-		Object.Instantiate(Resources.Load("MenuUIRoot"));
-		EngineHost.RunFrames(3);
-		return GameApp.Instance;
-	}
-
 	static bool Shown(string panel)
 	{
 		return Object.FindObjectsOfType<UIPanel>().Any(p => p.name == panel);
@@ -29,7 +14,7 @@ public class MoreMenuTests
 	[Fact]
 	public void TheRankRewardAndTheLoginGiftPopOnTheMainMenuOneAfterTheOther()
 	{
-		GameApp app = Start();
+		GameApp app = StartOffline();
 		new MsgPVPRecord().Process(new MessageData { usMsgAction = 2, bytes = new byte[0] });
 		new MsgLoginGift().Process(new MessageData { usMsgAction = 1, bytes = new byte[0] });
 		GameUIRoot ui = app.GetViewModel().Context;
@@ -51,7 +36,7 @@ public class MoreMenuTests
 	[Fact]
 	public void TheMainMenuEntriesShowAtTheirLevelsOpenTheirPagesAndBackReturns()
 	{
-		GameApp app = Start();
+		GameApp app = StartOffline();
 		MainContext main = app.GetViewModel().Context.mainMenu;
 		GameUIRoot ui = app.GetViewModel().Context;
 		EngineHost.RunFrame();
@@ -65,6 +50,7 @@ public class MoreMenuTests
 		Assert.False(main.LotteryVisible || main.XMODEVisible || main.PVPVisible);
 		// A locked entry tells the level it opens at and stays on the main menu.
 		main.OnBtnPVP();
+		EngineHost.RunFrame();
 		Assert.Equal("PVP opens at level 10", MessageMenu.Instance.m_label.text);
 		Assert.True(Shown("Panel-Mainmenu"));
 		Assert.False(Shown("Panel-PVPMode"));
@@ -97,7 +83,7 @@ public class MoreMenuTests
 	[Fact]
 	public void APageOpenedTheFirstTimeShowsItsTutorialPagesAndTheSecondTimeNone()
 	{
-		GameApp app = Start();
+		GameApp app = StartOffline();
 		GameUIRoot ui = app.GetViewModel().Context;
 		TutorialContext tutorial = ui.tutorialMenu;
 
@@ -202,7 +188,7 @@ public class MoreMenuTests
 	[Fact]
 	public void AServerGuideStepAtTheWeaponUpgradeLeadsTheMainMenuIntoTheWarehouseGuide()
 	{
-		GameApp app = Start();
+		GameApp app = StartOffline();
 		// A new player's role data with the guide at the weapon-upgrade start.
 		app.Profile.ID = 4242;
 		app.Profile.ForceGuideStep = (int)GUIDE_FORCE_STEP.UPGRADE_WEAPON_BEGIN;

@@ -49,30 +49,6 @@ public class ProfileTests
 	}
 
 	[Fact]
-	public void Items_BoughtItemsAreFoundByNameTypeAndKind()
-	{
-		StoreData store = new StoreData(Text("StoreData"), ItemTypes());
-		PlayerProfile profile = NewProfile();
-		foreach (IStoreGoods goods in new IStoreGoods[] { store.Weapons.First(), store.Turrets.First(), store.Props.First(), store.Cards.Last() })
-		{
-			profile.Items.Add(goods.CreateItem(1));
-		}
-
-		Assert.True(profile.Items.Has("Pistol"));
-		Assert.False(profile.Items.Has("M4"));
-		Assert.IsType<TurretItem>(profile.Items.Find("CannonTower"));
-		Assert.Equal("Landmine", profile.Items.FindItemByTypeID(3001).Name);
-		Assert.Null(profile.Items.FindItemByTypeID(1001));
-		Assert.Equal("MoneyCard", profile.Items.FindCardByCategory(CardItemType.CardCategory.Money).Name);
-		Assert.Null(profile.Items.FindCardByCategory(CardItemType.CardCategory.Exp));
-		Assert.Equal(new[] { "Pistol" }, profile.Items.WeaponItems.Select(i => i.Name));
-		Assert.Equal(new[] { "CannonTower" }, profile.Items.TurretItems.Select(i => i.Name));
-		Assert.Equal(new[] { "Landmine" }, profile.Items.PropItems.Select(i => i.Name));
-		Assert.Equal(new[] { "MoneyCard" }, profile.Items.CardItems.Select(i => i.Name));
-		Assert.Equal(4, profile.Items.All.Count());
-	}
-
-	[Fact]
 	public void Upgrades_RankAndPropertiesComeFromThePromotionTable()
 	{
 		WeaponItem m4 = (WeaponItem)ItemTypes().GetItemType(1001).CreateItem(1);

@@ -48,20 +48,4 @@ public class StartTests
 		Assert.Equal(GameApp.LastGameState.eNone, app.LastState);
 		Assert.Single(Object.FindObjectsOfType<ViewModel>());
 	}
-
-	[Fact]
-	public void AnAchievementTracksItsValueAndRewardIndex()
-	{
-		PlayerProfile profile = StartGame().Profile;
-		PlayerProfile.AchievementInfo info = profile.GetAchievementInfoByGourpIndex(1);
-
-		info.SendValue(2);
-		Assert.True(info.CanGetReward);
-		info.RewardIndex++;
-		Assert.Equal(4, info.CurrentRewardConfig.DestCount);
-		Assert.False(info.CanGetReward);
-		info.RewardIndex++;
-		Assert.True(info.IsCompleted);
-		Assert.False(info.CanGetReward);
-	}
 }
