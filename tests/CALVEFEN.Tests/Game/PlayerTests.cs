@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using CALVEFEN;
 using UnityEngine;
 using Xunit;
