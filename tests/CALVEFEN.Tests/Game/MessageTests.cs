@@ -192,6 +192,7 @@ public class MessageTests : IDisposable
 		Assert.True(level.PAUSE);
 		Assert.True(talked("Fire"));
 		FpsMenuUi fps = level.FpsUI;
+		Assert.True(fps.ShowFireButton);
 		fps.OnBtnFire(true);
 		fps.OnBtnFire(false);
 		Assert.True(talked("Reload"));

@@ -42,18 +42,29 @@ public class PlayerTests
 		Assert.Equal("M4", level.Player.m_gunView.CurrentWeapon.WeaponName);
 		Assert.Equal(new[] { "Landmine", "2", "Airstrike", "2" }, new[] { menu.PropsSet.GetItem(0).PropIcon, menu.PropsSet.GetItem(0).PropCount, menu.PropsSet.GetItem(1).PropIcon, menu.PropsSet.GetItem(1).PropCount });
 		Assert.False(menu.PropsSet.GetItem(2).Visible);
-		Assert.False(menu.ShowFireButton);
+		Assert.True(menu.ShowFireButton);
 
-		// The gun fires at the zombie in the crosshair.
+		// The M4 fires a round each time the fire button, pressed, is let go, at the zombie in the crosshair.
 		Enemy zombie = level.Enemies.Single();
-		RunFramesUntil(() => zombie.Hp < zombie.MaxHp);
-		Assert.True(gun.LoadedBullets < gun.MagSize);
+		menu.OnBtnFire(true);
+		EngineHost.RunFrames(2);
+		menu.OnBtnFire(false);
+		EngineHost.RunFrames(2);
+		Assert.Equal(gun.MagSize - 1, gun.LoadedBullets);
+		Assert.True(zombie.Hp < zombie.MaxHp);
+		// Reload, once the shot's clip is over.
+		RunFramesUntil(() => level.Player.m_gunView.Operable);
 		menu.OnBtnReload();
 		// M4's reload time at rank 0 is 2 s.
-		RunFramesUntil(() => gun.LoadedBullets >= gun.MagSize - 1);
-		Assert.InRange(gun.LoadedBullets, gun.MagSize - 1, gun.MagSize);
+		RunFramesUntil(() => gun.LoadedBullets == gun.MagSize);
+		Assert.Equal(gun.MagSize, gun.LoadedBullets);
 
-		RunFramesUntil(() => level.Result != Level.GameResult.Pending);
+		RunFramesUntil(() =>
+		{
+			menu.OnBtnFire(true);
+			menu.OnBtnFire(false);
+			return level.Result != Level.GameResult.Pending;
+		});
 		Assert.Equal(Level.GameResult.Win, level.Result);
 		Assert.Equal(3, level.Player.m_layerProfile.Score.Killed);
 	}
