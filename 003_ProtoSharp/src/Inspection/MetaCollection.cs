@@ -136,17 +136,20 @@ namespace ProtoSharp.Inspection {
         }
 
         public void Add(IProtoMetaProvider metaData) {
-            if (metaData != null) {
+            Add(metaData, new HashSet<Guid>());
+        }
+
+        private void Add(IProtoMetaProvider metaData, HashSet<Guid> visited) {
+            if (metaData != null && visited.Add(metaData.MetaId)) {
                 // The provider's own entry is added before its references, so it wins over any
                 // duplicate id among them.
                 Add(metaData.MetaId, metaData.MetaData);
 
                 if (metaData.ReferenceMetaProviders != null) {
-                    // Recurses through nested providers. Only the provider's id is checked before
-                    // recursing, so a provider graph that loops back through different objects
-                    // will not stop.
+                    // Recurses through nested providers. A provider id already visited in this
+                    // call is not walked again, so a looping provider graph stops.
                     foreach (var imd in metaData.ReferenceMetaProviders) {
-                        Add(imd);
+                        Add(imd, visited);
                     }
                 }
             }
@@ -252,12 +255,18 @@ namespace ProtoSharp.Inspection {
         #endregion
 
         /// <summary>
-        /// Depth-first and recursive with no visited set. A shared reference is yielded once per
-        /// path, and a cycle between messages recurses until the stack runs out.
+        /// Depth-first and recursive with a visited set per enumeration. Each id is yielded at
+        /// most once, and a cycle between messages is not walked again.
         /// </summary>
         private IEnumerable<InternalMetaObject> Traverse(Guid metaId) {
+            foreach (var imo in Traverse(metaId, new HashSet<Guid>())) {
+                yield return imo;
+            }
+        }
+
+        private IEnumerable<InternalMetaObject> Traverse(Guid metaId, HashSet<Guid> visited) {
             InternalMetaObject imo;
-            if (_metaObjects.TryGetValue(metaId, out imo)) {
+            if (visited.Add(metaId) && _metaObjects.TryGetValue(metaId, out imo)) {
                 var metaObject = imo.MetaObject;
                 // An entry that cannot produce an object is skipped along with everything below
                 // it.
@@ -270,7 +279,7 @@ namespace ProtoSharp.Inspection {
                             // Only object-typed and enum fields point at another entry; references
                             // to ids not in the collection are skipped.
                             if (mf.ProtoType == ProtoFieldType.Object || mf.IsEnum) {
-                                foreach (var subImo in Traverse(mf.ReferenceMetaId)) {
+                                foreach (var subImo in Traverse(mf.ReferenceMetaId, visited)) {
                                     yield return subImo;
                                 }
                             }
