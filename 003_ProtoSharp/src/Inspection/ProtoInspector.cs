@@ -615,7 +615,7 @@ namespace ProtoSharp.Inspection
                                 WriteBytes(builder, indent, error.DecodedField.Value);
                                 break;
                             case InspectedErrorType.UndefinedField:
-                                Write(builder, indent, "(field){0} = ", (error as InspectedErrorFieldNotFound).Tag);
+                                Write(builder, indent, "(field){0} = ", error.DecodedField.Tag);
                                 WriteBytes(builder, indent, error.DecodedField.Value);
                                 break;
                             case InspectedErrorType.FieldNotFound:

@@ -130,6 +130,9 @@ namespace CALVEFEN.Tests.Library
 			Assert.Contains("Timestamp : System.DateTime = 2021/05/06 07:08:09.000", text);
 			Assert.Contains("ModifiedTime : System.DateTime = 2021/05/07 07:08:09.000", text);
 			Assert.Contains("Group : string = " + Environment.NewLine, text);
+			// A field that the message does not define, tag 100, is shown by its tag.
+			string unknown = ProtoSerializer<ClientManifest>.Instance.Inspect(bytes.Concat(new byte[] { 0xA0, 0x06, 0x01 }).ToArray());
+			Assert.Contains("(field)100 = ", unknown);
 
 			// The metadata travels as a sync would send it, through a saved file.
 			var cache = new ProtoMetaCache();
