@@ -77,8 +77,9 @@ namespace ProtoSharp.Inspection {
         /// printed as a number. Example: entries 1 and 4 with input 7 give both names, then "2".
         /// </summary>
         private IEnumerable<string> GetCombinableNames(ulong value) {
+            ulong inputValue = value;
             foreach (var p in _values) {
-                if ((value & p.Key) != 0) {
+                if (p.Key != 0UL && (inputValue & p.Key) == p.Key) {
                     foreach (var name in p.Value) {
                         yield return name;
                     }
