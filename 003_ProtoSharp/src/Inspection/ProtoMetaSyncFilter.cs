@@ -11,6 +11,8 @@ namespace ProtoSharp.Inspection
     {
         private HashSet<Guid> _synced = new HashSet<Guid>();
 
+        private HashSet<Guid> _visiting = new HashSet<Guid>();
+
         /// <summary>
         /// Returns null, not an empty sequence, when nothing was collected.
         /// </summary>
@@ -23,6 +25,7 @@ namespace ProtoSharp.Inspection
             }
 
             List<ProtoMetaInfo> result = null;
+            _visiting.Clear();
             switch (mode)
             {
                 case ProtoMetaSyncMode.MarkAndReturnDelta:
@@ -63,6 +66,12 @@ namespace ProtoSharp.Inspection
                 return;
             }
 
+            // Skip nodes already on the current reference path.
+            if (!_visiting.Add(metaData.MetaId))
+            {
+                return;
+            }
+
             if (result == null)
             {
                 result = new List<ProtoMetaInfo>();
@@ -84,6 +93,8 @@ namespace ProtoSharp.Inspection
                     Collect(item, mark, delta, ref result);
                 }
             }
+
+            _visiting.Remove(metaData.MetaId);
         }
 
         /// <summary>
