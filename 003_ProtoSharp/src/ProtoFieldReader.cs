@@ -99,11 +99,11 @@ namespace ProtoSharp
         }
 
         /// <summary>
-        /// Measured to the end of the whole array, not to the reader's end offset.
+        /// Measured to the reader's end offset, not to the end of the whole array.
         /// </summary>
         private Int32 RestBufferLength
         {
-            get { return Buffer.Length - _dataOffset; }
+            get { return _reader.EndOffset - _dataOffset; }
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace ProtoSharp
 
         /// <summary>
         /// Reads the varint length prefix and rejects lengths that are negative or run past the
-        /// array end. Example: prefix bytes 0x05 give lengthSize 1 and valueLength 5, so 6 bytes
+        /// reader's end offset. Example: prefix bytes 0x05 give lengthSize 1 and valueLength 5, so 6 bytes
         /// must remain.
         /// </summary>
         private Int32 GetValueLength(out Int32 lengthSize)

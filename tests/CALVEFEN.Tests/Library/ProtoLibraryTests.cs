@@ -212,6 +212,9 @@ namespace CALVEFEN.Tests.Library
 			// Tag 2, the file count, whose varint never ends within ten bytes.
 			byte[] malformed = new byte[] { 0x10 }.Concat(Enumerable.Repeat((byte)0xFF, 10)).Concat(new byte[] { 0x01 }).ToArray();
 			Assert.Throws<ProtoMalformedVarintException>(() => ProtoSerializer<FileList>.Deserialize(malformed));
+			// A reader over the first two bytes, whose string field claims five more bytes that lie
+			// beyond the reader's end though still within the array.
+			Assert.Throws<ProtoTruncatedMessageException>(() => new ProtoReader(new byte[] { 0x0A, 0x05, 1, 2, 3, 4, 5 }, 0, 2).First());
 		}
 	}
 }
