@@ -49,7 +49,7 @@ namespace ProtoSharp
                 // name in another namespace also qualifies. GetTypes throws if some types of the
                 // assembly cannot be loaded.
                 var types = assembly.GetTypes()
-                    .Where(type => type.GetInterface(SerializerModuleTypeName) != null);
+                    .Where(type => !type.IsAbstract && type.GetInterface(SerializerModuleTypeName) != null);
 
                 foreach (var type in types)
                 {
@@ -72,13 +72,17 @@ namespace ProtoSharp
                 if (registerCustomInspectors)
                 {
                     ProtoSharp.Inspection.ProtoInspector.RegisterCustomInspectors(assembly);
+                    if (assembly == ProtoSharpAssembly)
+                    {
+                        _selfRegistered = true;
+                    }
                 }
             }
 
-            // InitializeSerializers walks every loaded assembly, including this one, so this
-            // library's inspectors are already registered here.
-            if (registerCustomInspectors)
+            // This library's inspectors are registered here if no earlier call registered them.
+            if (registerCustomInspectors && !_selfRegistered)
             {
+                ProtoSharp.Inspection.ProtoInspector.RegisterCustomInspectors(ProtoSharpAssembly);
                 _selfRegistered = true;
             }
         }
