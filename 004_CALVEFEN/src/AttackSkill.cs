@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -110,8 +111,13 @@ public class AttackSkill : SingleSkill
 				return;
 			}
 				
+			HashSet<Transform> hitRoots = new HashSet<Transform>();
 			foreach (RaycastHit hit in hitResult)
 			{
+                if (!hitRoots.Add(hit.transform.root))
+                {
+                    continue;
+                }
                 // Components are looked up on the root object, so colliders on child parts still
                 // resolve to their owner; a player hit is never also treated as a turret.
                 var player = hit.transform.root.GetComponent<PlayerController>();

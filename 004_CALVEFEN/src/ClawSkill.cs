@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -110,8 +111,13 @@ public class ClawSkill : SingleSkill
                 return;
             }
 
+            HashSet<Transform> hitRoots = new HashSet<Transform>();
             foreach (RaycastHit hit in hitResult)
             {
+                if (!hitRoots.Add(hit.transform.root))
+                {
+                    continue;
+                }
                 var player = hit.transform.root.GetComponent<PlayerController>();
                 if (player != null)
                 {
