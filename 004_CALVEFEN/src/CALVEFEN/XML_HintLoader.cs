@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 namespace CALVEFEN
 {
@@ -41,9 +42,9 @@ namespace CALVEFEN
                 hd.eType = ht;
                 hd.Icon = eleNode.GetAttribute("Icon");
                 hd.Info = eleNode.GetAttribute("Text");
-                // float.Parse throws on a missing or non-numeric OutTime and follows the current
+                // float.Parse throws on a missing or non-numeric OutTime and uses the invariant
                 // culture's decimal separator.
-                hd.OutTime = float.Parse(eleNode.GetAttribute("OutTime"));
+                hd.OutTime = float.Parse(eleNode.GetAttribute("OutTime"), CultureInfo.InvariantCulture);
                 hd.color = HintDataPhrase.PhareColor(eleNode.GetAttribute("FontColor"));
                 // A later node with the same id overwrites the earlier entry.
                 m_dicXmlData[hd.ID] = hd;
@@ -71,7 +72,7 @@ namespace CALVEFEN
                 hd.eType = ht;
                 hd.Icon = eleNode.GetAttribute("Icon");
                 hd.Info = eleNode.GetAttribute("Text");
-                hd.OutTime = float.Parse(eleNode.GetAttribute("OutTime"));
+                hd.OutTime = float.Parse(eleNode.GetAttribute("OutTime"), CultureInfo.InvariantCulture);
                 hd.color = HintDataPhrase.PhareColor(eleNode.GetAttribute("FontColor"));
                 m_dicXmlData[hd.ID] = hd;
             }
