@@ -354,8 +354,8 @@ public class Enemy : AiPawn
             if (effectPrefab == m_fireDamageEffect)
             {
                 // Fire is attached to the hit bone only once; a clone already under the part means
-                // it is burning. This assumes part is not null whenever fire is chosen.
-                if (null == part.Find(effectPrefab.name + "(Clone)"))
+                // it is burning. Without a hit part no fire is attached.
+                if (part != null && null == part.Find(effectPrefab.name + "(Clone)"))
                 {
                     var fire = Level.Instance.EffectManager.SpawnAsChild(effectPrefab, part);
                     if (fire != null) fire.Play();
