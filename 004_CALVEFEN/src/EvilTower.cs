@@ -82,9 +82,9 @@ public class EvilTower : DirectionTurret
         if (m_fCurrAttackInterval < 0f)
         {
             m_fCurrAttackInterval = m_fAttackInterval;
-            // The sphere cast sweeps a ball of radius m_width, so the area hit is wider than the
-            // marker's half-width.
-            RaycastHit[] array = Physics.SphereCastAll(ArcSend.position, m_width, base.transform.forward, m_length, StaticLayer.EnemyMask);
+            // The sphere cast sweeps a ball of radius half of m_width, so the area hit matches the
+            // marker's width.
+            RaycastHit[] array = Physics.SphereCastAll(ArcSend.position, m_width / 2f, base.transform.forward, m_length, StaticLayer.EnemyMask);
             bool flag = false;
             RaycastHit[] array2 = array;
             for (int i = 0; i < array2.Length; i++)
