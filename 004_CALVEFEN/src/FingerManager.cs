@@ -41,7 +41,11 @@ public class FingerManager : MonoBehaviour {
     {
         if (m_Instance == null)
         {
-            m_Instance = new FingerManager();
+            m_Instance = FindObjectOfType<FingerManager>();
+            if (m_Instance == null)
+            {
+                m_Instance = new GameObject("FingerManager").AddComponent<FingerManager>();
+            }
         }
         return m_Instance;
 
