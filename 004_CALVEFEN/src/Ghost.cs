@@ -21,6 +21,7 @@ public class Ghost : Enemy {
     private float m_showTime = 3;//隐身后3秒出现
     private SkinnedMeshRenderer[] skinnedMeshRender;
     private Material[] oldMaterials;
+    private Material[][] m_oldRendererMaterials;//每个渲染器的旧材质
     private Material[] materials = new Material[3];
 
     protected void Awake()
@@ -42,6 +43,11 @@ public class Ghost : Enemy {
 
         //旧材质
         oldMaterials = skinnedMeshRender[0].materials;
+        m_oldRendererMaterials = new Material[skinnedMeshRender.Length][];
+        for (int i = 0; i < skinnedMeshRender.Length; i++)
+        {
+            m_oldRendererMaterials[i] = skinnedMeshRender[i].materials;
+        }
         Hide(true);//隐身
     }
 
@@ -154,7 +160,7 @@ public class Ghost : Enemy {
 
             for (int i = 0; i < skinnedMeshRender.Length; i++)
             {
-                skinnedMeshRender[i].materials = oldMaterials;
+                skinnedMeshRender[i].materials = m_oldRendererMaterials[i];
             }
             
         }
