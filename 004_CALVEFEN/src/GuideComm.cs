@@ -281,6 +281,7 @@ public class GuideComm : MonoBehaviour
         {
             yield return new WaitForSeconds(funcForceInfo.delayShowTime);
 
+            bool bShow = funcForceInfo.itemId == 0;
             // Conditions are checked again after the delay because the step may have advanced
             // while waiting.
             if (funcForceInfo.itemId > 0 && (IsFuncStep(GUIDE_FUNC_STEP.DOCK2_CLICK_IN_SEL_DUN) || IsFuncStep(GUIDE_FUNC_STEP.DOCK4_CLICK_IN_SEL_YUAN)))
@@ -288,10 +289,12 @@ public class GuideComm : MonoBehaviour
                 if (IsFuncStep(GUIDE_FUNC_STEP.DOCK2_CLICK_IN_SEL_DUN))
                 {
                     ForceGuideUseItem(funcForceInfo, GUIDE_FUNC_STEP.DOCK2_CLICK_IN_SEL_DUN);
+                    bShow = IsFuncStep(GUIDE_FUNC_STEP.DOCK2_CLICK_IN_SEL_DUN);
                 }
                 else
                 {
                     ForceGuideUseItem(funcForceInfo, GUIDE_FUNC_STEP.DOCK4_CLICK_IN_SEL_YUAN);
+                    bShow = IsFuncStep(GUIDE_FUNC_STEP.DOCK4_CLICK_IN_SEL_YUAN);
                 }
             }
             else if (funcForceInfo.itemId > 0)
@@ -301,16 +304,18 @@ public class GuideComm : MonoBehaviour
                     if (IsFuncStep(GUIDE_FUNC_STEP.DOCK1_CLICK_IN_SEL_LASER))
                     {
                         ForceGuideUseTurret(funcForceInfo, GUIDE_FUNC_STEP.DOCK1_CLICK_IN_SEL_LASER);
+                        bShow = IsFuncStep(GUIDE_FUNC_STEP.DOCK1_CLICK_IN_SEL_LASER);
                     }
                     else
                     {
                         ForceGuideUseTurret(funcForceInfo, GUIDE_FUNC_STEP.DOCK3_CLICK_IN_SEL_GUN);
+                        bShow = IsFuncStep(GUIDE_FUNC_STEP.DOCK3_CLICK_IN_SEL_GUN);
                     }
                 }
             }
-            // Runs even when the slot lookup advanced the step, so the mask can come up for a step
-            // that was just completed.
-            FuncForceGuideStart(funcForceInfo);
+            // Runs only while the guided step is still current, so the mask does not come up for
+            // a step that was just completed.
+            if (bShow) FuncForceGuideStart(funcForceInfo);
         }
         yield return null;
     }
@@ -709,20 +714,23 @@ private static int m_nForceChildStep = 0;
         {
             if (GameApp.Instance.UsingProps != null)
             {
+                bool bFound = false;
                 foreach (var prop in GameApp.Instance.UsingProps)
                 { 
                     if (prop != null)
                     {
                         // Counts only non-null props, so the index is the slot position among used
-                        // props. If no prop matches, the index ends at the last prop and still
-                        // counts as found. Panel children must be named "0", "1", ... by slot.
+                        // props. If no prop matches, the index is reset and counts as not found.
+                        // Panel children must be named "0", "1", ... by slot.
                         nFindIndex++;
                         if (prop.TypeID == guideGroup.itemId)
                         {
+                            bFound = true;
                             break;
                         }
                     }
                 }
+                if (!bFound) nFindIndex = -1;
             }
 
             if (nFindIndex >= 0)
@@ -1020,9 +1028,9 @@ private static int m_nForceChildStep = 0;
             }
             else
             {
-                // nChildId is used 0-based here, but the bound allows it to equal Count. lstChild
+                // nChildId is used 0-based here and must be below Count. lstChild
                 // must not be null when a child id is given.
-                if (0 < curForceGroup.lstChild.Count && curForceGroup.lstChild.Count >= nChildId)
+                if (0 < curForceGroup.lstChild.Count && curForceGroup.lstChild.Count > nChildId)
                 {
                     ForceGuideChildGroup childInfo = curForceGroup.lstChild[nChildId];
                     if (childInfo != null) return childInfo.itemId;
