@@ -364,7 +364,7 @@ public class GunView : MonoBehaviour
             }
 
             // 2-1、确保gun完成当前动作(比如播放切换弹夹动作，播放发射动作，自动退出瞄准状态)
-            while (m_gun.State != PlayerWeapon.IdleState)
+            while (m_gun && m_gun.State != PlayerWeapon.IdleState)
             {
                 yield return true;
             }
