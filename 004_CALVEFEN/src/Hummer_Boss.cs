@@ -257,8 +257,9 @@ public class Hummer_Boss : Enemy
         foreach (Collider c in colliders)
         {
             Pawn p = c.transform.root.GetComponent<Pawn>();
-            // Unlike the laser search, a collider without a Pawn leaves p null and is still taken
-            // as the target.
+            // As in the laser search, a collider without a Pawn is skipped.
+            if (p == null)
+                continue;
             Enemy e = p as Enemy;
             if (e && InSameTeam(e.Team))
                 continue;
