@@ -290,7 +290,7 @@ public class LdManager
 						LdManager.Instance.Dialogue = dialogue.GetComponent<Dialogue>();
 						LdManager.Instance.Dialogue.Initialize(data);
 					}
-					break;
+					return;
 				}
 			}
         }
