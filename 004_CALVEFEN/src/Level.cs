@@ -39,10 +39,17 @@ public abstract class Level : MonoBehaviour
     {
         int conditionType;
         // flag & (flag - 1) clears the lowest set bit, and the XOR below keeps only that bit. For
-        // example, 6 (0b110) becomes 4, and 4 ^ 6 gives 2. The result is the bit value itself, not
-        // its position.
+        // example, 6 (0b110) becomes 4, and 4 ^ 6 gives 2. The bit is then turned into its 1-based
+        // position, the inverse of ConditionTypeToFlag.
         conditionType = flag & (flag - 1);
         conditionType = conditionType ^ flag;
+        uint bit = (uint)conditionType;
+        conditionType = 0;
+        while (bit != 0)
+        {
+            conditionType++;
+            bit >>= 1;
+        }
         return (ConditionType)conditionType;
     }
 
