@@ -123,12 +123,9 @@ public class MessageBox : MonoBehaviour
             return;
         }
 
-        if (m_onPress != null)
-        {
-            // The callback is cleared after one call, so one dialog reports at most one press.
-            m_onPress(button);
-            m_onPress = null;
-        }
+        // The callback is cleared before its one call, so one dialog reports at most one press.
+        Action<Button> onPress = m_onPress;
+        m_onPress = null;
 
         // Removes the box before restoring handlers, so the loop below only touches layers saved
         // in Show and skips the box's own handler.
@@ -145,6 +142,11 @@ public class MessageBox : MonoBehaviour
         }
         m_layerHandlers = null;
         m_group = null;
+
+        if (onPress != null)
+        {
+            onPress(button);
+        }
     }
 
     public void ShowOk(string message, GuiLayerGroup group, Action<Button> onPress)
