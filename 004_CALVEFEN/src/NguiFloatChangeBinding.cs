@@ -54,10 +54,10 @@ public class NguiFloatChangeBinding : NguiTextBinding
 	}
 	protected override void ApplyNewValue(string newValue)
 	{
-		// The label's current text must parse as a float, otherwise float.Parse throws here.
+		// The label's current text is read as a float; text that does not parse counts as 0.
 		if (_UiLabelReceiver != null && newValue != string.Empty)
 		{
-			_fromValue = float.Parse(_UiLabelReceiver.text);
+			float.TryParse(_UiLabelReceiver.text, out _fromValue);
 			_toValue = float.Parse(newValue);
 			// Sets the final text first so the scramble keeps its length and decimal point
 			// position.
