@@ -125,8 +125,12 @@ public class PVPDefender : Enemy
             var item = profile.GetDefendWeapon(i) as WeaponItem;
             if (item != null)
             {
-                // A prefab that fails to load adds a null entry to the list.
-                m_listWeapons.Add(LoadWeapon(item.ThirdResName, item));
+                // A prefab that fails to load is skipped, so it adds no entry to the list.
+                var weapon = LoadWeapon(item.ThirdResName, item);
+                if (weapon != null)
+                {
+                    m_listWeapons.Add(weapon);
+                }
             }
         }
     }
