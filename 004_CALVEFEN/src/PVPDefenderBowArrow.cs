@@ -11,6 +11,7 @@ public class PVPDefenderBowArrow : Projectile
 	
 	private Vector3 m_direction;
 	private float m_currentDetectInterval;
+	private float m_untestedDistance;
 	private bool m_stop;
 	
 	
@@ -42,11 +43,12 @@ public class PVPDefenderBowArrow : Projectile
 		}
 		
 		// The interval starts at zero, so the first frame always ray-tests.
+		m_untestedDistance += distance;
 		m_currentDetectInterval -= Time.deltaTime;
 		if (m_currentDetectInterval <= 0)
 		{
-			Vector3 pos = transform.position;
-			RaycastHit[] hits = HitTest.Test(pos, m_direction, distance, StaticLayer.PlayerMask | StaticLayer.SceneMask);
+			Vector3 pos = transform.position - m_direction * (m_untestedDistance - distance);
+			RaycastHit[] hits = HitTest.Test(pos, m_direction, m_untestedDistance, StaticLayer.PlayerMask | StaticLayer.SceneMask);
 			if (hits != null)
 			{
 				RaycastHit hit = hits[0];
@@ -66,6 +68,7 @@ public class PVPDefenderBowArrow : Projectile
 				return;
 			}
 			m_currentDetectInterval = m_detectInterval;
+			m_untestedDistance = 0;
 		}
 	
 		transform.position += m_direction * distance;
