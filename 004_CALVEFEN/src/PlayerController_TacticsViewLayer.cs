@@ -221,6 +221,7 @@ public partial class PlayerController : Pawn, IAttackTarget, IEnemyTarget {
                     break;
                 case State.SelectSlide:
                 case State.PlaceTurret:
+                case State.DeleteTurret:
                 case State.DirectionTurret:
                 case State.BeginTurret:
                 case State.EndTurret:
