@@ -322,7 +322,7 @@ public partial class PlayerController
 				if (Level.Instance.Player != null && Level.Instance.Player.m_layerTacticsView != null && Level.Instance.Player.m_layerTacticsView.IsInFPSView())
 				{
 					hint.Visible = false;
-					return;
+					continue;
 				}
 
 				Vector2 pos;
