@@ -40,13 +40,14 @@ public class Projectile : Actor
         set {
             this.enabled = !value;
             if (this.rigidbody) {
-                this.rigidbody.isKinematic = value;
                 // Velocities are stored on pause and written back on resume, so the shot continues
                 // with the motion it had.
                 if (value) {
                     m_rigidbodyAngularVelocity = this.rigidbody.angularVelocity;
                     m_rigidbodyVelocity = this.rigidbody.velocity;
+                    this.rigidbody.isKinematic = value;
                 } else {
+                    this.rigidbody.isKinematic = value;
                     this.rigidbody.angularVelocity = m_rigidbodyAngularVelocity;
                     this.rigidbody.velocity = m_rigidbodyVelocity;
                 }
