@@ -83,6 +83,6 @@ public class RandomFlashSkill : Skill
             return hit.position;
         }
 
-        return Vector3.zero;
+        return User.transform.position;
     }
 }
