@@ -48,6 +48,7 @@ public class ReconnectMenu : MenuPage
         m_show = true;
         // Real time is used because the game is paused while this is visible.
         m_time = Time.realtimeSinceStartup;
+        m_count = 0;
         m_alpha.Play();
         PauseGame(true);
     }
