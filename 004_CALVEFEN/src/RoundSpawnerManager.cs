@@ -80,9 +80,10 @@ public class RoundSpawnerManager : MonoBehaviour
     {
         //generate
         CALVEFEN.WaveSpawnerInfo.WaveSpawner waveSpawnner = GameApp.Instance.WaveSpawnerInfo.GetWaveSpawnerByName(Application.loadedLevelName);
-        // This seeds the first countdown from the wave plan, but NextRound later resets it from
-        // m_CountTime, so every later countdown uses the inspector value instead.
+        // This seeds the first countdown from the wave plan, and m_CountTime takes the same value
+        // so that NextRound refills every later countdown from the plan as well.
         m_TimeCounter = waveSpawnner.CountTime;
+        m_CountTime = (int)waveSpawnner.CountTime;
         m_VictoryTime = waveSpawnner.VictoryTime;
         m_lstRoundSpawner.Clear();
         foreach (CALVEFEN.WaveSpawnerInfo.RoundInfo info in waveSpawnner.ListRoundInfo)
