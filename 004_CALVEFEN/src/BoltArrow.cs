@@ -41,16 +41,17 @@ public class BoltArrow : Projectile
 		}
 		
 		m_currentDetectInterval -= Time.deltaTime;
-		// Rays are cast only when the interval expires, and each ray covers just this frame's
-		// step.
+		m_untestedLength += length;
+		// Rays are cast only when the interval expires, and each ray covers the steps since the
+		// last ray.
 		if ( m_currentDetectInterval <= 0f )
 		{
 			RaycastHit[] hits = null;
 
 			if (Team == Team.Player)
-				hits = CALVEFEN.HitTest.Test(transform.position, m_direction, length, CALVEFEN.StaticLayer.EnemyMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
+				hits = CALVEFEN.HitTest.Test(transform.position - m_direction * (m_untestedLength - length), m_direction, m_untestedLength, CALVEFEN.StaticLayer.EnemyMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
 			else
-				hits = CALVEFEN.HitTest.Test(transform.position, m_direction, length, CALVEFEN.StaticLayer.PlayerMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
+				hits = CALVEFEN.HitTest.Test(transform.position - m_direction * (m_untestedLength - length), m_direction, m_untestedLength, CALVEFEN.StaticLayer.PlayerMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
 
 			if ( hits != null )
 			{
@@ -104,6 +105,7 @@ public class BoltArrow : Projectile
 			{
 				m_currentDetectInterval = m_detectInterval;
 			}
+			m_untestedLength = 0f;
 		}
 		transform.position += m_direction * length;
 	}
@@ -130,6 +132,7 @@ public class BoltArrow : Projectile
 	private Transform m_goMesh;
 	private Vector3 m_direction;
 	private float m_currentDetectInterval;
+	private float m_untestedLength;
 	private int m_KilledCount = 0;
 
 	private List<Transform> hitObjectList = new List<Transform>();

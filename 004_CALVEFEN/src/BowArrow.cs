@@ -38,14 +38,15 @@ public class BowArrow : Projectile
 		}
 		
 		m_currentDetectInterval -= Time.deltaTime;
+		m_untestedLength += length;
 		if ( m_currentDetectInterval <= 0f )
 		{
 			RaycastHit[] hits = null;
 			
 			if (Team == Team.Player)
-				hits = CALVEFEN.HitTest.Test(transform.position, m_direction, length, CALVEFEN.StaticLayer.EnemyMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
+				hits = CALVEFEN.HitTest.Test(transform.position - m_direction * (m_untestedLength - length), m_direction, m_untestedLength, CALVEFEN.StaticLayer.EnemyMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
 			else
-				hits = CALVEFEN.HitTest.Test(transform.position, m_direction, length, CALVEFEN.StaticLayer.PlayerMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
+				hits = CALVEFEN.HitTest.Test(transform.position - m_direction * (m_untestedLength - length), m_direction, m_untestedLength, CALVEFEN.StaticLayer.PlayerMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
 			
 			// Only the first hit counts.
 			if ( hits != null )
@@ -82,6 +83,7 @@ public class BowArrow : Projectile
 				return;
 			}
 			m_currentDetectInterval = m_detectInterval;
+			m_untestedLength = 0f;
 		}
 		transform.position += m_direction * length;
 	}
@@ -130,6 +132,7 @@ public class BowArrow : Projectile
 	private Transform m_goMesh;
 	private Vector3 m_direction;
 	private float m_currentDetectInterval;
+	private float m_untestedLength;
 
 	private bool m_stop = false;
 	private float m_DelayAppearTime = 0.02f;

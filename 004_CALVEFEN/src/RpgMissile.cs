@@ -30,9 +30,10 @@ public class RpgMissile : Projectile
 		}
 		
 		this.m_currentDetectInterval -= Time.deltaTime;
+		this.m_untestedLength += length;
 		if ( this.m_currentDetectInterval <= 0f )
 		{
-			RaycastHit[] hits = HitTest.Test(transform.position, m_direction, length, StaticLayer.EnemyMask | StaticLayer.SceneMask | StaticLayer.TargetMask);
+			RaycastHit[] hits = HitTest.Test(transform.position - m_direction * (m_untestedLength - length), m_direction, m_untestedLength, StaticLayer.EnemyMask | StaticLayer.SceneMask | StaticLayer.TargetMask);
 			if ( hits != null )
 			{
 				ExplodeAndDestroySelf();
@@ -42,6 +43,7 @@ public class RpgMissile : Projectile
 			
 			// The timer resets only after a miss. A hit has already destroyed the missile.
 			this.m_currentDetectInterval = this.m_detectInterval;
+			this.m_untestedLength = 0f;
 		}
 		this.transform.position += this.m_direction * length;
 	}
@@ -52,4 +54,5 @@ public class RpgMissile : Projectile
 
 	private Vector3 m_direction;
 	private float m_currentDetectInterval;
+	private float m_untestedLength;
 };
