@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using CALVEFEN;
 using UnityEngine;
 
@@ -57,6 +58,7 @@ public class Scientist : Enemy
             }
 
             Collider[] colliders = Physics.OverlapSphere(transform.position, m_fPolluteScope, StaticLayer.EnemyMask);
+            HashSet<Enemy> damaged = new HashSet<Enemy>();
 
 
             foreach (var collider in colliders)
@@ -69,7 +71,7 @@ public class Scientist : Enemy
                     continue;
                 }
 
-                if (enemy && !InSameTeam(enemy.Team))
+                if (enemy && !InSameTeam(enemy.Team) && damaged.Add(enemy))
                 {
                     // Damage is scaled per pulse. For example, an attack power of 10 deals 1.5 per
                     // 0.15 seconds, which is 10 per second.
@@ -81,8 +83,8 @@ public class Scientist : Enemy
             IAttackTarget target = Level.Instance.Player;
             PlayerController player = target as PlayerController;
 
-            // A paused, invincible, protected, dead or fixed-position player is not poisoned.
-            if (player.Pause || player.Invincible || player.Protected || player.IsDied || player.PlayerPositionType == PlayerController.PLAYER_POSITION.POSITION_FIXED)
+            // A missing, paused, invincible, protected, dead or fixed-position player is not poisoned.
+            if (player == null || player.Pause || player.Invincible || player.Protected || player.IsDied || player.PlayerPositionType == PlayerController.PLAYER_POSITION.POSITION_FIXED)
             {
                 continue;
             }
