@@ -135,7 +135,7 @@ public class Spawner : Actor
 
 	/// <summary>
 	/// Throws unless m_objects or m_propertyAdjust names at least one prefab, and m_objects takes
-	/// priority. An empty prefab entry leaves a null template slot. Template index i matches
+	/// priority. An empty prefab entry leaves a null template slot, which also throws. Template index i matches
 	/// m_propertyAdjust index i, which AdjustProperty relies on.
 	/// </summary>
 	public void InitData()
@@ -176,7 +176,7 @@ public class Spawner : Actor
 			m_template[i] = template;
 		}
 
-		if( m_template==null || m_template.Length==0 || m_alived.FindIndex( (Actor actor) => actor==null )>=0 ) {
+		if( m_template==null || m_template.Length==0 || Array.FindIndex( m_template, (Actor actor) => actor==null )>=0 ) {
 			throw new ArgumentException( string.Format("No object to be spawned by spawner '{0}' ", transform.name) );
 		}
 
