@@ -122,7 +122,7 @@ public partial class PlayerController
 					{
 						// The oldest turret goes first. The loop only ends if DestroySelf takes
 						// the turret out of this list, for example through RemoveTurret.
-						while (instances.Count >= limit.Limit)
+						while (instances.Count > 0 && instances.Count >= limit.Limit)
 						{
 							instances[0].DestroySelf();
 						}
@@ -161,7 +161,7 @@ public partial class PlayerController
 					var limit = limits.Where(l => l.Name == item.ResName).FirstOrDefault();
 					if (limit != null && limit.Limit >= 0)
 					{
-						while (instances.Count >= limit.Limit)
+						while (instances.Count > 0 && instances.Count >= limit.Limit)
 						{
 							instances[0].DestroySelf();
 						}
