@@ -109,6 +109,7 @@ public class MsgItemInfo : NetMsg
 				{
 					locName = property.Config.LocName,
 					from = property.GetValue(),
+					to = property.Config.GetValue(record.nLevel[i]),
 					fromRate = (float)property.level / property.Config.LevelCount,
 					toRate = (float)record.nLevel[i] / property.Config.LevelCount,
 				};

@@ -976,7 +976,7 @@ public class WarehouseMenu : MenuPage
 				WarehouseEndUpgradeNotificationProperty warehouseEndUpgradeNotificationProperty = new WarehouseEndUpgradeNotificationProperty();
 				warehouseEndUpgradeNotificationProperty.Name = property.Value.locName;
 				warehouseEndUpgradeNotificationProperty.From = property.Value.from.ToString();
-				warehouseEndUpgradeNotificationProperty.To = property.Value.from;
+				warehouseEndUpgradeNotificationProperty.To = property.Value.to;
 				warehouseEndUpgradeNotificationProperty.FromRate = property.Value.fromRate;
 				warehouseEndUpgradeNotificationProperty.ToRate = property.Value.toRate;
 				item.PropertyList.Add(warehouseEndUpgradeNotificationProperty);

@@ -328,6 +328,7 @@ namespace CALVEFEN
 			{
 				public string locName;
 				public float from;
+				public float to;
 				public float fromRate;
 				public float toRate;
 			}

@@ -172,6 +172,9 @@ public class StoreTests
 		Assert.Equal(1, m4.GetProperty(0).level);
 		Assert.Null(m4.GetProperty(0).upgradeTime);
 		Assert.Equal("M4", context.EndUpgradeNotification.GetItem(0).Name);
+		WarehouseEndUpgradeNotificationProperty magazine = context.EndUpgradeNotification.GetItem(0).PropertyList.GetItem(0);
+		Assert.Equal("30", magazine.From);
+		Assert.Equal(32f, magazine.To);
 		// The page's once-a-second refresh shows the new value.
 		EngineHost.RunFrames(31);
 		Assert.Equal("32", context.UpgradeDataInfoAll.PropertyData.GetItem(0).CurrentValue);
