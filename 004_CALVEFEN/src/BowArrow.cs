@@ -42,11 +42,12 @@ public class BowArrow : Projectile
 		if ( m_currentDetectInterval <= 0f )
 		{
 			RaycastHit[] hits = null;
+			Vector3 origin = transform.position - m_direction * (m_untestedLength - length);
 			
 			if (Team == Team.Player)
-				hits = CALVEFEN.HitTest.Test(transform.position - m_direction * (m_untestedLength - length), m_direction, m_untestedLength, CALVEFEN.StaticLayer.EnemyMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
+				hits = CALVEFEN.HitTest.Test(origin, m_direction, m_untestedLength, CALVEFEN.StaticLayer.EnemyMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
 			else
-				hits = CALVEFEN.HitTest.Test(transform.position - m_direction * (m_untestedLength - length), m_direction, m_untestedLength, CALVEFEN.StaticLayer.PlayerMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
+				hits = CALVEFEN.HitTest.Test(origin, m_direction, m_untestedLength, CALVEFEN.StaticLayer.PlayerMask | CALVEFEN.StaticLayer.SceneMask | CALVEFEN.StaticLayer.TargetMask | CALVEFEN.StaticLayer.TurretMask);
 			
 			// Only the first hit counts.
 			if ( hits != null )

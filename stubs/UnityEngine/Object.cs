@@ -65,6 +65,6 @@ namespace UnityEngine
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object => Scene.FindAll(typeof(T)).ConvertAll(o => (T)o).ToArray();
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().Length > 0 ? FindObjectsOfType<T>()[0] : null;
+		public static T FindObjectOfType<T>() where T : Object => (T)Scene.FindAll(typeof(T)).Find(o => o != null);
 	}
 }
