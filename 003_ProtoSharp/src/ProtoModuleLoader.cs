@@ -128,10 +128,6 @@ namespace ProtoSharp
             {
                 return;
             }
-            // The assembly is recorded before the type checks, so after a bad moduleTypeName the
-            // same file cannot be retried through Load.
-            _loadedAssemblies.Add(assembly);
-
             Type type = assembly.GetType(moduleTypeName);
             if (type == null)
             {
@@ -154,6 +150,10 @@ namespace ProtoSharp
             {
                 throw new ArgumentException("The serializer module must implement the interface IProtoSerializerModule.", "moduleTypeName");
             }
+
+            // The assembly is recorded only once its module is found, so after a bad
+            // moduleTypeName the same file can be retried through Load.
+            _loadedAssemblies.Add(assembly);
 
             serializerModule.Initialize();
 

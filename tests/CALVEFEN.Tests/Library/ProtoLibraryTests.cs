@@ -157,6 +157,8 @@ namespace CALVEFEN.Tests.Library
 		{
 			string file = typeof(ClientManifest).Assembly.Location;
 
+			// A wrong module name is refused, and the file can then be loaded with the right one.
+			Assert.Throws<ArgumentException>(() => ProtoModuleLoader.Load(file, "CALVEFEN.Protocols.NoSuchModule"));
 			ProtoModuleLoader.Load(file, "CALVEFEN.Protocols.SerializerModule");
 			ProtoModuleLoader.RegisterCustomInspectors(typeof(ClientManifest).Assembly);
 
