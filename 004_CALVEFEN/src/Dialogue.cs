@@ -81,7 +81,6 @@ public class Dialogue : MonoBehaviour
 
     public void Initialize(DialogueData dialogue)
     {
-        m_layerDialogue.Initialize(dialogue.Content, this);
         var vm = Level.Instance.ViewModelEx;
         vm.Context.talkUI.OnShow(true);
         vm.Context.fpsMenu.OnShow(false);
@@ -90,6 +89,8 @@ public class Dialogue : MonoBehaviour
         // Player input and the joysticks stay disabled until OnEnd enables them again.
         Level.Instance.Player.FPSLayer.InputEnabled = false;
         Level.Instance.Player.UpdateJoyStick(false, false);
+        // The first line is loaded last, so an empty dialogue's OnEnd restores what is hidden above.
+        m_layerDialogue.Initialize(dialogue.Content, this);
     }
 
     public void OnHandle()
