@@ -126,20 +126,21 @@ public abstract class SingleSkill : Skill
         IAttackTarget target = null;
         float minDistance = maxRadius;
 
-        foreach (IProtectTarget protect in Level.Instance.ProtectTargets)
+        foreach (Actor actor in Level.Instance.Actors)
         {
-            if (!(protect is IProtectTarget))
+            if (!(actor is Enemy) || User.InSameTeam(actor.Team))
             {
                 continue;
             }
-            if (protect.IsDied)
+            IAttackTarget enemy = (IAttackTarget)actor;
+            if (enemy.IsDied)
             {
                 continue;
             }
-            float dis = Vector3.Distance(protect.Position, User.transform.position);
+            float dis = Vector3.Distance(enemy.Position, User.transform.position);
             if (minRadius < dis && dis < minDistance)
             {
-                target = protect;
+                target = enemy;
                 minDistance = dis;
             }
         }
