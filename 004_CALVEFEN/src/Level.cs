@@ -140,6 +140,7 @@ public abstract class Level : MonoBehaviour
         public int TimeSpan;
         public float enemyHpFactor = 1f;
         public float enemyAttackPowerFactor = 1f;
+        public float propsAttackPowerFactor = 1f;
     }
 
     public float m_enemyHpFactor = 1f;
@@ -161,7 +162,7 @@ public abstract class Level : MonoBehaviour
                 // meant to be in ascending TimeSpan order. While the table has any entries, the
                 // value stored through the setter is not read.
                 PropertyFactor factor = m_listPropertyFactor.FindLast(p => UsedTime >= p.TimeSpan);
-                ret = factor.enemyAttackPowerFactor;
+                ret = factor.propsAttackPowerFactor;
             }            
             else
             {
